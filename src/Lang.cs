@@ -11,7 +11,7 @@ public class Lang
 {
 	private Hashtable Strings;
 
-	public Lang(string path, string language, bool web){
+	public Lang(string path, string language, bool web = false){
 		if (!web)
 			this.setLanguage (path, language);
 		else
