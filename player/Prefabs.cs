@@ -51,11 +51,23 @@ public static partial class Prefabs
 	/// <summary>What each folder that a script loads whole holds.</summary>
 	static readonly Dictionary<string, string[]> Folders = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 
-	/// <summary>An object with a sprite named after the path, as a picture prefab.</summary>
+	/// <summary>A picture: a sprite named after the last part of its path, for world (SpriteRenderer) and UI (Image) use.</summary>
+	[Prefab("Herosnap/"), Prefab("Item/"), Prefab("HeroSkill/img/"), Prefab("MonsterImg/")]
 	public static GameObject Picture(string path)
 	{
 		var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-		go.AddComponent<SpriteRenderer>().sprite = new Sprite(go.name);
+		var sprite = new Sprite(go.name);
+		go.AddComponent<SpriteRenderer>().sprite = sprite;
+		go.AddComponent<UnityEngine.UI.Image>().sprite = sprite;
+		return go;
+	}
+
+	/// <summary>A sound effect: an AudioSource with a blank clip named after its path.</summary>
+	[Prefab("Sound/")]
+	static GameObject Sound(string path)
+	{
+		var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+		go.AddComponent<AudioSource>().clip = new AudioClip(path);
 		return go;
 	}
 }

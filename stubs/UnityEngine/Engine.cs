@@ -70,6 +70,7 @@ namespace UnityEngine
 			pendingScene = null; pendingOp = null; activeScene = ""; frame = 0; Errors.Clear();
 			Time.Reset();
 			Input.touches.Clear();
+			Resources.Forget();
 		}
 		static void DestroyQuiet(GameObject go)
 		{
