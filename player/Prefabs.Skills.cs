@@ -221,3 +221,122 @@ public static partial class Prefabs
 		return go;
 	}
 }
+
+public static partial class Prefabs
+{
+	/// <summary>
+	/// A monster prefab's skill parts, as its designer set them: every monster's drop table, the boss's skill
+	/// names, markers, timers and summons, the special monsters' particle burst, and the epic and mid units'
+	/// MonsterSkillControl with its markers (the ice golem's spray, the dark energy's shield and the crystal
+	/// golem's curse are areas that act) and summons.
+	/// </summary>
+	static partial void MonsterExtras(GameObject go, string id, string type)
+	{
+		Drops(go.GetComponent<ItemDropController>(), type, id);
+		BossSkillControl boss = go.GetComponent<BossSkillControl>();
+		if (boss != null) BossSkills(go, boss, id);
+		EpicMonsterControl epic = go.GetComponent<EpicMonsterControl>();
+		if (epic != null) epic.eff2.AddComponent<ParticleSystem>();
+		if (typeof(MonsterSkillControl).GetMethod(id, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
+			MonsterSkills(go, id);
+	}
+
+	/// <summary>
+	/// Drops: a hero scroll at 0.1%, one roll for each knight piece by stage band (more tiers deeper in), and the
+	/// dungeon bosses' dragon pieces.
+	/// </summary>
+	static void Drops(ItemDropController drop, string type, string id)
+	{
+		if (drop == null) return;
+		string[] knight = { "knightSword", "knightShield", "knightBoots", "knightRing" };
+		drop.heroScrollRate = type == "boss" ? 10f : type.Contains("mid") ? 1f : 0.1f;
+		drop.itemStage = new[] { 100, 200, 300 };
+		drop.itemDropList = new List<ItemDrop>
+		{
+			new ItemDrop { dropLists = knight, dropRates = new[] { 0.2f, 0.05f } },
+			new ItemDrop { dropLists = knight, dropRates = new[] { 0.2f, 0.1f, 0.05f } },
+			new ItemDrop { dropLists = knight, dropRates = new[] { 0.2f, 0.1f, 0.05f, 0.02f, 0.01f } },
+		};
+		bool dungeonBoss = new[] { "boss_druid", "boss_realskeletonking", "boss_babydevil", "boss_masterdevil" }.Contains(id);
+		drop.bossDropList = dungeonBoss ? new[] { "dragonSword", "dragonShield", "dragonBoots", "dragonRing" } : new string[0];
+		drop.bossDropRate = dungeonBoss ? new[] { 10f, 10f, 10f, 10f } : new float[0];
+	}
+
+	/// <summary>Each boss's skill timers (seconds) and summons (by index), as its skill routine uses them.</summary>
+	static readonly Dictionary<string, (int[] times, string[] summons)> bossData = new Dictionary<string, (int[], string[])>
+	{
+		{ "boss_grimac", (new[] { 10 }, new string[0]) },
+		{ "boss_skeleton", (new[] { 20, 30 }, new[] { "skeleton", "deathskeleton" }) },
+		{ "boss_balensa", (new[] { 25, 15, 20 }, new string[0]) },
+		{ "boss_satanegg", (new int[0], new[] { "imp" }) },
+		{ "boss_druid", (new[] { 20, 30 }, new[] { "direwolf", "direbear", "griffin" }) },
+		{ "boss_realskeletonking", (new int[0], new[] { "skeleton_soldier" }) },
+	};
+
+	static void BossSkills(GameObject go, BossSkillControl boss, string id)
+	{
+		// The animator bools of the skills, in the order the routine indexes them.
+		boss.skillList = id == "boss_grimac" ? new List<string> { "rage", "skill2" } : new List<string> { "skill1", "skill2", "skill3" };
+		if (bossData.TryGetValue(id, out var d))
+		{
+			for (int i = 0; i < d.times.Length; i++) boss.skillTime[i] = d.times[i];
+			var summon = go.GetComponent<BossSummonControl>();
+			summon.summonNames = d.summons.ToList();
+			var stats = d.summons.Select(n => Unit("XML/Monster", n).node).ToList();
+			summon.summonType = stats.Select(n => n.SelectSingleNode("type").InnerText).ToList();
+			summon.summonHp = stats.Select(n => long.Parse(n.SelectSingleNode("hp").InnerText)).ToList();
+			summon.summonArmor = stats.Select(n => float.Parse(n.SelectSingleNode("armor").InnerText)).ToList();
+			summon.summonMoveSpeed = stats.Select(n => float.Parse(n.SelectSingleNode("movespeed").InnerText)).ToList();
+			summon.summonGold = stats.Select(n => int.Parse(n.SelectSingleNode("gold").InnerText)).ToList();
+			summon.summonExp = stats.Select(n => int.Parse(n.SelectSingleNode("exp").InnerText)).ToList();
+			summon.summonAtk = stats.Select(n => int.Parse(n.SelectSingleNode("atk")?.InnerText ?? "0")).ToList();
+			summon.summonAtkRange = stats.Select(n => float.Parse(n.SelectSingleNode("atkrange")?.InnerText ?? "0")).ToList();
+			summon.summonAtkSpeed = stats.Select(n => float.Parse(n.SelectSingleNode("atkspeed")?.InnerText ?? "2")).ToList();
+		}
+		// The egg's four summon points stand around it.
+		if (id == "boss_satanegg")
+			for (int i = 0; i < boss.SkillEffect.Count; i++)
+				boss.SkillEffect[i].transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, i < 2 ? 0.6f : -0.6f, 0);
+		foreach (GameObject marker in boss.SkillEffect) marker.AddComponent<SpriteRenderer>().sprite = new Sprite(marker.name);
+	}
+
+	/// <summary>What the epic and mid units summon (MonsterSummonControl picks one at random).</summary>
+	static readonly Dictionary<string, string[]> monsterSummons = new Dictionary<string, string[]>
+	{
+		{ "mid_blackslime", new[] { "slime" } },
+		{ "summonerskeleton", new[] { "skeleton", "skeleton_soldier" } },
+		{ "angeldevil", new[] { "imp" } },
+	};
+
+	static void MonsterSkills(GameObject go, string id)
+	{
+		MonsterControl monster = go.GetComponent<MonsterControl>();
+		var effects = new List<GameObject>();
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject fx = Build.Hidden("SkillEffect" + i, go.transform);
+			fx.AddComponent<SpriteRenderer>().sprite = new Sprite(fx.name);
+			effects.Add(fx);
+		}
+		string area = id == "mid_icegolem" ? "iceGolemSpray" : id == "mid_darkenergy" ? "DarkForce" : id == "mid_crystalgolem" ? "CrystalCurse" : null;
+		if (area != null)
+			foreach (GameObject fx in id == "mid_icegolem" ? effects : effects.Take(1))
+			{
+				Circle(fx, 1.5f);
+				fx.AddComponent<MonsterSkill>().Set("skillName", area).Set("MinDmg", 100).Set("MaxDmg", 200).Set("mMonster", monster);
+			}
+		if (monsterSummons.TryGetValue(id, out string[] names))
+		{
+			var stats = names.Select(n => Unit("XML/Monster", n).node).ToList();
+			MonsterSummonControl summon = go.AddComponent<MonsterSummonControl>();
+			summon.summonNames = names.ToList();
+			summon.summonType = stats.Select(n => n.SelectSingleNode("type").InnerText).ToList();
+			summon.summonHp = stats.Select(n => long.Parse(n.SelectSingleNode("hp").InnerText)).ToList();
+			summon.summonArmor = stats.Select(n => float.Parse(n.SelectSingleNode("armor").InnerText)).ToList();
+			summon.summonMoveSpeed = stats.Select(n => float.Parse(n.SelectSingleNode("movespeed").InnerText)).ToList();
+			summon.summonGold = stats.Select(n => int.Parse(n.SelectSingleNode("gold").InnerText)).ToList();
+			summon.summonExp = stats.Select(n => int.Parse(n.SelectSingleNode("exp").InnerText)).ToList();
+		}
+		go.AddComponent<MonsterSkillControl>().Set("SkillEffect", effects);
+	}
+}

@@ -421,7 +421,7 @@ public class BossSkillControl : MonoBehaviour
                 if (!mMobDamaged.isStun)
                 {
                     GameObject fab = ObjectPool.Instantiate("BossSkill/FireArrowBoom", "fireArrowBoom", null, 
-                        new Vector3(0, yaxis[UnityEngine.Random.Range(0, 2)], 0));
+                        new Vector3(0, yaxis[UnityEngine.Random.Range(0, 3)], 0));
                     MakeEffect("Sound/Monster/boss_balensa_skill2", transform.position);
                     mAnimator.SetTrigger("skill_attack");
                     GameController.instance.StartCoroutine("ShakeMap", 1f);
@@ -616,9 +616,8 @@ public class BossSkillControl : MonoBehaviour
         mAnimator.SetBool(skillList[1], true);
         MakeEffect(string.Format("Sound/Monster/{0}_skill2_idle", mMonster.id), transform.position);
         GameObject skill = ObjectPool.Instantiate("BossSkill/satanObe", "satanObe", null, new Vector3(-0.3f,2.1f,0));
-        // Both lines scale MinDmg, so at level 2 it is multiplied by 4.
         skill.GetComponent<BossSkills>().MinDmg *= times;
-        skill.GetComponent<BossSkills>().MinDmg *= times;
+        skill.GetComponent<BossSkills>().MaxDmg *= times;
 
         GameObject skillPoint = ObjectPool.Instantiate("Effect/elfranger_effect","elfranger_effect",null,transform.position);
         int heroCnt = GameController.instance.heroList.Count;

@@ -129,9 +129,7 @@ public class FieldSkill : MonoBehaviour
                 case "Flame":
                     monster.StopCoroutine("StartCountingDmg");
                     monster.minatk = minatk;
-                    // Flame passes minatk as both bounds, so its damage over time is fixed rather
-                    // than random.
-                    monster.maxatk = minatk;
+                    monster.maxatk = maxatk;
                     monster.Tag = mTag;
                     monster.StartCoroutine("StartCountingDmg", duration);
                     break;
