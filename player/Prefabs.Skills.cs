@@ -1,7 +1,7 @@
 // The player's prefabs for skills in the battle: hero skills (HeroSkill/{name}), passive marks (Attack_Passive/),
-// boss skills (BossSkill/), monster skills (MonsterSkill/ and the two hulk orcs' rocks), the special monsters'
-// and skills' effects, the drop row (DungeonItemInfo) and the field-range ring (FieldRange). Each is what a
-// designer's prefab would hold: the component with its inspector values, a trigger collider and the visuals.
+// boss skills (BossSkill/), monster skills (MonsterSkill/ and the two hulk orcs' rocks) and the field-range ring
+// (FieldRange), and what a monster prefab holds for its skills (MonsterExtras). Each is what a designer's prefab
+// would hold: the component with its inspector values, a trigger collider and the visuals.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -114,34 +114,6 @@ public static partial class Prefabs
 			TextMesh text = Build.Obj<TextMesh>("effTxt", go);
 			go.AddComponent<EffectControl>().Set("effTxt", text);
 		}
-		return go;
-	}
-
-	/// <summary>The effects a hit, a special monster or a skill leaves where it happens.</summary>
-	[Prefab("Effect/FireBall"), Prefab("Effect/TriggerBoomb"), Prefab("Effect/NuclearBombEff"), Prefab("Effect/iced"), Prefab("Effect/elfranger_effect")]
-	static GameObject SkillEffect(string path)
-	{
-		return Visual(Last(path));
-	}
-
-	/// <summary>A boomman's blast or an iceman's frost: for two seconds it hits (or freezes) the monsters around.</summary>
-	[Prefab("Effect/boomman"), Prefab("Effect/iceman")]
-	static GameObject SpecialEffect(string path)
-	{
-		string name = Last(path);
-		GameObject go = Visual(name);
-		Circle(go, 1.5f);
-		go.AddComponent<SpecialMonsterControl>().Set("specialName", name);
-		return go;
-	}
-
-	/// <summary>One row of the dropped-item panel: the item's picture, name and count.</summary>
-	[Prefab("DungeonItemInfo")]
-	static GameObject DungeonItemInfo(string path)
-	{
-		var go = new GameObject("DungeonItemInfo");
-		go.MakeRect();
-		go.AddComponent<DungeonItemInfo>();
 		return go;
 	}
 

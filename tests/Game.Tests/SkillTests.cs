@@ -1,0 +1,107 @@
+// Skills in the battle ("playgame"): hero skills and passives, bosses, special monsters, drops and tutorials,
+// driven as the player does: skill buttons, touches on the field, waiting.
+using System;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SkillTests
+{
+	/// <summary>A fresh start, the given heroes (hero_1..) with that much exp in the party, then the stage entered
+	/// as the stage screen would; the battle tutorials are done unless asked otherwise.</summary>
+	public static GameController Enter(int game, int stage, int exp, params string[] heroes) { return Enter(game, stage, exp, true, heroes); }
+	public static GameController Enter(int game, int stage, int exp, bool tutorialsDone, params string[] heroes)
+	{
+		Play.Fresh();
+		Play.Wait(0.1f);
+		var records = new GameObject("records").AddComponent<MyHeroes>();
+		for (int i = 0; i < heroes.Length; i++)
+		{
+			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = heroes[i], type = "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
+			records.Save("hero_" + (i + 1), i);
+		}
+		UnityEngine.Object.Destroy(records.gameObject);
+		if (tutorialsDone)
+			foreach (string t in new[] { "tuto_play", "tuto_play2", "tuto_skill" }) ObscuredPrefs.SetBool(t, true);
+		ObscuredPrefs.SetInt("heroCount", heroes.Length);
+		// Heroes stand where the player dragged them: along the top of the monsters' walk.
+		for (int i = 0; i < 4; i++) ObscuredPrefs.SetVector3("heropos" + i, new Vector3(-1f + 0.7f * i, 1.2f, 0f));
+		ObscuredPrefs.SetInt("nowGameLv", game);
+		ObscuredPrefs.SetInt("stage", stage);
+		ObscuredPrefs.SetBool("isdungeon", game == 5);
+		Engine.LoadScene("playgame");
+		Play.Wait(0.1f);
+		return Play.Get<GameController>();
+	}
+
+	/// <summary>Plays frames until the condition holds, at most the given seconds.</summary>
+	static void Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 30 && !done(); i++) Engine.Frame();
+		Assert.True(done());
+	}
+
+	/// <summary>A touch on the field at a world point (the main camera looks at the origin, 10 units high).</summary>
+	static void TouchAt(Vector3 world)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
+		Play.Do(FormattableString.Invariant($"touch {screen.x} {screen.y}"));
+	}
+
+	static MonsterControl Near(GameController game, Vector3 at, float range)
+	{
+		return game.monsterList.FirstOrDefault(m => m.getHp() > 0 && Vector2.Distance(m.transform.position, at) < range);
+	}
+
+	[Fact]
+	public void HeroesCastShootFieldAndBuffSkillsFromTheirButtons()
+	{
+		GameController game = Enter(1, 1, 3300, "noob_knight", "noob_magition");
+		HeroControl knight = game.heroList[0], mage = game.heroList[1];
+		// Level 12 heroes: skills every 5 levels are at level 2, every 10 at level 1; the buttons show the values
+		// of XML/HeroSkill grown by XML/HeroSkillLevelUp (PushiRo: 30-45 + 3-4 x 2, cooldown 8 - 0.2).
+		SkillInfo push = game.myCanvs.herosSkill[0].GetComponent<SkillInfo>();
+		Assert.Equal(("PushiRo", 2, 36, 53, 7.8f), (push.skillName, push.skillLv, push.minAtk, push.maxAtk, (float)Math.Round(push.skillCool, 2)));
+		Play.Do("down SkillInfo#1", "wait 1.1");
+		Assert.True(push.desCribe.activeSelf);
+		Play.Do("up SkillInfo#1", "wait 0.2");
+		Assert.False(push.desCribe.activeSelf);
+
+		// Buff: LionRage raises the knight's attack while it lasts.
+		Play.Do("call HeroSkillControl#1.HeroSkillButton2", "wait 0.1");
+		Assert.Equal(20f, (float)knight.atkPercent);
+		Assert.False(game.myCanvs.herosSkill[1].enabled);
+
+		// Field: Flame burns the monsters that walk into it around the mage.
+		MonsterControl burnt = null;
+		Until(() => (burnt = Near(game, mage.transform.position, 2.1f)) != null, 20f);
+		long before = burnt.getHp();
+		Play.Do("call HeroSkillControl#2.HeroSkillButton2", "wait 0.1");
+		FieldSkill flame = Host.Live(typeof(FieldSkill)).Cast<FieldSkill>().Single(f => f.gameObject.activeInHierarchy);
+		Assert.Equal(("Flame", "Field", 2f), (flame.mName, flame.tag, flame.range));
+		Assert.Equal(flame.maxatk, burnt.GetComponent<MonsterDamaged>().maxatk);
+
+		// Shoot: the button starts aiming, a touch within range fires PushiRo at that point; it stuns what it hits.
+		MonsterControl target = null;
+		Until(() => (target = Near(game, knight.transform.position, 2.2f)) != null, 20f);
+		Play.Do("call HeroSkillControl#1.HeroSkillButton1");
+		Assert.True(HeroSkillControl.onShoot && knight.mSkills.skillRange.activeSelf);
+		long hp = target.getHp();
+		TouchAt(target.transform.position);
+		ShootSkill shot = Host.Live(typeof(ShootSkill)).Cast<ShootSkill>().Single(s => s.gameObject.activeInHierarchy);
+		Assert.Equal(("PushiRo", "Shoot_Splash", 36, 53), (shot.skillName, shot.tag, shot.minatk, shot.maxatk));
+		Play.Wait(0.5f);
+		Assert.True(target.getHp() < hp && target.GetComponent<MonsterDamaged>().isStun);
+
+		// The cooldown fills the button back up, and the button comes back half a second early.
+		Image button = game.myCanvs.herosSkill[0].GetComponent<Image>();
+		Assert.False(game.myCanvs.herosSkill[0].enabled);
+		Assert.InRange(button.fillAmount, 0.01f, 0.2f);
+		Play.Wait(7.3f);
+		Assert.True(game.myCanvs.herosSkill[0].enabled);
+		foreach (var e in Engine.Errors) Console.WriteLine(e.ToString().Split("\n")[0] + " @ " + e.StackTrace?.Split("\n")[0]);
+		Play.NoErrors();
+	}
+}
