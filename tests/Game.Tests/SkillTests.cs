@@ -104,4 +104,23 @@ public class SkillTests
 		foreach (var e in Engine.Errors) Console.WriteLine(e.ToString().Split("\n")[0] + " @ " + e.StackTrace?.Split("\n")[0]);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void PassivesActAtStartAndOnAttack()
+	{
+		GameController game = Enter(1, 1, 3300, "noob_knight", "noob_magition", "ddongcat", "noob_archer");
+		HeroControl knight = game.heroList[0], archer = game.heroList[3];
+		// At start the archer's CriticalPassive (a stat passive) adds 5% attack and 5 + 0.2 x level critical chance.
+		Assert.Equal(51 + (int)(51 * 0.05f), archer.getAtk());
+		Assert.Equal(11.65f + 7.4f, archer.getCriticalChance(), 3);
+		// On attack: the mage's fire burns and the cat's slow slows (26% at level 12) what they hit, each with its
+		// mark (Attack_Passive/FireAttack, SlowAttack); each knight hit moves a point of its passive into its attack.
+		MonsterControl hit = null;
+		Until(() => (hit = game.monsterList.FirstOrDefault(m => m.transform.Find("FireAttack(Clone)") && m.transform.Find("SlowAttack(Clone)"))) != null, 10f);
+		Assert.True(hit.GetComponent<MonsterDamaged>().passiveFireAttack);
+		Assert.Equal(0.8f * 0.74f, hit.getMoveSpeed(), 3);
+		Until(() => knight.atkPercent >= 2, 5f);
+		Assert.Equal(22, knight.mPassive.getAtk() + (int)(float)knight.atkPercent);
+		Play.NoErrors();
+	}
 }
