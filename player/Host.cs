@@ -22,6 +22,7 @@ public static class Host
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Engine.Reset();
 		Prefabs.Clear();
+		PrefabCache.ClearCache();
 		Application.persistentDataPath = Path.GetFullPath(dataDir);
 		Directory.CreateDirectory(Application.persistentDataPath);
 		Engine.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -116,7 +117,7 @@ public static class Host
 		go.SendMessage(down ? "OnMouseDown" : "OnMouseUp");
 	}
 
-	/// <summary>One touch at a screen point: it begins in one frame and ends in the next.</summary>
+	/// <summary>One tap at a screen point: it begins in one frame, rests there 0.2 s, as a finger does, and ends.</summary>
 	public static void Touch(float x, float y)
 	{
 		var pos = new Vector2(x, y);
@@ -124,6 +125,8 @@ public static class Host
 		Input.touches.Clear();
 		Input.touches.Add(new UnityEngine.Touch { position = pos, phase = TouchPhase.Began, tapCount = 1 });
 		Engine.Frame();
+		Input.touches[0] = new UnityEngine.Touch { position = pos, phase = TouchPhase.Stationary, tapCount = 1 };
+		for (int i = 0; i < 6; i++) Engine.Frame();
 		Input.touches[0] = new UnityEngine.Touch { position = pos, phase = TouchPhase.Ended, tapCount = 1 };
 		Engine.Frame();
 		Input.touches.Clear();

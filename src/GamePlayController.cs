@@ -421,7 +421,7 @@ public class GamePlayController : MonoBehaviour
             "IcemanCri" + ":" + IcemanCri + "|" + "GoblinCri" + ":" + GoblinCri + "|" + "HealmanCri" + ":" + HealmanCri + "|" + "adcount" + ":" + adcount + "|" +
             "maxGameLv" + ":" + maxGameLv + "|" + "nowGameLv" + ":" + nowGameLv + "|" +
             "stage" + ":" + stage + "|" + "killednormal" + ":" + killednormal + "|" + "killedmid" + ":" + killedmid + "|" +
-            "killedbossstage" + ":" + killedbossstage + "|" + "heroscroll" + ":" + heroscroll + "|" + "gamespeed" + ":" + gaemspeed + "|";
+            "killedboss" + ":" + killedbossstage + "|" + "heroscroll" + ":" + heroscroll + "|" + "gamespeed" + ":" + gaemspeed + "|";
 
         for (int i = 1; i <= 14; i++)
         {

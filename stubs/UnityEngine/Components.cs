@@ -162,6 +162,12 @@ namespace UnityEngine
 
 		void Awake() { live.Add(this); }
 		void OnDestroy() { live.Remove(this); }
+		// Enabling the object starts the controller's default state: its first clip.
+		void OnEnable()
+		{
+			playing = runtimeAnimatorController?.animationClips.FirstOrDefault(a => a != null);
+			clipTime = 0f;
+		}
 
 		void Play(string name)
 		{
