@@ -86,4 +86,152 @@ public class BattleTests
 		Assert.Equal("gamemap", LoadingController.sceneName);
 		Assert.DoesNotContain(Engine.Errors, e => !e.StackTrace.Contains("HeroSkill") && !e.StackTrace.Contains("setPassiveEffect"));
 	}
+
+	/// <summary>Errors other than the ones of parts this branch lacks (hero skill and passive effect prefabs).</summary>
+	internal static void NoOtherErrors()
+	{
+		Assert.DoesNotContain(Engine.Errors, e => !e.StackTrace.Contains("HeroSkill") && !e.StackTrace.Contains("setPassiveEffect"));
+	}
+
+	[Fact]
+	public void NoLivingPartyOrAFieldOverTheCountEndsInGameOverWithNothingSaved()
+	{
+		GameController game = Enter(0, 1, 0, null);
+		Until(() => game.gameOverDialog.activeSelf, 7);
+		Assert.True(game.otherCanvas.activeSelf);
+		Assert.False(game.stageClearDialog.gameObject.activeSelf);
+
+		// A knight standing out of reach of the path while more than two monsters walk it.
+		game = Enter(0, 1, 0, () =>
+		{
+			ObscuredPrefs.SetInt("monstercount", 2);
+			ObscuredPrefs.SetBool("isvip", true);
+			ObscuredPrefs.SetInt("gamespeed", 5);
+			ObscuredPrefs.SetVector3("heropos0", new Vector3(0f, -0.3f, 1f));
+		}, "noob_knight");
+		Until(() => game.countOver, 15);
+		Until(() => game.gameOverDialog.activeSelf, 40);
+		Assert.True(game.monsterList.Count > 2);
+		Assert.Equal(0, ObscuredPrefs.GetLong("lgold"));
+		Assert.Equal(0, ObscuredPrefs.GetInt("killednormal"));
+		Assert.Equal(1, ObscuredPrefs.GetInt("GameLv0_stage"));
+		Assert.False(ObscuredPrefs.GetBool("GameLv0_stage1"));
+		Assert.Equal(0, HeroExp("hero_1"));
+
+		Play.Do("call GameController.GameOverStageAgain");
+		Play.Until("loading", 1);
+		Play.Until("playgame", 10);
+		Play.Wait(0.1f);
+		Assert.Equal(1, Play.Get<GameController>().stage_index);
+		Assert.False(Play.Get<GameController>().gameOverDialog.activeSelf);
+		NoOtherErrors();
+	}
+
+	[Fact]
+	public void SpeedAutoSkillIcemanSleepPauseAndSelectionDoWhatTheySay()
+	{
+		GameController game = Enter(0, 1, 0, null, "noob_knight", "noob_magition");
+		// Speeds 4 and 5 need VIP or the ad unlock; a locked one falls back to 1.
+		Play.Do("call GameSpeedControl.setTimeSpeed 4");
+		Assert.Equal(1f, Time.timeScale);
+		ObscuredPrefs.SetBool("ad_speed4", true);
+		Play.Do("call GameSpeedControl.setTimeSpeed 4", "call GameSpeedControl.setTimeSpeed 5");
+		Assert.Equal(1f, Time.timeScale);
+		Play.Do("call GameSpeedControl.setTimeSpeed 4");
+		Assert.Equal(4f, Time.timeScale);
+		ObscuredPrefs.SetBool("isvip", true);
+		Play.Do("call GameSpeedControl.setTimeSpeed 5");
+		Assert.Equal(5f, Time.timeScale);
+		Assert.Equal(5, ObscuredPrefs.GetInt("gamespeed"));
+		Assert.True(Play.Get<GameSpeedControl>().gameSpeed[4].activeSelf);
+		Assert.False(game.atkDisplay);
+		Play.Do("call GameSpeedControl.setTimeSpeed 2");
+		Assert.True(game.atkDisplay);
+
+		Play.Do("call GameController.setAutoByBtn", "call GameController.setIcemanBtn");
+		Assert.True(ObscuredPrefs.GetBool("autoskill") && AutoSkillController.instance.isAuto);
+		Assert.True(game.myCanvs.autoskillOnOff[0].activeSelf);
+		Assert.True(ObscuredPrefs.GetBool("icemanon") && game.myCanvs.icemanOnOff[0].activeSelf);
+		Play.Do("call GameController.setAutoByBtn", "call GameController.setIcemanBtn");
+		Assert.False(AutoSkillController.instance.isAuto || ObscuredPrefs.GetBool("icemanon"));
+		Assert.True(game.myCanvs.icemanOnOff[1].activeSelf);
+
+		Play.Do("call GameController.setSleepToLowMode");
+		Assert.True(game.myCanvs.sleepmodePanel.activeSelf && game.islow && ObscuredPrefs.GetBool("issleepmode"));
+		Assert.Equal(15, Application.targetFrameRate);
+		Play.Do("call GameController.closeSleepMode");
+		Assert.False(game.myCanvs.sleepmodePanel.activeSelf || game.islow || ObscuredPrefs.GetBool("issleepmode"));
+
+		Play.Do("call GameController.exitTopBtn");
+		Assert.True(game.isPaused && game.exitDialog.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Play.Do("call GameController.goOn");
+		Assert.False(game.isPaused || game.exitDialog.activeSelf);
+		Assert.Equal(2f, Time.timeScale);
+
+		// The selected hero walks to a touched point of the field; a touched monster becomes everyone's target.
+		HeroControl knight = game.heroList[0];
+		Play.Do("wait 1", "call GameController.selectHero heroSnaps0");
+		Assert.True(knight.mMove.selected && game.myCanvs.heroSelect_bg[0].activeSelf);
+		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(0.5f, 2f, 0f));
+		Play.Do(string.Format("touch {0} {1}", screen.x, screen.y), "wait 2");
+		Assert.Equal(new Vector3(0.5f, 2f, 0f), knight.transform.position);
+		Play.Do("call GameController.SelectAllHeroes");
+		Assert.True(game.heroList.All(h => h.mMove.selected));
+		Play.Do("call GameController.SelectAllHeroes");
+		Until(() => game.monsterList.Count > 0, 8);
+		MonsterControl mob = game.monsterList[0];
+		screen = Camera.main.WorldToScreenPoint(mob.transform.position);
+		Play.Do(string.Format("touch {0} {1}", screen.x, screen.y));
+		Assert.Same(mob, FindEnemy.mainTarget);
+		Assert.True(game.monsterInfo.gameObject.activeSelf);
+		Assert.Equal("LV.1", game.monsterInfo.level.text);
+		NoOtherErrors();
+	}
+
+	[Fact]
+	public void VipRepeatCountsDownAndReplaysTheStage()
+	{
+		GameController game = Enter(0, 1, 0, () =>
+		{
+			ObscuredPrefs.SetBool("isvip", true);
+			ObscuredPrefs.SetBool("isrepeat", true);
+			ObscuredPrefs.SetInt("gamespeed", 3);
+		}, "noob_knight", "noob_magition");
+		Assert.True(game.myCanvs.repeatBtn.interactable);
+		Until(() => game.stageClearDialog.gameObject.activeSelf, 40);
+		Play.Wait(0.5f);
+		Assert.True(game.repeatStage.gameObject.activeSelf);
+		Assert.Equal(string.Format(game.repeatTxt, 9), game.repeatStage.text);
+		Play.Until("loading", 10);
+		Assert.Equal(1, ObscuredPrefs.GetInt("stage"));
+		Assert.Equal(0, AdmobController.instance.interstitialShown);
+		Play.Until("playgame", 10);
+		Play.Wait(0.1f);
+		Assert.Equal(1, Play.Get<GameController>().stage_index);
+		NoOtherErrors();
+	}
+
+	[Fact]
+	public void AchievementsAndTheCloudRecordReachTheirStandIns()
+	{
+		PlayGamesPlatform.achievements.Clear();
+		Enter(0, 1, 0, null, "noob_knight");
+		Play.Do("call GamePlayController.UnlockAchievement GameLv0_stage10", "call GamePlayController.UnlockAchievement GameLv0_stage3");
+		Assert.Equal(new[] { "ACHIEVEMENT_ID_1" }, PlayGamesPlatform.achievements.Keys.ToArray());
+
+		// The record carries the prefs, the killed-boss count under the name the game reads included.
+		ObscuredPrefs.SetLong("lgold", 777);
+		ObscuredPrefs.SetInt("killedboss", 4);
+		Play.Do("call GamePlayController.setisSave true", "call GamePlayController.saveOrLoad");
+		string record = File.ReadAllText(Path.Combine(PlayGamesPlatform.SavedGameFolder, "lastgame1.sav"));
+		Assert.Contains("|killedboss:4|", record);
+		ObscuredPrefs.SetLong("lgold", 1);
+		ObscuredPrefs.SetInt("killedboss", 0);
+		Play.Do("call GamePlayController.setisSave false", "call GamePlayController.saveOrLoad");
+		Assert.Equal(777, ObscuredPrefs.GetLong("lgold"));
+		Assert.Equal(4, ObscuredPrefs.GetInt("killedboss"));
+		// Restoring ends by opening the map's loading screen, which only the map scene has.
+		Assert.Single(Engine.Errors, e => e.StackTrace.Contains("loadFromByteData"));
+	}
 }
