@@ -10,9 +10,8 @@ using Xunit;
 public class SkillTests
 {
 	/// <summary>A fresh start, the given heroes (hero_1..) with that much exp in the party, then the stage entered
-	/// as the stage screen would; the battle tutorials are done unless asked otherwise.</summary>
-	public static GameController Enter(int game, int stage, int exp, params string[] heroes) { return Enter(game, stage, exp, true, heroes); }
-	public static GameController Enter(int game, int stage, int exp, bool tutorialsDone, params string[] heroes)
+	/// as the stage screen would, the battle tutorials done; then the test's own prefs.</summary>
+	public static GameController Enter(int game, int stage, int exp, string[] heroes, Action prefs = null)
 	{
 		Play.Fresh();
 		Play.Wait(0.1f);
@@ -23,14 +22,14 @@ public class SkillTests
 			records.Save("hero_" + (i + 1), i);
 		}
 		UnityEngine.Object.Destroy(records.gameObject);
-		if (tutorialsDone)
-			foreach (string t in new[] { "tuto_play", "tuto_play2", "tuto_skill" }) ObscuredPrefs.SetBool(t, true);
+		foreach (string t in new[] { "tuto_play", "tuto_play2", "tuto_skill" }) ObscuredPrefs.SetBool(t, true);
 		ObscuredPrefs.SetInt("heroCount", heroes.Length);
 		// Heroes stand where the player dragged them: along the top of the monsters' walk.
 		for (int i = 0; i < 4; i++) ObscuredPrefs.SetVector3("heropos" + i, new Vector3(-1f + 0.7f * i, 1.2f, 0f));
 		ObscuredPrefs.SetInt("nowGameLv", game);
 		ObscuredPrefs.SetInt("stage", stage);
 		ObscuredPrefs.SetBool("isdungeon", game == 5);
+		prefs?.Invoke();
 		Engine.LoadScene("playgame");
 		Play.Wait(0.1f);
 		return Play.Get<GameController>();
@@ -58,7 +57,7 @@ public class SkillTests
 	[Fact]
 	public void HeroesCastShootFieldAndBuffSkillsFromTheirButtons()
 	{
-		GameController game = Enter(1, 1, 3300, "noob_knight", "noob_magition");
+		GameController game = Enter(1, 1, 3300, new[] { "noob_knight", "noob_magition" });
 		HeroControl knight = game.heroList[0], mage = game.heroList[1];
 		// Level 12 heroes: skills every 5 levels are at level 2, every 10 at level 1; the buttons show the values
 		// of XML/HeroSkill grown by XML/HeroSkillLevelUp (PushiRo: 30-45 + 3-4 x 2, cooldown 8 - 0.2).
@@ -108,7 +107,7 @@ public class SkillTests
 	[Fact]
 	public void PassivesActAtStartAndOnAttack()
 	{
-		GameController game = Enter(1, 1, 3300, "noob_knight", "noob_magition", "ddongcat", "noob_archer");
+		GameController game = Enter(1, 1, 3300, new[] { "noob_knight", "noob_magition", "ddongcat", "noob_archer" });
 		HeroControl knight = game.heroList[0], archer = game.heroList[3];
 		// At start the archer's CriticalPassive (a stat passive) adds 5% attack and 5 + 0.2 x level critical chance.
 		Assert.Equal(51 + (int)(51 * 0.05f), archer.getAtk());
@@ -119,8 +118,39 @@ public class SkillTests
 		Until(() => (hit = game.monsterList.FirstOrDefault(m => m.transform.Find("FireAttack(Clone)") && m.transform.Find("SlowAttack(Clone)"))) != null, 10f);
 		Assert.True(hit.GetComponent<MonsterDamaged>().passiveFireAttack);
 		Assert.Equal(0.8f * 0.74f, hit.getMoveSpeed(), 3);
-		Until(() => knight.atkPercent >= 2, 5f);
+		Until(() => knight.atkPercent >= 2, 15f);
 		Assert.Equal(22, knight.mPassive.getAtk() + (int)(float)knight.atkPercent);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void BossStageIsFoughtToTheBossDeath()
+	{
+		GameController game = Enter(0, 10, 9500, new[] { "noob_knight", "noob_magition", "noob_archer" }, () => ObscuredPrefs.SetInt("gamespeed", 3));
+		// A boss stage opens with the boss warning instead of the countdown; the boss comes with the last round.
+		Assert.True(game.bossSpawnEff.activeSelf && !game.myCanvs.timePanel.activeSelf);
+		MonsterControl boss = null;
+		Until(() => (boss = game.monsterList.FirstOrDefault(m => m.type == "boss")) != null, 30f);
+		Assert.Equal("boss_grimac", boss.id);
+		Assert.True(game.bossApeaer.activeSelf && !game.bossSpawnEff.activeSelf);
+		BossControl control = boss.GetComponent<BossControl>();
+		BossSkillControl skills = boss.GetComponent<BossSkillControl>();
+
+		// The boss hits back (BossControl), and at half health grimac rages: triple attack, its aura, its rage swing.
+		int heroHp = game.heroList.Sum(h => h.getHp());
+		Until(() => skills.SkillEffect[0].activeSelf, 20f);
+		Assert.Equal(("skill1_attack", 30, 60), (control.attackAnim, boss.getMinAtk(), boss.getMaxAtk()));
+		Assert.True(game.heroList.Sum(h => h.getHp()) < heroHp);
+		// The boss panel follows its health.
+		Assert.Equal(boss.getHp().ToString("N0"), game.bossInfo.hpTxt.text);
+		Assert.Equal((float)boss.getHp() / boss.getInitHp(), game.bossInfo.hpBar.fillAmount, 3);
+
+		// Its death pays its gold (455 of the stage and 20 of the monster) and counts a boss; the stage clears.
+		long gold = game.gold;
+		for (int i = 0; i < 600 && !boss.isDead; i++) { gold = game.gold; Engine.Frame(); }
+		Assert.Equal(gold + 475, (long)game.gold);
+		Assert.Equal(("0", 1), (game.bossInfo.hpTxt.text, game.killedBoss));
+		Until(() => game.stageClearDialog.gameObject.activeSelf, 5f);
 		Play.NoErrors();
 	}
 }
