@@ -153,4 +153,37 @@ public class SkillTests
 		Until(() => game.stageClearDialog.gameObject.activeSelf, 5f);
 		Play.NoErrors();
 	}
+
+	/// <summary>A boss put on the field as GameController.spawnMonster puts one, with its data.</summary>
+	static MonsterControl SpawnBoss(GameController game, string id, Vector3 at)
+	{
+		GameObject go = ObjectPool.Instantiate("Monster/" + id, id, game.inintMobsObj, at);
+		MonsterControl boss = go.GetComponent<MonsterControl>();
+		GameController.MonsterStatus s = XmlLoader._MonsterLoadByXml(id);
+		boss.setHp(s.hp); boss.setInitHp(s.hp); boss.setArmor(s.armor);
+		boss.setMinAtk(s.minAtk); boss.setMaxAtk(s.maxAtk); boss.setAtkRange(s.atkRange); boss.setAtkSpeed(s.atkSpeed);
+		game.monsterList.Add(boss);
+		return boss;
+	}
+
+	[Fact]
+	public void BossSkillsCastTheirPrefabsAndSummons()
+	{
+		GameController game = Enter(0, 1, 0, new[] { "noob_knight", "noob_magition" }, () => ObscuredPrefs.SetInt("gamespeed", 3));
+		XmlLoader.setLoadFrom("XML/Monster");
+		MonsterControl skeleton = SpawnBoss(game, "boss_skeleton", new Vector3(2.2f, -1.4f, 0));
+		MonsterControl child = SpawnBoss(game, "boss_satanchild", new Vector3(-2.2f, -1.4f, 0));
+		skeleton.GetComponent<BossSkillControl>().skillTime[0] = 1;
+		Play.Wait(0.1f);
+		// The enraged satan child's orb (level 2) doubles both its damages; released, it flies at a hero and fells it
+		// (the bosses walk the bottom of the field, out of their own reach).
+		child.GetComponent<BossSkillControl>().StartCoroutine("satanObe", 2);
+		Play.Wait(0.1f);
+		BossSkills orb = Host.Live(typeof(BossSkills)).Cast<BossSkills>().Single(b => b.skillName == "satanObe");
+		Assert.Equal((3000, 5000), (orb.MinDmg, orb.MaxDmg));
+		// The skeleton king calls ten skeletons (its first summon) after its five-second cast.
+		Until(() => game.monsterList.Count(m => m.id == "skeleton") == 10, 10f);
+		Until(() => game.heroList.Any(h => h.isDead), 5f);
+		Play.NoErrors();
+	}
 }
