@@ -234,7 +234,9 @@ namespace UnityEngine
 		internal static readonly List<Collider2D> all = new List<Collider2D>();
 		public bool isTrigger;
 		public Vector2 offset;
-		void Awake() { all.Add(this); }
+		// The frame it was made in: a collider made after this frame's physics meets others from the next frame on.
+		internal int born;
+		void Awake() { all.Add(this); born = Engine.frame; }
 		internal Vector2 Center { get { Vector3 s = transform.lossyScale; return (Vector2)transform.position + new Vector2(offset.x * s.x, offset.y * s.y); } }
 		internal virtual Vector2 Half { get { return Vector2.zero; } }
 		internal virtual float Radius { get { return -1f; } }

@@ -374,7 +374,7 @@ namespace UnityEngine
 		// ---- 2D triggers ----
 		static void Triggers()
 		{
-			List<Collider2D> live = Collider2D.all.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy).ToList();
+			List<Collider2D> live = Collider2D.all.Where(c => !c.destroyed && c.enabled && c.gameObject.activeInHierarchy && c.born != frame).ToList();
 			Collider2D.all.RemoveAll(c => c.destroyed);
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < live.Count; i++)

@@ -186,4 +186,31 @@ public class SkillTests
 		Until(() => game.heroList.Any(h => h.isDead), 5f);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void SpecialMonstersSpawnAtTheirRatesAndAct()
+	{
+		GameController game = Enter(0, 1, 9500, new[] { "noob_knight", "noob_magition", "noob_archer" }, () =>
+		{
+			foreach (string s in new[] { "BoommanSpawn", "IcemanSpawn", "GoblinSpawn" }) ObscuredPrefs.SetFloat(s, 100f);
+			ObscuredPrefs.SetInt("gamespeed", 3);
+		});
+		// After the first slime come a boomman and a goblin; the iceman stays home while icemanon is off.
+		var seen = new System.Collections.Generic.List<string>();
+		Action look = () => seen.AddRange(game.monsterList.Select(m => m.id).Where(id => id != "slime" && !seen.Contains(id)));
+		Until(() => { look(); return seen.Count == 2; }, 15f);
+		Assert.Equal(new[] { "boomman", "goblin" }, seen);
+		// The goblin pays 2000 gold and 2 to 4 crystals (besides its own 20) when it falls; the boomman blows up (Effect/boomman).
+		MonsterControl goblin = game.monsterList.First(m => m.id == "goblin");
+		long gold = game.gold;
+		Until(() => goblin.isDead && game.cristal > 0, 10f);
+		Assert.InRange(game.gold - gold, 2020, 2060);
+		Assert.InRange((long)game.cristal, 2, 4);
+		Assert.Contains(Host.Live(typeof(SpecialMonsterControl)), c => c.name == "boomman(Clone)" && c.transform.parent != null);
+		// With icemanon the iceman comes too, and its frost freezes the monsters around where it fell.
+		Play.Do("call GameController.setIcemanBtn");
+		Until(() => { look(); return seen.Contains("iceman"); }, 15f);
+		Until(() => game.monsterList.Any(m => m.GetComponent<MonsterDamaged>().isIced), 10f);
+		Play.NoErrors();
+	}
 }
