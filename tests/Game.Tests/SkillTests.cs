@@ -154,25 +154,26 @@ public class SkillTests
 		Play.NoErrors();
 	}
 
-	/// <summary>A boss put on the field as GameController.spawnMonster puts one, with its data.</summary>
-	static MonsterControl SpawnBoss(GameController game, string id, Vector3 at)
+	/// <summary>A monster put on the field as GameController.spawnMonster puts one, with its Monster.xml data.</summary>
+	static MonsterControl Spawn(GameController game, string id, Vector3 at)
 	{
 		GameObject go = ObjectPool.Instantiate("Monster/" + id, id, game.inintMobsObj, at);
-		MonsterControl boss = go.GetComponent<MonsterControl>();
+		MonsterControl mob = go.GetComponent<MonsterControl>();
+		XmlLoader.setLoadFrom("XML/Monster");
 		GameController.MonsterStatus s = XmlLoader._MonsterLoadByXml(id);
-		boss.setHp(s.hp); boss.setInitHp(s.hp); boss.setArmor(s.armor);
-		boss.setMinAtk(s.minAtk); boss.setMaxAtk(s.maxAtk); boss.setAtkRange(s.atkRange); boss.setAtkSpeed(s.atkSpeed);
-		game.monsterList.Add(boss);
-		return boss;
+		mob.type = s.type;
+		mob.setHp(s.hp); mob.setInitHp(s.hp); mob.setArmor(s.armor); mob.setGold(s.gold); mob.setMoveSpeed(s.moveSpeed);
+		mob.setMinAtk(s.minAtk); mob.setMaxAtk(s.maxAtk); mob.setAtkRange(s.atkRange); mob.setAtkSpeed(s.atkSpeed);
+		game.monsterList.Add(mob);
+		return mob;
 	}
 
 	[Fact]
 	public void BossSkillsCastTheirPrefabsAndSummons()
 	{
 		GameController game = Enter(0, 1, 0, new[] { "noob_knight", "noob_magition" }, () => ObscuredPrefs.SetInt("gamespeed", 3));
-		XmlLoader.setLoadFrom("XML/Monster");
-		MonsterControl skeleton = SpawnBoss(game, "boss_skeleton", new Vector3(2.2f, -1.4f, 0));
-		MonsterControl child = SpawnBoss(game, "boss_satanchild", new Vector3(-2.2f, -1.4f, 0));
+		MonsterControl skeleton = Spawn(game, "boss_skeleton", new Vector3(2.2f, -1.4f, 0));
+		MonsterControl child = Spawn(game, "boss_satanchild", new Vector3(-2.2f, -1.4f, 0));
 		skeleton.GetComponent<BossSkillControl>().skillTime[0] = 1;
 		Play.Wait(0.1f);
 		// The enraged satan child's orb (level 2) doubles both its damages; released, it flies at a hero and fells it
@@ -211,6 +212,42 @@ public class SkillTests
 		Play.Do("call GameController.setIcemanBtn");
 		Until(() => { look(); return seen.Contains("iceman"); }, 15f);
 		Until(() => game.monsterList.Any(m => m.GetComponent<MonsterDamaged>().isIced), 10f);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void EpicAndMidUnitsUseTheirSkills()
+	{
+		GameController game = Enter(0, 1, 0, new[] { "noob_knight" });
+		HeroControl knight = game.heroList[0];
+		// Along the bottom of the field, out of the knight's reach: the dark energy's shield makes the monsters
+		// in it immune to blows until it falls.
+		MonsterControl slime = Spawn(game, "slime", new Vector3(0f, -1.4f, 0));
+		MonsterControl energy = Spawn(game, "mid_darkenergy", new Vector3(0.3f, -1.4f, 0));
+		Play.Wait(0.2f);
+		Assert.True(slime.physic_immune);
+		energy.killSelf();
+		Play.Wait(1.1f);
+		Assert.False(slime.physic_immune);
+		// The black slime splits into two slimes (MonsterSummonControl) when it falls.
+		Spawn(game, "mid_blackslime", new Vector3(1f, -1.4f, 0)).killSelf();
+		Play.Wait(2.2f);
+		Assert.Equal(3, game.monsterList.Count(m => m.id == "slime"));
+		// The healman heals every living hero by HealmanAvility (100) when it falls.
+		knight.Damaged(150);
+		int hp = knight.getHp();
+		Spawn(game, "healman", new Vector3(-1f, -1.4f, 0)).killSelf();
+		Play.Wait(1.1f);
+		Assert.Equal(Math.Min(hp + 100, knight.getTotalHp()), knight.getHp());
+		// In game 0 the lucky goblin comes at half health and pays 5000 gold and 5 to 9 crystals.
+		MonsterControl lucky = Spawn(game, "goblinlucky", new Vector3(-2f, -1.4f, 0));
+		Play.Wait(0.1f);
+		Assert.Equal(100, lucky.getHp());
+		long gold = game.gold;
+		lucky.killSelf();
+		Play.Wait(1.1f);
+		Assert.Equal(gold + 20 + 5000, (long)game.gold);
+		Assert.InRange((long)game.cristal, 5, 9);
 		Play.NoErrors();
 	}
 }
