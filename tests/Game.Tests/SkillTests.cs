@@ -250,4 +250,31 @@ public class SkillTests
 		Assert.InRange((long)game.cristal, 5, 9);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void DropsGoIntoItemsAndTheItemPanel()
+	{
+		// A dungeon floor: its boss, felled for the first time, surely drops each of its pieces (tier 1 up to floor 100).
+		GameController game = Enter(5, 1, 0, new[] { "noob_knight" });
+		MonsterControl druid = Spawn(game, "boss_druid", new Vector3(0f, -1.4f, 0));
+		druid.GetComponent<ItemDropController>().heroScrollRate = 100f;
+		druid.killSelf();
+		Play.Wait(0.1f);
+		string[] pieces = { "dragonSword_1", "dragonShield_1", "dragonBoots_1", "dragonRing_1" };
+		Assert.Equal(pieces, game.item.ItemsList.Select(i => i.id));
+		Assert.NotEqual("", ObscuredPrefs.GetString("Items"));
+		Assert.True(ObscuredPrefs.GetBool("boss_druid_1_clear"));
+		// The hero scroll goes straight into the count of scrolls; each drop shows as a row of the item panel.
+		Assert.Equal(1, ObscuredPrefs.GetInt("heroscroll"));
+		DungeonItemInfo[] rows = game.itemPanel.GetComponentsInChildren<DungeonItemInfo>();
+		Assert.Equal(new[] { "HeroScroll" }.Concat(pieces), rows.Select(r => r.name));
+		Assert.Equal(("Hero Scroll", "1"), (rows[0].itemName.text, rows[0].itemCnt.text));
+		// A second scroll counts up on the same row.
+		MonsterControl skeleton = Spawn(game, "skeleton", new Vector3(1f, -1.4f, 0));
+		skeleton.GetComponent<ItemDropController>().heroScrollRate = 100f;
+		skeleton.killSelf();
+		Play.Wait(0.1f);
+		Assert.Equal((2, "2"), (ObscuredPrefs.GetInt("heroscroll"), rows[0].itemCnt.text));
+		Play.NoErrors();
+	}
 }
