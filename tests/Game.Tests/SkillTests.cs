@@ -277,4 +277,35 @@ public class SkillTests
 		Assert.Equal((2, "2"), (ObscuredPrefs.GetInt("heroscroll"), rows[0].itemCnt.text));
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void BattleTutorialsShowAndStepThrough()
+	{
+		GameController game = Enter(0, 1, 440, new[] { "noob_knight", "noob_magition" }, () =>
+		{
+			foreach (string t in new[] { "tuto_play", "tuto_play2", "tuto_skill" }) ObscuredPrefs.SetBool(t, false);
+		});
+		TutorialController tuto = Play.Get<TutorialController>();
+		// The first battle waits for its tutorial (XML/TutorialText "play"): three steps, the last one "OK!".
+		Assert.True(tuto.tutoPanel.activeSelf && tuto.tutoBg.activeSelf && !game.myCanvs.fucntionBtn.interactable);
+		Assert.Equal(("Monsters walk around the field. Your heroes attack them automatically.", "Next"), (tuto.tuto_describe.text, tuto.tuto_btn.text));
+		Play.Do("wait 3", "call TutorialController.nextStep", "call TutorialController.nextStep");
+		Assert.Empty(game.monsterList);
+		Assert.Equal("OK!", tuto.tuto_btn.text);
+		Play.Do("call TutorialController.nextStep");
+		Assert.True(ObscuredPrefs.GetBool("tuto_play") && !tuto.tutoPanel.activeSelf);
+		// Round 2 stops the game for the "play2" tutorial; its end gives the speed back.
+		Until(() => tuto.tutoPanel.activeSelf, 30f);
+		Assert.Equal((0f, "The buttons below change the game speed, auto skill and more."), (Time.timeScale, tuto.tuto_describe.text));
+		Play.Do("call TutorialController.nextStep", "call TutorialController.nextStep");
+		Assert.True(ObscuredPrefs.GetBool("tuto_play2"));
+		Assert.Equal(1f, Time.timeScale);
+		// The hero's fifth level brings the "skill" tutorial, which stops the game until stepped through.
+		Until(() => tuto.tutoPanel.activeSelf, 30f);
+		Assert.Equal((5, 0f, "Your hero learned a skill! Skill buttons appear at the bottom."), (game.heroList[0].getLevel(), Time.timeScale, tuto.tuto_describe.text));
+		Play.Do("call TutorialController.nextStep", "call TutorialController.nextStep");
+		Assert.True(ObscuredPrefs.GetBool("tuto_skill"));
+		Assert.Equal(1f, Time.timeScale);
+		Play.NoErrors();
+	}
 }
