@@ -308,4 +308,29 @@ public class SkillTests
 		Assert.Equal(1f, Time.timeScale);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void AutoSkillCastsOnceAMonsterIsInRange()
+	{
+		GameController game = Enter(1, 1, 3300, new[] { "noob_magition" }, () => ObscuredPrefs.SetBool("autoskill", true));
+		// With auto skill on, ten seconds in, FireBall flies from the mage's attack spot at the nearest monster in
+		// its range, without a touch, and its button cools down.
+		Until(() => Host.Live(typeof(ShootSkill)).Any(s => s.gameObject.activeInHierarchy), 25f);
+		Assert.False(game.myCanvs.herosSkill[0].enabled);
+		Assert.False(HeroSkillControl.onShoot && game.heroList[0].mSkills.skillRange.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void FlameBurnsBetweenItsOwnBounds()
+	{
+		GameController game = Enter(0, 1, 0, new[] { "noob_knight" });
+		MonsterControl slime = Spawn(game, "slime", new Vector3(0f, -1.4f, 0));
+		var flame = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("HeroSkill/Flame"), slime.transform.position, Quaternion.identity);
+		flame.GetComponent<FieldSkill>().setInfo("Flame", "Field", 10, 30, 4f, 0f, 1f);
+		Play.Wait(0.1f);
+		MonsterDamaged burning = slime.GetComponent<MonsterDamaged>();
+		Assert.Equal((10, 30, "Field"), (burning.minatk, burning.maxatk, burning.Tag));
+		Play.NoErrors();
+	}
 }
