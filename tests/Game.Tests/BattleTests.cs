@@ -9,7 +9,8 @@ using Xunit;
 
 public class BattleTests
 {
-	/// <summary>A fresh start to the title, then the party (hero_1.. records with ongame, as the stage screen saves them) and the
+	/// <summary>A fresh start to the title, then the party (hero_1.. records with ongame, as the stage screen saves them;
+	/// "Type/id" or a Normal hero's id) and the
 	/// stage entered as the stage screen enters it: nowGameLv, stage, isdungeon, tutorials done.</summary>
 	internal static GameController Enter(int game, int stage, int exp, Action prefs, params string[] heroes)
 	{
@@ -19,7 +20,8 @@ public class BattleTests
 		var records = new GameObject("records").AddComponent<MyHeroes>();
 		for (int i = 0; i < heroes.Length; i++)
 		{
-			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = heroes[i], type = "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
+			string[] hero = heroes[i].Split('/');
+			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = hero[hero.Length - 1], type = hero.Length > 1 ? hero[0] : "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
 			records.Save("hero_" + (i + 1), i);
 		}
 		UnityEngine.Object.Destroy(records.gameObject);
