@@ -29,7 +29,7 @@ public static partial class Scenes
 		Build.Hidden("title_eng", canvas.transform);
 		Build.Hidden("title_jp", canvas.transform);
 		begin.Set("title_kr", Host.Named("title_kr")).Set("title_eng", Host.Named("title_eng")).Set("title_jp", Host.Named("title_jp"));
-		string[][] games = { new[] { "slime", "goblin", "mid_orc" }, new[] { "skeleton", "zombie" }, new[] { "bat", "boss_grimac" } };
+		string[][] games = { new[] { "slime", "mushroom", "snail" }, new[] { "skeleton", "zombie", "ghost" }, new[] { "orc", "farmerorc", "boss_balensa" } };
 		for (int g = 0; g < 3; g++)
 		{
 			var list = new System.Collections.Generic.List<GameObject>();

@@ -300,12 +300,15 @@ namespace UnityEngine
 		internal static bool IsInvoking(MonoBehaviour owner, string name) { return timers.Any(t => t.owner == (object)owner && (name == null || t.name == name)); }
 
 		// ---- scenes ----
-		internal static AsyncOperation RequestScene(string name)
+		internal static AsyncOperation RequestScene(string name, bool async)
 		{
 			pendingScene = name;
 			pendingOp = new AsyncOperation();
+			pendingFrames = async ? 1 : 0;
 			return pendingOp;
 		}
+		// An async load takes one more frame than a plain one, as Unity's loads in the background do.
+		static int pendingFrames;
 
 		/// <summary>Loads a scene now: destroys every object not kept with DontDestroyOnLoad and asks the host to build it.</summary>
 		public static void LoadScene(string name)
@@ -356,7 +359,7 @@ namespace UnityEngine
 				DestroyNow(d.Key);
 			}
 			if (frame % 60 == 0) { objects.RemoveAll(o => o.destroyed); scripts.RemoveAll(s => s.destroyed); }
-			if (pendingScene != null) LoadScene(pendingScene);
+			if (pendingScene != null && pendingFrames-- <= 0) LoadScene(pendingScene);
 			PlayerPrefs.Flush();
 			FrameEnded?.Invoke();
 		}

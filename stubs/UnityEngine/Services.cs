@@ -295,13 +295,13 @@ namespace UnityEngine.SceneManagement
 	}
 	public enum LoadSceneMode { Single, Additive }
 
-	/// <summary>Loads happen at the end of the frame: every object not kept is destroyed, then the host builds the scene.</summary>
+	/// <summary>Loads happen at the end of the frame (an async one a frame later): every object not kept is destroyed, then the host builds the scene.</summary>
 	public static class SceneManager
 	{
-		public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestScene(sceneName); }
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestScene(sceneName); }
+		public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName, false); }
+		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, false); }
+		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestScene(sceneName, true); }
+		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestScene(sceneName, true); }
 		public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
 	}
 }
