@@ -71,6 +71,8 @@ namespace UnityEngine
 			Time.Reset();
 			Input.touches.Clear();
 			Resources.Forget();
+			Animator.live.Clear();
+			Collider2D.all.Clear();
 		}
 		static void DestroyQuiet(GameObject go)
 		{
