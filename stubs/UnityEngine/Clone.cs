@@ -79,6 +79,11 @@ namespace UnityEngine
 				object v = Remap(f.GetValue(from), map);
 				if (v != Skip) f.SetValue(to, v);
 			}
+			// Events (Button.onClick, ...) keep their own instance; their inspector-set listeners are copied.
+			for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType) && f.GetValue(from) is Events.UnityEventBase e && f.GetValue(to) is Events.UnityEventBase copy)
+						copy.CopyListeners(e, o => map.TryGetValue(o, out Object m) ? m : o);
 		}
 
 		// What Unity doesn't serialize (dictionaries, plain classes): the clone keeps its own initial value.

@@ -12,6 +12,15 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		public int GetPersistentEventCount() { return 0; }
+		/// <summary>Instantiate: the listeners set on an object (as in the inspector) go to the copy, each aimed at
+		/// remap(its target); listeners without an Object target (lambdas added at run time) are not copied.</summary>
+		internal abstract void CopyListeners(UnityEventBase from, Func<Object, Object> remap);
+		internal static List<D> Copied<D>(List<D> from, Func<Object, Object> remap) where D : Delegate
+		{
+			var list = new List<D>();
+			foreach (D d in from) if (d.Target is Object o) list.Add((D)Delegate.CreateDelegate(typeof(D), remap(o), d.Method));
+			return list;
+		}
 	}
 
 	public class UnityEvent : UnityEventBase
@@ -21,6 +30,7 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
+		internal override void CopyListeners(UnityEventBase from, Func<Object, Object> remap) { listeners.AddRange(Copied(((UnityEvent)from).listeners, remap)); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
@@ -30,6 +40,7 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
+		internal override void CopyListeners(UnityEventBase from, Func<Object, Object> remap) { listeners.AddRange(Copied(((UnityEvent<T0>)from).listeners, remap)); }
 	}
 }
 
