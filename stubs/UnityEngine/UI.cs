@@ -12,35 +12,37 @@ namespace UnityEngine.Events
 	public abstract class UnityEventBase
 	{
 		public int GetPersistentEventCount() { return 0; }
-		/// <summary>Instantiate: the listeners set on an object (as in the inspector) go to the copy, each aimed at
-		/// remap(its target); listeners without an Object target (lambdas added at run time) are not copied.</summary>
-		internal abstract void CopyListeners(UnityEventBase from, Func<Object, Object> remap);
-		internal static List<D> Copied<D>(List<D> from, Func<Object, Object> remap) where D : Delegate
+		/// <summary>Listeners added while a scene or prefab is built: what the inspector would hold (persistent calls).</summary>
+		internal readonly List<Delegate> persistent = new List<Delegate>();
+		internal void Added(Delegate call) { if (Engine.deferring || Engine.buildingAsset) persistent.Add(call); }
+		/// <summary>Instantiate: the persistent listeners with an Object target go to the copy, aimed at remap(target);
+		/// listeners added at run time are not copied, as in Unity.</summary>
+		internal void CopyListeners(UnityEventBase from, Func<Object, Object> remap)
 		{
-			var list = new List<D>();
-			foreach (D d in from) if (d.Target is Object o) list.Add((D)Delegate.CreateDelegate(typeof(D), remap(o), d.Method));
-			return list;
+			foreach (Delegate d in from.persistent)
+				if (d.Target is Object o) Add(Delegate.CreateDelegate(d.GetType(), remap(o), d.Method));
 		}
+		internal abstract void Add(Delegate call);
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
-		public void AddListener(UnityAction call) { listeners.Add(call); }
+		public void AddListener(UnityAction call) { listeners.Add(call); Added(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-		internal override void CopyListeners(UnityEventBase from, Func<Object, Object> remap) { listeners.AddRange(Copied(((UnityEvent)from).listeners, remap)); }
+		internal override void Add(Delegate call) { listeners.Add((UnityAction)call); persistent.Add(call); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); Added(call); }
 		public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg); }
-		internal override void CopyListeners(UnityEventBase from, Func<Object, Object> remap) { listeners.AddRange(Copied(((UnityEvent<T0>)from).listeners, remap)); }
+		internal override void Add(Delegate call) { listeners.Add((UnityAction<T0>)call); persistent.Add(call); }
 	}
 }
 

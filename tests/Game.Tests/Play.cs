@@ -21,6 +21,7 @@ public static class Play
 		Lines.Clear();
 		Engine.Output = Lines.Add;
 		Application.persistentDataPath = dir;
+		GameMapController.playing = false; // a static the map keeps across scene loads: a new program starts it false
 		if (prefs != null) { prefs(); PlayerPrefs.Flush(); }
 		Host.Start(dir, seed);
 		return dir;
