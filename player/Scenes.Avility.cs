@@ -86,6 +86,7 @@ public static partial class Prefabs
 	static GameObject EndingHero(string path)
 	{
 		string id = path.Substring(path.LastIndexOf('/') + 1);
+		Wiring.Leave.Add("FindEnemy.target");
 		var go = new GameObject(id);
 		go.AddComponent<SpriteRenderer>().sprite = new Sprite(id);
 		Animator animator = go.AddComponent<Animator>();
