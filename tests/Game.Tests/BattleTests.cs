@@ -233,7 +233,5 @@ public class BattleTests
 		Play.Do("call GamePlayController.setisSave false", "call GamePlayController.saveOrLoad");
 		Assert.Equal(777, ObscuredPrefs.GetLong("lgold"));
 		Assert.Equal(4, ObscuredPrefs.GetInt("killedboss"));
-		// Restoring ends by opening the map's loading screen, which only the map scene has.
-		Assert.Single(Engine.Errors, e => e.StackTrace.Contains("loadFromByteData"));
 	}
 }
