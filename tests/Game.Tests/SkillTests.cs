@@ -1,0 +1,189 @@
+// Skills in the battle ("playgame"): hero skills and passives, bosses, special monsters, drops and tutorials,
+// driven as the player does: skill buttons, touches on the field, waiting.
+using System;
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class SkillTests
+{
+	/// <summary>A fresh start, the given heroes (hero_1..) with that much exp in the party, then the stage entered
+	/// as the stage screen would, the battle tutorials done; then the test's own prefs.</summary>
+	public static GameController Enter(int game, int stage, int exp, string[] heroes, Action prefs = null)
+	{
+		Play.Fresh();
+		Play.Wait(0.1f);
+		var records = new GameObject("records").AddComponent<MyHeroes>();
+		for (int i = 0; i < heroes.Length; i++)
+		{
+			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = heroes[i], type = "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
+			records.Save("hero_" + (i + 1), i);
+		}
+		UnityEngine.Object.Destroy(records.gameObject);
+		foreach (string t in new[] { "tuto_play", "tuto_play2", "tuto_skill" }) ObscuredPrefs.SetBool(t, true);
+		ObscuredPrefs.SetInt("heroCount", heroes.Length);
+		// Heroes stand where the player dragged them: along the top of the monsters' walk.
+		for (int i = 0; i < 4; i++) ObscuredPrefs.SetVector3("heropos" + i, new Vector3(-1f + 0.7f * i, 1.2f, 0f));
+		ObscuredPrefs.SetInt("nowGameLv", game);
+		ObscuredPrefs.SetInt("stage", stage);
+		ObscuredPrefs.SetBool("isdungeon", game == 5);
+		prefs?.Invoke();
+		Engine.LoadScene("playgame");
+		Play.Wait(0.1f);
+		return Play.Get<GameController>();
+	}
+
+	/// <summary>Plays frames until the condition holds, at most the given seconds.</summary>
+	static void Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 30 && !done(); i++) Engine.Frame();
+		Assert.True(done());
+	}
+
+	/// <summary>A touch on the field at a world point (the main camera looks at the origin, 10 units high).</summary>
+	static void TouchAt(Vector3 world)
+	{
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
+		Play.Do(FormattableString.Invariant($"touch {screen.x} {screen.y}"));
+	}
+
+	static MonsterControl Near(GameController game, Vector3 at, float range)
+	{
+		return game.monsterList.FirstOrDefault(m => m.getHp() > 0 && Vector2.Distance(m.transform.position, at) < range);
+	}
+
+	[Fact]
+	public void HeroesCastShootFieldAndBuffSkillsFromTheirButtons()
+	{
+		GameController game = Enter(1, 1, 3300, new[] { "noob_knight", "noob_magition" });
+		HeroControl knight = game.heroList[0], mage = game.heroList[1];
+		// Level 12 heroes: skills every 5 levels are at level 2, every 10 at level 1; the buttons show the values
+		// of XML/HeroSkill grown by XML/HeroSkillLevelUp (PushiRo: 30-45 + 3-4 x 2, cooldown 8 - 0.2).
+		SkillInfo push = game.myCanvs.herosSkill[0].GetComponent<SkillInfo>();
+		Assert.Equal(("PushiRo", 2, 36, 53, 7.8f), (push.skillName, push.skillLv, push.minAtk, push.maxAtk, (float)Math.Round(push.skillCool, 2)));
+		Play.Do("down SkillInfo#1", "wait 1.1");
+		Assert.True(push.desCribe.activeSelf);
+		Play.Do("up SkillInfo#1", "wait 0.2");
+		Assert.False(push.desCribe.activeSelf);
+
+		// Buff: LionRage raises the knight's attack while it lasts.
+		Play.Do("call HeroSkillControl#1.HeroSkillButton2", "wait 0.1");
+		Assert.Equal(20f, (float)knight.atkPercent);
+		Assert.False(game.myCanvs.herosSkill[1].enabled);
+
+		// Field: Flame burns the monsters that walk into it around the mage.
+		MonsterControl burnt = null;
+		Until(() => (burnt = Near(game, mage.transform.position, 2.1f)) != null, 20f);
+		long before = burnt.getHp();
+		Play.Do("call HeroSkillControl#2.HeroSkillButton2", "wait 0.1");
+		FieldSkill flame = Host.Live(typeof(FieldSkill)).Cast<FieldSkill>().Single(f => f.gameObject.activeInHierarchy);
+		Assert.Equal(("Flame", "Field", 2f), (flame.mName, flame.tag, flame.range));
+		Assert.Equal(flame.maxatk, burnt.GetComponent<MonsterDamaged>().maxatk);
+
+		// Shoot: the button starts aiming, a touch within range fires PushiRo at that point; it stuns what it hits.
+		MonsterControl target = null;
+		Until(() => (target = Near(game, knight.transform.position, 2.2f)) != null, 20f);
+		Play.Do("call HeroSkillControl#1.HeroSkillButton1");
+		Assert.True(HeroSkillControl.onShoot && knight.mSkills.skillRange.activeSelf);
+		long hp = target.getHp();
+		TouchAt(target.transform.position);
+		ShootSkill shot = Host.Live(typeof(ShootSkill)).Cast<ShootSkill>().Single(s => s.gameObject.activeInHierarchy);
+		Assert.Equal(("PushiRo", "Shoot_Splash", 36, 53), (shot.skillName, shot.tag, shot.minatk, shot.maxatk));
+		Play.Wait(0.5f);
+		Assert.True(target.getHp() < hp && target.GetComponent<MonsterDamaged>().isStun);
+
+		// The cooldown fills the button back up, and the button comes back half a second early.
+		Image button = game.myCanvs.herosSkill[0].GetComponent<Image>();
+		Assert.False(game.myCanvs.herosSkill[0].enabled);
+		Assert.InRange(button.fillAmount, 0.01f, 0.2f);
+		Play.Wait(7.3f);
+		Assert.True(game.myCanvs.herosSkill[0].enabled);
+		foreach (var e in Engine.Errors) Console.WriteLine(e.ToString().Split("\n")[0] + " @ " + e.StackTrace?.Split("\n")[0]);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void PassivesActAtStartAndOnAttack()
+	{
+		GameController game = Enter(1, 1, 3300, new[] { "noob_knight", "noob_magition", "ddongcat", "noob_archer" });
+		HeroControl knight = game.heroList[0], archer = game.heroList[3];
+		// At start the archer's CriticalPassive (a stat passive) adds 5% attack and 5 + 0.2 x level critical chance.
+		Assert.Equal(51 + (int)(51 * 0.05f), archer.getAtk());
+		Assert.Equal(11.65f + 7.4f, archer.getCriticalChance(), 3);
+		// On attack: the mage's fire burns and the cat's slow slows (26% at level 12) what they hit, each with its
+		// mark (Attack_Passive/FireAttack, SlowAttack); each knight hit moves a point of its passive into its attack.
+		MonsterControl hit = null;
+		Until(() => (hit = game.monsterList.FirstOrDefault(m => m.transform.Find("FireAttack(Clone)") && m.transform.Find("SlowAttack(Clone)"))) != null, 10f);
+		Assert.True(hit.GetComponent<MonsterDamaged>().passiveFireAttack);
+		Assert.Equal(0.8f * 0.74f, hit.getMoveSpeed(), 3);
+		Until(() => knight.atkPercent >= 2, 15f);
+		Assert.Equal(22, knight.mPassive.getAtk() + (int)(float)knight.atkPercent);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void BossStageIsFoughtToTheBossDeath()
+	{
+		GameController game = Enter(0, 10, 9500, new[] { "noob_knight", "noob_magition", "noob_archer" }, () => ObscuredPrefs.SetInt("gamespeed", 3));
+		// A boss stage opens with the boss warning instead of the countdown; the boss comes with the last round.
+		Assert.True(game.bossSpawnEff.activeSelf && !game.myCanvs.timePanel.activeSelf);
+		MonsterControl boss = null;
+		Until(() => (boss = game.monsterList.FirstOrDefault(m => m.type == "boss")) != null, 30f);
+		Assert.Equal("boss_grimac", boss.id);
+		Assert.True(game.bossApeaer.activeSelf && !game.bossSpawnEff.activeSelf);
+		BossControl control = boss.GetComponent<BossControl>();
+		BossSkillControl skills = boss.GetComponent<BossSkillControl>();
+
+		// The boss hits back (BossControl), and at half health grimac rages: triple attack, its aura, its rage swing.
+		int heroHp = game.heroList.Sum(h => h.getHp());
+		Until(() => skills.SkillEffect[0].activeSelf, 20f);
+		Assert.Equal(("skill1_attack", 30, 60), (control.attackAnim, boss.getMinAtk(), boss.getMaxAtk()));
+		Assert.True(game.heroList.Sum(h => h.getHp()) < heroHp);
+		// The boss panel follows its health.
+		Assert.Equal(boss.getHp().ToString("N0"), game.bossInfo.hpTxt.text);
+		Assert.Equal((float)boss.getHp() / boss.getInitHp(), game.bossInfo.hpBar.fillAmount, 3);
+
+		// Its death pays its gold (455 of the stage and 20 of the monster) and counts a boss; the stage clears.
+		long gold = game.gold;
+		for (int i = 0; i < 600 && !boss.isDead; i++) { gold = game.gold; Engine.Frame(); }
+		Assert.Equal(gold + 475, (long)game.gold);
+		Assert.Equal(("0", 1), (game.bossInfo.hpTxt.text, game.killedBoss));
+		Until(() => game.stageClearDialog.gameObject.activeSelf, 5f);
+		Play.NoErrors();
+	}
+
+	/// <summary>A boss put on the field as GameController.spawnMonster puts one, with its data.</summary>
+	static MonsterControl SpawnBoss(GameController game, string id, Vector3 at)
+	{
+		GameObject go = ObjectPool.Instantiate("Monster/" + id, id, game.inintMobsObj, at);
+		MonsterControl boss = go.GetComponent<MonsterControl>();
+		GameController.MonsterStatus s = XmlLoader._MonsterLoadByXml(id);
+		boss.setHp(s.hp); boss.setInitHp(s.hp); boss.setArmor(s.armor);
+		boss.setMinAtk(s.minAtk); boss.setMaxAtk(s.maxAtk); boss.setAtkRange(s.atkRange); boss.setAtkSpeed(s.atkSpeed);
+		game.monsterList.Add(boss);
+		return boss;
+	}
+
+	[Fact]
+	public void BossSkillsCastTheirPrefabsAndSummons()
+	{
+		GameController game = Enter(0, 1, 0, new[] { "noob_knight", "noob_magition" }, () => ObscuredPrefs.SetInt("gamespeed", 3));
+		XmlLoader.setLoadFrom("XML/Monster");
+		MonsterControl skeleton = SpawnBoss(game, "boss_skeleton", new Vector3(2.2f, -1.4f, 0));
+		MonsterControl child = SpawnBoss(game, "boss_satanchild", new Vector3(-2.2f, -1.4f, 0));
+		skeleton.GetComponent<BossSkillControl>().skillTime[0] = 1;
+		Play.Wait(0.1f);
+		// The enraged satan child's orb (level 2) doubles both its damages; released, it flies at a hero and fells it
+		// (the bosses walk the bottom of the field, out of their own reach).
+		child.GetComponent<BossSkillControl>().StartCoroutine("satanObe", 2);
+		Play.Wait(0.1f);
+		BossSkills orb = Host.Live(typeof(BossSkills)).Cast<BossSkills>().Single(b => b.skillName == "satanObe");
+		Assert.Equal((3000, 5000), (orb.MinDmg, orb.MaxDmg));
+		// The skeleton king calls ten skeletons (its first summon) after its five-second cast.
+		Until(() => game.monsterList.Count(m => m.id == "skeleton") == 10, 10f);
+		Until(() => game.heroList.Any(h => h.isDead), 5f);
+		Play.NoErrors();
+	}
+}
