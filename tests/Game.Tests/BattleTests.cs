@@ -86,13 +86,7 @@ public class BattleTests
 		Play.Do("call GameController.exitBtn false");
 		Play.Until("loading", 1);
 		Assert.Equal("gamemap", LoadingController.sceneName);
-		Assert.DoesNotContain(Engine.Errors, e => !e.StackTrace.Contains("HeroSkill") && !e.StackTrace.Contains("setPassiveEffect"));
-	}
-
-	/// <summary>Errors other than the ones of parts this branch lacks (hero skill and passive effect prefabs).</summary>
-	internal static void NoOtherErrors()
-	{
-		Assert.DoesNotContain(Engine.Errors, e => !e.StackTrace.Contains("HeroSkill") && !e.StackTrace.Contains("setPassiveEffect"));
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -126,13 +120,13 @@ public class BattleTests
 		Play.Wait(0.1f);
 		Assert.Equal(1, Play.Get<GameController>().stage_index);
 		Assert.False(Play.Get<GameController>().gameOverDialog.activeSelf);
-		NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
 	public void SpeedAutoSkillIcemanSleepPauseAndSelectionDoWhatTheySay()
 	{
-		GameController game = Enter(0, 1, 0, null, "noob_knight", "noob_magition");
+		GameController game = Enter(0, 1, 5000, null, "noob_knight", "noob_magition");
 		// Speeds 4 and 5 need VIP or the ad unlock; a locked one falls back to 1.
 		Play.Do("call GameSpeedControl.setTimeSpeed 4");
 		Assert.Equal(1f, Time.timeScale);
@@ -154,6 +148,8 @@ public class BattleTests
 		Assert.True(ObscuredPrefs.GetBool("autoskill") && AutoSkillController.instance.isAuto);
 		Assert.True(game.myCanvs.autoskillOnOff[0].activeSelf);
 		Assert.True(ObscuredPrefs.GetBool("icemanon") && game.myCanvs.icemanOnOff[0].activeSelf);
+		// Auto skill casts the heroes' skills (their first skills, of level 2 at this exp) once monsters come.
+		Until(() => game.heroList.All(h => h.mSkills.skillCoolLeftTime[0] > 0), 10);
 		Play.Do("call GameController.setAutoByBtn", "call GameController.setIcemanBtn");
 		Assert.False(AutoSkillController.instance.isAuto || ObscuredPrefs.GetBool("icemanon"));
 		Assert.True(game.myCanvs.icemanOnOff[1].activeSelf);
@@ -188,7 +184,7 @@ public class BattleTests
 		Assert.Same(mob, FindEnemy.mainTarget);
 		Assert.True(game.monsterInfo.gameObject.activeSelf);
 		Assert.Equal("LV.1", game.monsterInfo.level.text);
-		NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -211,7 +207,7 @@ public class BattleTests
 		Play.Until("playgame", 10);
 		Play.Wait(0.1f);
 		Assert.Equal(1, Play.Get<GameController>().stage_index);
-		NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]

@@ -54,7 +54,7 @@ public class DungeonTests
 		Play.Do("call DungeonClearController.tryLegendSummon false");
 		Assert.Equal(gold - 10000000, ObscuredPrefs.GetLong("lgold"));
 		Assert.Equal("No legend hero this time...", floor.heroName.text);
-		BattleTests.NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -92,7 +92,7 @@ public class DungeonTests
 		Play.Do("call DungeonClearController.tryLegendSummon true");
 		Assert.Equal(cristal, (long)game.cristal);
 		Assert.True(floor.crystalPanel.activeSelf);
-		BattleTests.NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -124,6 +124,6 @@ public class DungeonTests
 		Assert.False(ObscuredPrefs.GetBool("isdungeon"));
 		Play.Until("loading", 1);
 		Assert.Equal("gamemap", LoadingController.sceneName);
-		BattleTests.NoOtherErrors();
+		Play.NoErrors();
 	}
 }
