@@ -114,6 +114,7 @@ public static class Host
 			if (!down && c is IPointerUpHandler u) u.OnPointerUp(data);
 		}
 		go.SendMessage(down ? "OnMouseDown" : "OnMouseUp");
+		Engine.MouseHeld = down ? go : null;
 	}
 
 	/// <summary>One touch at a screen point: it begins in one frame and ends in the next.</summary>

@@ -464,10 +464,10 @@ public class StageController : MonoBehaviour
 							PrefHeroList [j] = changeHeroData (j, i, true); 
 							heroBoxList [j].GetComponent<StageBoxController> ().onGamePanel.SetActive (true);
 							noDuplication = false;
-							onGameHeroes -= 1;
 							break;
 						}
 					}
+					onGameHeroes -= 1;
 				}
 			}
 
@@ -502,11 +502,11 @@ public class StageController : MonoBehaviour
             }
             else
             {
+                removeOngameHero(idx);
 				if (onGameHeroes == 0)
 				{
 					setNoOneInparty ();
 				}
-                removeOngameHero(idx);
 				Save();
             }
         }
@@ -741,7 +741,7 @@ public class StageController : MonoBehaviour
     {
 		if (mHero.level == maxLv)
 		{
-			mHero.stat.target += mHero.upStat.atk;
+			mHero.stat.target += mHero.upStat.target;
 		}
 
         // Adds level - 1 steps of growth, and only when that count is above 1. Attack speed is

@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static Action<string> Output = Console.WriteLine;
 		public static event Action FrameEnded;
+		/// <summary>The object a press (OnMouseDown) is holding: it gets OnMouseDrag each frame until the release.</summary>
+		public static GameObject MouseHeld;
 
 		internal static bool buildingAsset;
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -70,6 +72,7 @@ namespace UnityEngine
 			pendingScene = null; pendingOp = null; activeScene = ""; frame = 0; Errors.Clear();
 			Time.Reset();
 			Input.touches.Clear();
+			MouseHeld = null;
 			Resources.Forget();
 		}
 		static void DestroyQuiet(GameObject go)
@@ -336,6 +339,7 @@ namespace UnityEngine
 				s.started = true;
 				Message(s, "Start");
 			}
+			if (MouseHeld && MouseHeld.activeInHierarchy) Send(MouseHeld, "OnMouseDrag", null, false);
 			foreach (MonoBehaviour s in Snapshot()) if (Runs(s)) Message(s, "Update");
 			foreach (Coroutine c in routines.ToList()) if (!c.done && Ready(c)) Advance(c);
 			double now = Time.timeD;
