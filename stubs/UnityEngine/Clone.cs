@@ -80,17 +80,6 @@ namespace UnityEngine
 				object v = Remap(f.GetValue(from), map);
 				if (v != Skip) f.SetValue(to, v);
 			}
-			if (from is Component)
-				foreach (FieldInfo f in Events(from.GetType()))
-					if (f.GetValue(from) is Events.UnityEvent e && f.GetValue(to) is Events.UnityEvent n)
-						e.CopyPersistent(n, o => Remap(o, map));
-		}
-
-		static IEnumerable<FieldInfo> Events(Type type)
-		{
-			for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (typeof(Events.UnityEvent).IsAssignableFrom(f.FieldType)) yield return f;
 		}
 
 		// What Unity doesn't serialize (dictionaries, plain classes): the clone keeps its own initial value.

@@ -17,23 +17,10 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		readonly List<UnityAction> listeners = new List<UnityAction>();
-		// Listeners given while a prefab is built stand for the ones set in its inspector: Instantiate copies them.
-		readonly List<UnityAction> persistent = new List<UnityAction>();
-		public void AddListener(UnityAction call) { listeners.Add(call); if (Engine.buildingAsset) persistent.Add(call); }
+		public void AddListener(UnityAction call) { listeners.Add(call); }
 		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
 		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
-		/// <summary>Gives a clone's event the persistent listeners, each aimed at the clone's part that stands for its target.</summary>
-		internal void CopyPersistent(UnityEvent to, Func<object, object> remap)
-		{
-			foreach (UnityAction a in persistent)
-			{
-				object target = a.Target is Object ? remap(a.Target) : a.Target;
-				UnityAction c = target == a.Target ? a : (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), target, a.Method);
-				to.listeners.Add(c);
-				to.persistent.Add(c);
-			}
-		}
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
