@@ -99,7 +99,7 @@ public class DungeonItemController : MonoBehaviour
             return;
         }
         HeroShopController.instance.addCristal (-needCry);
-        if (HeroShopController.instance.getCristal () - needCry < needCry) {
+        if (HeroShopController.instance.getCristal () < needCry) {
             for (int i = 0; i < cryBtns.Count; i++) {
                 cryBtns [i].interactable = false;
                 adBtns [i].interactable = false;
