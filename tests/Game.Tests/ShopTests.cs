@@ -16,13 +16,15 @@ public class ShopTests
 	static readonly string[] Starters = { "noob_knight", "noob_magition", "noob_archer", "noob_healer", "ddongcat", "theif", "chemist" };
 	static readonly string[] EpicsAndUniques = { "kingoldlin", "jhawk", "stargazer", "liana", "ulmas", "siegearcher" };
 
-	/// <summary>First launch, then the shop entered with these prefs (tutorials done unless tuto is true).</summary>
+	/// <summary>First launch to the title (which keeps the loading tips), then the shop entered with these prefs
+	/// (tutorials done unless tuto is true).</summary>
 	static HeroShopController Enter(Action prefs = null, bool tuto = false)
 	{
 		Advertisement.ready = true;
 		Advertisement.result = ShowResult.Finished;
 		Play.Fresh();
-		Play.Wait(0.5f);
+		Play.Until("begin", 3f);
+		Play.Wait(0.1f);
 		if (!tuto) { ObscuredPrefs.SetBool("tuto_shop0", true); ObscuredPrefs.SetBool("tuto_shop1", true); }
 		prefs?.Invoke();
 		Engine.LoadScene("shop");
@@ -308,9 +310,9 @@ public class ShopTests
 		Play.Do("call HeroShopController.exitBtn");
 		Assert.False(shop.returnExitBtn.interactable);
 		Assert.Equal(8, ObscuredPrefs.GetInt("heroCount"));
-		Engine.Frame();
-		Assert.Equal("loading", Play.Scene);
 		Assert.Equal("gamemap", LoadingController.sceneName);
+		Play.Until("gamemap", 2f);
+		Play.Wait(0.5f);
 		Play.NoErrors();
 	}
 }
