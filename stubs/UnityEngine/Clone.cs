@@ -44,6 +44,7 @@ namespace UnityEngine
 				if (c is Transform || c.destroyed) continue;
 				var n = (Component)Activator.CreateInstance(c.GetType());
 				go.Attach(n);
+				if (c is Behaviour off && !off.enabled) ((Behaviour)n).enabled = false;   // a component the prefab holds disabled stays so
 				map[c] = n;
 			}
 			foreach (Transform child in st.children)
