@@ -1,7 +1,7 @@
 // Scene builder for "myheroes" (the hero collection: list, filter and sort, a hero's detail, equipment and the
 // over-level up) and the prefabs only it loads: myHero_HeroBox (one hero's box) and myHero_ItemBox (one inventory
 // box).
-using CodeStage.AntiCheat.ObscuredTypes;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,7 +26,9 @@ public static partial class Scenes
 		heroes.Set("legendTabBtn", Build.Hidden("legendTabBtn", canvas.transform));
 
 		TutorialController tuto = Build.Obj<TutorialController>("TutorialController", canvas);
-		tuto.Set("tutoBg", Build.Hidden("tutoBg", tuto.transform)).Set("tutoPanel", Build.Hidden("tutoPanel", tuto.transform));
+		GameObject tutoPanel = Build.Hidden("tutoPanel", tuto.transform);
+		tuto.Set("tutoBg", Build.Hidden("tutoBg", tuto.transform)).Set("tutoPanel", tutoPanel)
+			.Set("tuto_describe", Build.Text("tuto_describe", tutoPanel.transform)).Set("tuto_btn", Build.Text("tuto_btn", tutoPanel.transform));
 		tuto.Set("pointObj", Build.Hidden("pointObj", tuto.transform).MakeRect());
 		// the two tab rows the heroes tutorial locks and frees again (enableBtns 0 and 1)
 		tuto.Length("interactibles", 2);
@@ -68,7 +70,12 @@ public static partial class Scenes
 		detail.Set("equiped", equiped);
 		heroes.Set("itemContents", Build.Obj("itemContents", itemPanel).MakeRect());
 		ItemDetailController itemDetail = Build.Obj<ItemDetailController>("itemDetail", itemPanel);
-		itemDetail.Length("infoList", 11).Length("setinfoList", 11);
+		// each stat row holds its text, so a hidden row hides its value (the order is the one setItemDetail indexes)
+		string[] stats = { "dmg", "atkSpeed", "atkRange", "critRate", "critChance", "armor", "hp", "moveSpeed", "Cooltime", "magicDmg", "stun" };
+		string[] setStats = { "setDmg", "setMagicDmg", "setArmor", "setHp", "setAtkSpeed", "setAtkRange", "setCritRate", "setCritChance", "setMoveSpeed", "setCooltime" };
+		itemDetail.Set("infoList", stats.Select(t => Row(itemDetail, t)).ToList());
+		itemDetail.Set("setinfoList", new[] { Build.Hidden("setTitle", itemDetail.transform) }.Concat(setStats.Select(t => Row(itemDetail, t))).ToList());
+		itemDetail.Set("itemGoldobj", Row(itemDetail, "itemGold")).Set("itemCriobj", Row(itemDetail, "itemCri"));
 		GameObject equipBtn = Build.Obj("equipBtn", itemDetail.transform);
 		equipBtn.AddComponent<Image>();
 		equipBtn.AddComponent<Button>().onClick.AddListener(itemDetail.equipItemFunction);
@@ -91,6 +98,14 @@ public static partial class Scenes
 		overoverBtn.AddComponent<Button>().onClick.AddListener(() => overlvPanel.SetActive(true));
 		detail.Set("overoverBtn", overoverBtn);
 		detail.Set("blockClick", Build.Hidden("blockClick", panel.transform));
+	}
+
+	/// <summary>A hidden row of the item detail with its value text, which goes in the field of the same name.</summary>
+	static GameObject Row(ItemDetailController detail, string text)
+	{
+		GameObject row = Build.Hidden(text + "Row", detail.transform);
+		detail.Set(text, Build.Text(text, row.transform));
+		return row;
 	}
 
 	static Button ImageButton(string name, GameObject parent)

@@ -120,6 +120,190 @@ public class MyHeroesTests
 	}
 
 	[Fact]
+	public void HeroDetailShowsPreviewStatsAndSkills()
+	{
+		MyHeroesController c = Enter();
+		HeroDetailController detail = c.heroDetailPanel.GetComponent<HeroDetailController>();
+		Box("noob_knight").showHeroDetail();
+		Assert.True(detail.gameObject.activeSelf);
+		Assert.Equal("Lv.1 Rookie Knight", detail.heroName.text);
+		Assert.True(detail.NormalName.activeSelf);
+		Assert.False(detail.EpicName.activeSelf);
+		Assert.Equal("20", detail.attackDmg.text);
+		Assert.Equal("16", detail.dps.text);
+		Assert.Equal("250", detail.hp.text);
+		Assert.Equal("150%", detail.criDamage.text);
+		Assert.True(detail.empty_weapon.enabled);
+		Assert.False(detail.weapon.enabled);
+		Assert.False(detail.blockClick.activeSelf);
+		Assert.False(detail.overoverBtn.activeSelf);
+		Play.Wait(0.1f);
+		GameObject preview = detail.heroObj;
+		Assert.Same(c.heroPosition, preview.transform.parent);
+		Assert.Null(preview.GetComponent<HeroControl>());
+		Assert.True(detail.skill.All(b => b.gameObject.activeSelf));
+		Assert.True(detail.passive.gameObject.activeSelf);
+		detail.setHeroSkillInfo(1);
+		Assert.Equal("Lv.1 Lion Heart", detail.skillName.text);
+		Assert.Equal((Color)new Color32(160, 160, 160, 255), detail.skill[1].GetComponent<Image>().color);
+		Assert.StartsWith("For 6s: attack +20%", detail.skillDescribe.skillDescribe.text);
+		detail.PassiveClick();
+		Assert.Equal("Lv.1 Battle Frenzy", detail.skillName.text);
+		Assert.Equal("-", detail.skillCool.text);
+		Assert.StartsWith("Each hit raises attack", detail.skillDescribe.skillDescribe.text);
+		detail.unHero();
+		Play.Wait(0.1f);
+		Assert.False(preview);
+		// a hero not owned opens with its detail blocked
+		Box("kingoldlin").showHeroDetail();
+		Assert.True(detail.blockClick.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void EquipAndTakeOffChangeTheRecordTheInventoryAndTheStats()
+	{
+		MyHeroesController c = Enter(() => SaveItems("woodSword", "ironSword"));
+		HeroDetailController detail = c.heroDetailPanel.GetComponent<HeroDetailController>();
+		ItemDetailController item = c.itemDetail;
+		Box("noob_knight").showHeroDetail();
+		Assert.False(TutorialController.instance.interactibles[0].interactable);
+		MyHeroesTabControl.instance.setSkillItemTab(1);
+		detail.clickItem(0);
+		c.selectItemTab(0);
+		Assert.False(detail.equiped.activeSelf);
+		c.itemBoxList.Single(b => b.name == "woodSword").GetComponent<MyHeroItemController>().showItemDetail(false);
+		Assert.Equal("Wooden Sword", item.itemName.text);
+		item.equipBtn.GetComponent<Button>().Press();
+		Assert.Equal("21", detail.attackDmg.text);
+		Assert.Equal("+ 5%", detail.addAtk.text);
+		Assert.Equal("woodSword", Box("noob_knight").weapon.name);
+		Assert.True(item.unEquipBtn.activeSelf);
+		// the heroes tutorial's step: 100 crystals, once, and the tabs free again
+		Assert.Equal(100L, ObscuredPrefs.GetLong("lcristal"));
+		Assert.True(ObscuredPrefs.GetBool("tuto_heroes"));
+		Assert.True(TutorialController.instance.interactibles[1].interactable);
+		Assert.Equal(0, c.item.getItemCnt("woodSword"));
+		Assert.False(c.itemBoxList.Single(b => b.name == "woodSword").activeSelf);
+		// another weapon puts the worn one back in the inventory
+		c.itemBoxList.Single(b => b.name == "ironSword").GetComponent<MyHeroItemController>().showItemDetail(false);
+		item.equipBtn.GetComponent<Button>().Press();
+		Assert.Equal(1, c.item.getItemCnt("woodSword"));
+		Assert.Equal(0, c.item.getItemCnt("ironSword"));
+		Assert.Equal("1", c.itemBoxList.Single(b => b.name == "woodSword").GetComponent<MyHeroItemController>().itemCnt.text);
+		Play.Wait(0.1f);
+		Reload();
+		c = MyHeroesController.instance;
+		Assert.Equal("ironSword", Box("noob_knight").weapon.name);
+		Assert.Equal("ironSword", c.PrefHeroList.Single(h => h.id == "noob_knight").weapon);
+		Assert.Equal(0, c.item.getItemCnt("ironSword"));
+		// take it off: the slot is empty again, the sword back in the inventory, the stats as before
+		detail = c.heroDetailPanel.GetComponent<HeroDetailController>();
+		Box("noob_knight").showHeroDetail();
+		MyHeroesTabControl.instance.setSkillItemTab(1);
+		detail.clickItem(0);
+		Assert.True(detail.equiped.activeSelf);
+		detail.equiped.GetComponent<Button>().Press();
+		c.itemDetail.unEquipBtn.GetComponent<Button>().Press();
+		Assert.Equal("20", detail.attackDmg.text);
+		Assert.Equal("", detail.addAtk.text);
+		Assert.Equal("0", Box("noob_knight").weapon.name);
+		Assert.Equal("0", c.PrefHeroList.Single(h => h.id == "noob_knight").weapon);
+		Assert.Equal(1, c.item.getItemCnt("ironSword"));
+		Assert.Contains(c.item.generateStringData(), ObscuredPrefs.GetString("Items"));
+		// a second woodSword equip pays nothing more
+		detail.clickItem(0);
+		c.itemBoxList.Single(b => b.name == "woodSword").GetComponent<MyHeroItemController>().showItemDetail(false);
+		c.itemDetail.equipBtn.GetComponent<Button>().Press();
+		Assert.Equal(100L, ObscuredPrefs.GetLong("lcristal"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void OverLevelUpIsRefusedWithoutScrollsThenBought()
+	{
+		MyHeroesController c = Enter(() =>
+		{
+			ObscuredPrefs.SetBool("dungeon_open", true);
+			SaveHero(1, "noob_knight", "Normal", 1000000, 0);
+			ObscuredPrefs.SetInt("noob_knight_overLv", 60);
+			ObscuredPrefs.SetLong("lgold", 5000000);
+			ObscuredPrefs.SetLong("lcristal", 1000);
+		});
+		HeroDetailController detail = c.heroDetailPanel.GetComponent<HeroDetailController>();
+		HeroBoxController knight = Box("noob_knight");
+		Assert.Equal("Lv.100", knight.heroLevel.text);
+		knight.showHeroDetail();
+		Assert.True(detail.overoverBtn.activeSelf);
+		detail.overoverBtn.GetComponent<Button>().Press();
+		OverlvUpController up = Play.Get<OverlvUpController>();
+		Assert.Equal("1,000,000", up.needGold.text);
+		Assert.Equal("100", up.needCry.text);
+		Assert.Equal("1", up.needScroll.text);
+		Assert.Equal("Scrolls: 0", up.haveScroll.text);
+		Assert.False(up.upBtn.interactable);
+		up.upBtn.Press();
+		Assert.Equal(0, ObscuredPrefs.GetInt("noob_knight_overoverLv"));
+		Assert.Equal(5000000L, ObscuredPrefs.GetLong("lgold"));
+		// a scroll found later: the popup opened again lets it buy
+		ObscuredPrefs.SetInt("heroscroll", 1);
+		up.gameObject.SetActive(false);
+		detail.overoverBtn.GetComponent<Button>().Press();
+		Assert.True(up.upBtn.interactable);
+		int atk = knight.Calc_stat.atk, hp = knight.Calc_stat.hp;
+		up.upBtn.Press();
+		Assert.Equal(1, ObscuredPrefs.GetInt("noob_knight_overoverLv"));
+		Assert.Equal(0, ObscuredPrefs.GetInt("heroscroll"));
+		Assert.Equal(4000000L, ObscuredPrefs.GetLong("lgold"));
+		Assert.Equal(900L, ObscuredPrefs.GetLong("lcristal"));
+		Assert.Equal("Lv.101", knight.heroLevel.text);
+		Assert.StartsWith("Lv.101 ", detail.heroName.text);
+		Assert.Equal(atk + 3 * 5, knight.Calc_stat.atk);
+		Assert.Equal(hp + 25, knight.Calc_stat.hp);
+		// the next one costs twice as much, and no scroll is left
+		Assert.Equal("2,000,000", up.needGold.text);
+		Assert.Equal("200", up.needCry.text);
+		Assert.False(up.upBtn.interactable);
+		Play.Wait(0.1f);
+		Reload();
+		Assert.Equal("Lv.101", Box("noob_knight").heroLevel.text);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void OverLevelUpRaisesALegendsOverLevelBelowOneHundredAndStopsAtTheCap()
+	{
+		MyHeroesController c = Enter(() =>
+		{
+			ObscuredPrefs.SetBool("dungeon_open", true);
+			SaveHero(1, "noob_knight", "Normal", 1000000, 0);
+			SaveHero(8, "dracolar", "Legend", 0, 7);
+			ObscuredPrefs.SetInt("heroCount", 8);
+			ObscuredPrefs.SetInt("noob_knight_overLv", 60);
+			ObscuredPrefs.SetInt("noob_knight_overoverLv", 100);
+			ObscuredPrefs.SetInt("heroscroll", 5);
+			ObscuredPrefs.SetLong("lgold", 5000000);
+			ObscuredPrefs.SetLong("lcristal", 1000);
+		});
+		HeroDetailController detail = c.heroDetailPanel.GetComponent<HeroDetailController>();
+		Box("dracolar").showHeroDetail();
+		Assert.True(detail.overoverBtn.activeSelf);
+		detail.overoverBtn.GetComponent<Button>().Press();
+		OverlvUpController up = Play.Get<OverlvUpController>();
+		up.upBtn.Press();
+		Assert.Equal(1, ObscuredPrefs.GetInt("dracolar_overLv"));
+		Assert.Equal(0, ObscuredPrefs.GetInt("dracolar_overoverLv"));
+		Assert.Equal("Lv.2", Box("dracolar").heroLevel.text);
+		up.gameObject.SetActive(false);
+		// at the cap (overoverMaxLv) the button reads MAX
+		Box("noob_knight").showHeroDetail();
+		detail.overoverBtn.GetComponent<Button>().Press();
+		Assert.Equal("MAX", up.upText.text);
+		Assert.False(up.upBtn.interactable);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void BackGoesToTheGameMapThroughLoading()
 	{
 		MyHeroesController c = Enter();
