@@ -328,6 +328,12 @@ namespace UnityEngine
 		/// <summary>Plays one frame.</summary>
 		public static void Frame()
 		{
+			// a Destroy a tap asked for between frames belongs to the frame the tap came in, which has ended
+			foreach (var d in destroyQueue.Where(d => d.Value <= Time.timeD + 1e-6).ToList())
+			{
+				destroyQueue.Remove(d);
+				DestroyNow(d.Key);
+			}
 			frame++;
 			Time.Advance();
 			foreach (MonoBehaviour s in Snapshot())
