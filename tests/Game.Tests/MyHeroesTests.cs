@@ -9,11 +9,12 @@ using Xunit;
 
 public class MyHeroesTests
 {
-	/// <summary>A first launch up to the title, then the prefs, then the scene as the game map opens it.</summary>
+	/// <summary>A first launch up to the title (which loads the loading tips), then the prefs, then the scene as the game map opens it.</summary>
 	static MyHeroesController Enter(Action prefs = null)
 	{
 		Play.Fresh();
 		Play.Until("begin", 5f);
+		Play.Wait(0.1f);
 		prefs?.Invoke();
 		Engine.LoadScene("myheroes");
 		Play.Wait(0.2f);
@@ -311,5 +312,7 @@ public class MyHeroesTests
 		Assert.False(c.exitBtn.interactable);
 		Play.Until("loading", 1f);
 		Assert.Equal("gamemap", LoadingController.sceneName);
+		Play.Wait(0.1f);
+		Play.NoErrors();
 	}
 }
