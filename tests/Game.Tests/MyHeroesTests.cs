@@ -130,6 +130,7 @@ public class MyHeroesTests
 		Assert.Equal("Lv.1 Rookie Knight", detail.heroName.text);
 		Assert.True(detail.NormalName.activeSelf);
 		Assert.False(detail.EpicName.activeSelf);
+		Assert.Equal("Single", detail.attackType.text);
 		Assert.Equal("20", detail.attackDmg.text);
 		Assert.Equal("16", detail.dps.text);
 		Assert.Equal("250", detail.hp.text);
@@ -211,7 +212,7 @@ public class MyHeroesTests
 		Assert.Equal("0", Box("noob_knight").weapon.name);
 		Assert.Equal("0", c.PrefHeroList.Single(h => h.id == "noob_knight").weapon);
 		Assert.Equal(1, c.item.getItemCnt("ironSword"));
-		Assert.Contains(c.item.generateStringData(), ObscuredPrefs.GetString("Items"));
+		Assert.Equal(c.item.generateStringData(), ObscuredPrefs.GetString("Items"));
 		// a second woodSword equip pays nothing more
 		detail.clickItem(0);
 		c.itemBoxList.Single(b => b.name == "woodSword").GetComponent<MyHeroItemController>().showItemDetail(false);
