@@ -60,6 +60,11 @@ public class StartTests
 		Play.Until("begin", 3f);
 		Play.Wait(0.1f);
 		Assert.True(Host.Named("title_eng").activeSelf);
+		Animator walker = Host.Live(typeof(Animator)).Cast<Animator>().First(a => a.GetBool("move"));
+		Assert.NotNull(walker.transform.Find("title_monster_shadow(Clone)"));
+		float x = walker.transform.position.x;
+		Play.Wait(0.5f);
+		Assert.True(walker.transform.position.x > x);
 		Assert.Equal(50, LoadingTexts.instance.tipList.Count);
 		Play.Do("down TouchScreen", "wait 0.1");
 		Assert.Equal("loading", Play.Scene);
