@@ -115,6 +115,7 @@ public static class Host
 			if (!down && c is IPointerUpHandler u) u.OnPointerUp(data);
 		}
 		go.SendMessage(down ? "OnMouseDown" : "OnMouseUp");
+		Engine.MouseHeld = down ? go : null;
 	}
 
 	/// <summary>One tap at a screen point: it begins in one frame, rests there 0.2 s, as a finger does, and ends.</summary>
