@@ -43,9 +43,8 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.destroyed) continue;
 				var n = (Component)Activator.CreateInstance(c.GetType());
-				if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;
+				if (c is Behaviour b) ((Behaviour)n).enabled = b.enabled;   // a component the prefab holds disabled stays so
 				go.Attach(n);
-				if (c is Behaviour off && !off.enabled) ((Behaviour)n).enabled = false;   // a component the prefab holds disabled stays so
 				map[c] = n;
 			}
 			foreach (Transform child in st.children)
