@@ -25,6 +25,8 @@ namespace UnityEngine
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static Action<string> Output = Console.WriteLine;
 		public static event Action FrameEnded;
+		/// <summary>The object a press (OnMouseDown) is holding: it gets OnMouseDrag each frame until the release.</summary>
+		public static GameObject MouseHeld;
 
 		internal static bool buildingAsset;
 		static readonly List<GameObject> objects = new List<GameObject>();
@@ -70,7 +72,10 @@ namespace UnityEngine
 			pendingScene = null; pendingOp = null; activeScene = ""; frame = 0; Errors.Clear();
 			Time.Reset();
 			Input.touches.Clear();
+			MouseHeld = null;
 			Resources.Forget();
+			Animator.live.Clear();
+			Collider2D.all.Clear();
 		}
 		static void DestroyQuiet(GameObject go)
 		{
@@ -300,12 +305,15 @@ namespace UnityEngine
 		internal static bool IsInvoking(MonoBehaviour owner, string name) { return timers.Any(t => t.owner == (object)owner && (name == null || t.name == name)); }
 
 		// ---- scenes ----
-		internal static AsyncOperation RequestScene(string name)
+		internal static AsyncOperation RequestScene(string name, bool async)
 		{
 			pendingScene = name;
 			pendingOp = new AsyncOperation();
+			pendingFrames = async ? 1 : 0;
 			return pendingOp;
 		}
+		// An async load takes one more frame than a plain one, as Unity's loads in the background do.
+		static int pendingFrames;
 
 		/// <summary>Loads a scene now: destroys every object not kept with DontDestroyOnLoad and asks the host to build it.</summary>
 		public static void LoadScene(string name)
@@ -328,6 +336,12 @@ namespace UnityEngine
 		/// <summary>Plays one frame.</summary>
 		public static void Frame()
 		{
+			// a Destroy a tap asked for between frames belongs to the frame the tap came in, which has ended
+			foreach (var d in destroyQueue.Where(d => d.Value <= Time.timeD + 1e-6).ToList())
+			{
+				destroyQueue.Remove(d);
+				DestroyNow(d.Key);
+			}
 			frame++;
 			Time.Advance();
 			foreach (MonoBehaviour s in Snapshot())
@@ -336,6 +350,7 @@ namespace UnityEngine
 				s.started = true;
 				Message(s, "Start");
 			}
+			if (MouseHeld && MouseHeld.activeInHierarchy) Send(MouseHeld, "OnMouseDrag", null, false);
 			foreach (MonoBehaviour s in Snapshot()) if (Runs(s)) Message(s, "Update");
 			foreach (Coroutine c in routines.ToList()) if (!c.done && Ready(c)) Advance(c);
 			double now = Time.timeD;
@@ -356,7 +371,7 @@ namespace UnityEngine
 				DestroyNow(d.Key);
 			}
 			if (frame % 60 == 0) { objects.RemoveAll(o => o.destroyed); scripts.RemoveAll(s => s.destroyed); }
-			if (pendingScene != null) LoadScene(pendingScene);
+			if (pendingScene != null && pendingFrames-- <= 0) LoadScene(pendingScene);
 			PlayerPrefs.Flush();
 			FrameEnded?.Invoke();
 		}

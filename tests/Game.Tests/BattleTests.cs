@@ -9,7 +9,8 @@ using Xunit;
 
 public class BattleTests
 {
-	/// <summary>A fresh start to the title, then the party (hero_1.. records with ongame, as the stage screen saves them) and the
+	/// <summary>A fresh start to the title, then the party (hero_1.. records with ongame, as the stage screen saves them;
+	/// "Type/id" or a Normal hero's id) and the
 	/// stage entered as the stage screen enters it: nowGameLv, stage, isdungeon, tutorials done.</summary>
 	internal static GameController Enter(int game, int stage, int exp, Action prefs, params string[] heroes)
 	{
@@ -19,7 +20,8 @@ public class BattleTests
 		var records = new GameObject("records").AddComponent<MyHeroes>();
 		for (int i = 0; i < heroes.Length; i++)
 		{
-			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = heroes[i], type = "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
+			string[] hero = heroes[i].Split('/');
+			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = hero[hero.Length - 1], type = hero.Length > 1 ? hero[0] : "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
 			records.Save("hero_" + (i + 1), i);
 		}
 		UnityEngine.Object.Destroy(records.gameObject);
@@ -84,13 +86,7 @@ public class BattleTests
 		Play.Do("call GameController.exitBtn false");
 		Play.Until("loading", 1);
 		Assert.Equal("gamemap", LoadingController.sceneName);
-		Assert.DoesNotContain(Engine.Errors, e => !e.StackTrace.Contains("HeroSkill") && !e.StackTrace.Contains("setPassiveEffect"));
-	}
-
-	/// <summary>Errors other than the ones of parts this branch lacks (hero skill and passive effect prefabs).</summary>
-	internal static void NoOtherErrors()
-	{
-		Assert.DoesNotContain(Engine.Errors, e => !e.StackTrace.Contains("HeroSkill") && !e.StackTrace.Contains("setPassiveEffect"));
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -124,13 +120,13 @@ public class BattleTests
 		Play.Wait(0.1f);
 		Assert.Equal(1, Play.Get<GameController>().stage_index);
 		Assert.False(Play.Get<GameController>().gameOverDialog.activeSelf);
-		NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
 	public void SpeedAutoSkillIcemanSleepPauseAndSelectionDoWhatTheySay()
 	{
-		GameController game = Enter(0, 1, 0, null, "noob_knight", "noob_magition");
+		GameController game = Enter(0, 1, 5000, null, "noob_knight", "noob_magition");
 		// Speeds 4 and 5 need VIP or the ad unlock; a locked one falls back to 1.
 		Play.Do("call GameSpeedControl.setTimeSpeed 4");
 		Assert.Equal(1f, Time.timeScale);
@@ -152,6 +148,8 @@ public class BattleTests
 		Assert.True(ObscuredPrefs.GetBool("autoskill") && AutoSkillController.instance.isAuto);
 		Assert.True(game.myCanvs.autoskillOnOff[0].activeSelf);
 		Assert.True(ObscuredPrefs.GetBool("icemanon") && game.myCanvs.icemanOnOff[0].activeSelf);
+		// Auto skill casts the heroes' skills (their first skills, of level 2 at this exp) once monsters come.
+		Until(() => game.heroList.All(h => h.mSkills.skillCoolLeftTime[0] > 0), 10);
 		Play.Do("call GameController.setAutoByBtn", "call GameController.setIcemanBtn");
 		Assert.False(AutoSkillController.instance.isAuto || ObscuredPrefs.GetBool("icemanon"));
 		Assert.True(game.myCanvs.icemanOnOff[1].activeSelf);
@@ -186,7 +184,7 @@ public class BattleTests
 		Assert.Same(mob, FindEnemy.mainTarget);
 		Assert.True(game.monsterInfo.gameObject.activeSelf);
 		Assert.Equal("LV.1", game.monsterInfo.level.text);
-		NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -209,7 +207,7 @@ public class BattleTests
 		Play.Until("playgame", 10);
 		Play.Wait(0.1f);
 		Assert.Equal(1, Play.Get<GameController>().stage_index);
-		NoOtherErrors();
+		Play.NoErrors();
 	}
 
 	[Fact]
@@ -231,7 +229,5 @@ public class BattleTests
 		Play.Do("call GamePlayController.setisSave false", "call GamePlayController.saveOrLoad");
 		Assert.Equal(777, ObscuredPrefs.GetLong("lgold"));
 		Assert.Equal(4, ObscuredPrefs.GetInt("killedboss"));
-		// Restoring ends by opening the map's loading screen, which only the map scene has.
-		Assert.Single(Engine.Errors, e => e.StackTrace.Contains("loadFromByteData"));
 	}
 }
