@@ -214,20 +214,20 @@ public static partial class Prefabs
 	}
 
 	/// <summary>
-	/// Drops: a hero scroll at 0.1%, one roll for each knight piece by stage band (more tiers deeper in), and the
+	/// Drops: a hero scroll at 0.2% (mid 2%, boss 20%), one roll for each knight piece by stage band (more tiers deeper in), and the
 	/// dungeon bosses' dragon pieces.
 	/// </summary>
 	static void Drops(ItemDropController drop, string type, string id)
 	{
 		if (drop == null) return;
 		string[] knight = { "knightSword", "knightShield", "knightBoots", "knightRing" };
-		drop.heroScrollRate = type == "boss" ? 10f : type.Contains("mid") ? 1f : 0.1f;
+		drop.heroScrollRate = type == "boss" ? 20f : type.Contains("mid") ? 2f : 0.2f;
 		drop.itemStage = new[] { 100, 200, 300 };
 		drop.itemDropList = new List<ItemDrop>
 		{
-			new ItemDrop { dropLists = knight, dropRates = new[] { 0.2f, 0.05f } },
-			new ItemDrop { dropLists = knight, dropRates = new[] { 0.2f, 0.1f, 0.05f } },
-			new ItemDrop { dropLists = knight, dropRates = new[] { 0.2f, 0.1f, 0.05f, 0.02f, 0.01f } },
+			new ItemDrop { dropLists = knight, dropRates = new[] { 0.5f, 0.1f } },
+			new ItemDrop { dropLists = knight, dropRates = new[] { 0.5f, 0.2f, 0.1f } },
+			new ItemDrop { dropLists = knight, dropRates = new[] { 0.5f, 0.2f, 0.1f, 0.05f, 0.02f } },
 		};
 		bool dungeonBoss = new[] { "boss_druid", "boss_realskeletonking", "boss_babydevil", "boss_masterdevil" }.Contains(id);
 		drop.bossDropList = dungeonBoss ? new[] { "dragonSword", "dragonShield", "dragonBoots", "dragonRing" } : new string[0];

@@ -65,7 +65,9 @@ public static partial class Scenes
 
 		// Start order: set bonuses, the game, then what reads the game.
 		Build.Obj<GamePlayMoaController>("GamePlayMoaController");
-		Build.Obj<TutorialController>("TutorialController", ui).Set("tutoBg", Build.Hidden("tutoBg", ui)).Set("tutoPanel", Build.Hidden("tutoPanel", ui))
+		GameObject tutoPanel = Build.Hidden("tutoPanel", ui);
+		Build.Obj<TutorialController>("TutorialController", ui).Set("tutoBg", Build.Hidden("tutoBg", ui)).Set("tutoPanel", tutoPanel)
+			.Set("tuto_describe", Build.Text("tuto_describe", tutoPanel.transform)).Set("tuto_btn", Build.Text("tuto_btn", tutoPanel.transform))
 			.Set("pointObj", Build.Hidden("pointObj", ui).MakeRect());
 		Build.Obj<MyHeroes>("MyHeroes");
 		Build.Obj<Items>("Items");
