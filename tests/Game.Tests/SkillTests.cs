@@ -100,7 +100,6 @@ public class SkillTests
 		Assert.InRange(button.fillAmount, 0.01f, 0.2f);
 		Play.Wait(7.3f);
 		Assert.True(game.myCanvs.herosSkill[0].enabled);
-		foreach (var e in Engine.Errors) Console.WriteLine(e.ToString().Split("\n")[0] + " @ " + e.StackTrace?.Split("\n")[0]);
 		Play.NoErrors();
 	}
 
