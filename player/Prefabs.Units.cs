@@ -103,7 +103,6 @@ public static partial class Prefabs
 		bool boss = type == "boss";
 		Wiring.Leave.Add("MonsterControl.selectArrow");
 		Wiring.Leave.Add("MonsterAttackControl.targetHero");
-		Wiring.Leave.Add("BossControl.targetHero");
 		Wiring.Leave.Add("BossSummonControl.summonMob");
 
 		var go = new GameObject(id) { tag = "Monster" };

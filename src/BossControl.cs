@@ -10,7 +10,7 @@ public class BossControl : MonoBehaviour
     public MonsterControl mMonster;
     public MonsterDamaged mMobDamaged;
     public Animator mAnimator;
-    public HeroControl targetHero;
+    HeroControl targetHero;
     //분노 상태에서는 "skill1_attack"
     public string attackAnim = "attack";
 
