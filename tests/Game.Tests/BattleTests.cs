@@ -17,14 +17,7 @@ public class BattleTests
 		Play.Fresh();
 		Play.Until("begin", 3);
 		Play.Wait(0.1f);
-		var records = new GameObject("records").AddComponent<MyHeroes>();
-		for (int i = 0; i < heroes.Length; i++)
-		{
-			string[] hero = heroes[i].Split('/');
-			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = hero[hero.Length - 1], type = hero.Length > 1 ? hero[0] : "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
-			records.Save("hero_" + (i + 1), i);
-		}
-		UnityEngine.Object.Destroy(records.gameObject);
+		Play.Party(exp, heroes);
 		foreach (string t in new[] { "tuto_play", "tuto_play2", "tuto_skill", "tuto_heroes", "tuto_playdungeon1", "tuto_playdungeon2" }) ObscuredPrefs.SetBool(t, true);
 		ObscuredPrefs.SetInt("nowGameLv", game);
 		ObscuredPrefs.SetInt("stage", stage);

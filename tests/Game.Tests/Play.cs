@@ -43,5 +43,18 @@ public static class Play
 		Assert.Equal(scene, Engine.SceneName);
 	}
 
+	/// <summary>The party as the stage screen saves it: hero_1.. records in play, "Type/id" or a Normal hero's id.</summary>
+	public static void Party(int exp, string[] heroes)
+	{
+		var records = new GameObject("records").AddComponent<MyHeroes>();
+		for (int i = 0; i < heroes.Length; i++)
+		{
+			string[] hero = heroes[i].Split('/');
+			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = hero[hero.Length - 1], type = hero.Length > 1 ? hero[0] : "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
+			records.Save("hero_" + (i + 1), i);
+		}
+		UnityEngine.Object.Destroy(records.gameObject);
+	}
+
 	public static void NoErrors() { Assert.Empty(Engine.Errors.Select(e => e.ToString())); }
 }

@@ -15,13 +15,7 @@ public class SkillTests
 	{
 		Play.Fresh();
 		Play.Wait(0.1f);
-		var records = new GameObject("records").AddComponent<MyHeroes>();
-		for (int i = 0; i < heroes.Length; i++)
-		{
-			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = heroes[i], type = "Normal", ongame = true, onGameidx = i, takeIdx = i, exp = exp, weapon = "0", shield = "0", boots = "0", ring = "0" });
-			records.Save("hero_" + (i + 1), i);
-		}
-		UnityEngine.Object.Destroy(records.gameObject);
+		Play.Party(exp, heroes);
 		foreach (string t in new[] { "tuto_play", "tuto_play2", "tuto_skill" }) ObscuredPrefs.SetBool(t, true);
 		ObscuredPrefs.SetInt("heroCount", heroes.Length);
 		// Heroes stand where the player dragged them: along the top of the monsters' walk.
