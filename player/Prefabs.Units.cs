@@ -62,9 +62,7 @@ public static partial class Prefabs
 		go.AddComponent<SpriteRenderer>().sprite = Build.Sprite(id);
 		Animator animator = go.AddComponent<Animator>();
 		animator.runtimeAnimatorController = Controller(("Idle", 1f, true), ("Attack", 0.5f, false), ("Trans_Attack", 0.5f, false), ("Skill1_attack", 0.5f, false));
-		Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-		body.isKinematic = true;
-		body.gravityScale = 0f;
+		go.AddComponent<Rigidbody2D>().isKinematic = true;
 		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
 		box.size = new Vector2(0.4f, 0.6f);
 		box.offset = new Vector2(0f, 0.3f);

@@ -18,7 +18,6 @@ namespace UnityEngine
 	{
 		public Bounds bounds = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
 		public Rect rect = new Rect(0, 0, 100, 100);
-		public float pixelsPerUnit = 100f;
 		public Sprite() { }
 		public Sprite(string name) { this.name = name; }
 	}
@@ -28,11 +27,8 @@ namespace UnityEngine
 		public bool enabled = true;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
-		public int sortingLayerID;
 		Material mat;
 		public Material material { get { return mat ?? (mat = new Material()); } set { mat = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, lossy()); } }
 		protected virtual Vector3 lossy() { return transform.lossyScale; }
 	}
@@ -41,7 +37,6 @@ namespace UnityEngine
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 		protected override Vector3 lossy()
 		{
 			Vector3 s = sprite == null ? Vector3.zero : sprite.bounds.size;
@@ -55,8 +50,6 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Color color = Color.white;
-		public int fontSize;
-		public float characterSize = 1f;
 	}
 
 	public class AudioClip : Object
@@ -73,13 +66,9 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public bool loop, mute, playOnAwake = true;
 		[NonSerialized] bool playing;
-		[NonSerialized] public AudioClip lastOneShot;
 		public bool isPlaying { get { return playing && enabled && gameObject.activeInHierarchy; } }
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip c) { lastOneShot = c; }
-		public void PlayOneShot(AudioClip c, float volumeScale) { lastOneShot = c; }
 		void OnEnable() { if (playOnAwake && clip != null) playing = true; }
 	}
 
@@ -90,29 +79,17 @@ namespace UnityEngine
 			internal ParticleSystem system;
 			public int maxParticles { get { return system.maxParticles; } set { system.maxParticles = value; } }
 			public float startSize { get { return system.startSize; } set { system.startSize = value; } }
-			public float startLifetime { get { return system.startLifetime; } set { system.startLifetime = value; } }
-			public float startSpeed { get { return system.startSpeed; } set { system.startSpeed = value; } }
 			public float startRotation { get { return system.startRotation; } set { system.startRotation = value; } }
-			public float simulationSpeed { get { return system.simulationSpeed; } set { system.simulationSpeed = value; } }
-			public float duration { get { return system.duration; } }
-			public bool loop { get { return system.loop; } set { system.loop = value; } }
-			public Color startColor { get { return system.startColor; } set { system.startColor = value; } }
 		}
 		public int maxParticles = 1000;
-		public float startRotation, startSize = 1f, startLifetime = 1f, startSpeed = 1f, simulationSpeed = 1f, duration = 1f;
-		public bool loop;
-		public Color startColor = Color.white;
+		public float startRotation, startSize = 1f;
 		[NonSerialized] public int emitted;
 		[NonSerialized] bool playing;
 		public MainModule main { get { return new MainModule { system = this }; } }
 		public bool isPlaying { get { return playing; } }
-		public int particleCount { get { return Math.Min(emitted, maxParticles); } }
 		public void Emit(int count) { emitted += count; }
 		public void Play() { playing = true; }
-		public void Play(bool withChildren) { playing = true; }
 		public void Stop() { playing = false; }
-		public void Stop(bool withChildren) { playing = false; }
-		public void Clear() { emitted = 0; }
 	}
 
 	public class AnimationEvent
@@ -141,20 +118,11 @@ namespace UnityEngine
 		public AnimationClip[] animationClips = new AnimationClip[0];
 	}
 
-	public struct AnimatorStateInfo
-	{
-		internal string clip;
-		internal float normalized;
-		public float normalizedTime { get { return normalized; } }
-		public bool IsName(string name) { return string.Equals(clip, name, StringComparison.OrdinalIgnoreCase); }
-	}
-
 	public class Animator : Behaviour
 	{
 		internal static readonly List<Animator> live = new List<Animator>();
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
-		public bool applyRootMotion;
 		[NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		[NonSerialized] readonly Dictionary<int, float> weights = new Dictionary<int, float>();
 		[NonSerialized] AnimationClip playing;
@@ -178,7 +146,6 @@ namespace UnityEngine
 		}
 		public void Play(string stateName, int layer) { Play(stateName); }
 		public void SetTrigger(string name) { parameters[name] = true; Play(name); }
-		public void ResetTrigger(string name) { parameters[name] = false; }
 		public void SetBool(string name, bool value)
 		{
 			bool was = GetBool(name);
@@ -188,17 +155,9 @@ namespace UnityEngine
 		public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && v is bool b && b; }
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 		public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) && v is float f ? f : 0f; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
 		public void SetLayerWeight(int layer, float weight) { weights[layer] = weight; }
 		public float GetLayerWeight(int layer) { return weights.TryGetValue(layer, out float w) ? w : layer == 0 ? 1f : 0f; }
 		public void Rebind() { parameters.Clear(); weights.Clear(); playing = null; clipTime = 0f; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
-		{
-			return new AnimatorStateInfo { clip = playing?.name, normalized = playing == null ? 0f : clipTime / Math.Max(playing.length, 1e-3f) };
-		}
-		/// <summary>The name of the clip playing now, or null.</summary>
-		public string PlayingClip { get { return playing?.name; } }
 
 		internal void Tick()
 		{
@@ -219,14 +178,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 	public class Rigidbody2D : Component
 	{
 		public bool isKinematic;
-		public float gravityScale = 1f;
-		public Vector2 velocity;
-		public RigidbodyType2D bodyType;
-		public bool simulated = true;
 	}
 
 	public class Collider2D : Behaviour
@@ -277,18 +231,8 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode;
-		public Camera worldCamera;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
-		public bool overrideSorting;
-	}
-	public class CanvasGroup : Component
-	{
-		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true;
 	}
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		/// <summary>Every exception a script threw, as Unity logs them and goes on.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 		public static Action<string> Output = Console.WriteLine;
-		public static event Action FrameEnded;
 		/// <summary>The object a press (OnMouseDown) is holding: it gets OnMouseDrag each frame until the release.</summary>
 		public static GameObject MouseHeld;
 
@@ -373,7 +372,6 @@ namespace UnityEngine
 			if (frame % 60 == 0) { objects.RemoveAll(o => o.destroyed); scripts.RemoveAll(s => s.destroyed); }
 			if (pendingScene != null && pendingFrames-- <= 0) LoadScene(pendingScene);
 			PlayerPrefs.Flush();
-			FrameEnded?.Invoke();
 		}
 
 		static List<MonoBehaviour> Snapshot() { return scripts.ToList(); }

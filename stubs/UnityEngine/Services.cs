@@ -15,12 +15,10 @@ namespace UnityEngine
 		public static float timeScale { get { return scale; } set { scale = value < 0 ? 0 : value; } }
 		public static float deltaTime { get { return Engine.FrameStep * scale; } }
 		public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
-		public static float fixedDeltaTime = 0.02f;
 		public static float time { get { return (float)timeD; } }
 		public static float unscaledTime { get { return (float)unscaledTimeD; } }
 		public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
 		public static float timeSinceLevelLoad { get { return (float)(timeD - levelLoadTime); } }
-		public static int frameCount { get { return Engine.frame; } }
 		internal static void Advance() { timeD += Engine.FrameStep * scale; unscaledTimeD += Engine.FrameStep; }
 		internal static void Reset() { timeD = unscaledTimeD = levelLoadTime = 0; scale = 1f; }
 	}
@@ -59,23 +57,18 @@ namespace UnityEngine
 		public static int level;
 		public static void SetQualityLevel(int index) { level = index; }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-		public static int GetQualityLevel() { return level; }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Output?.Invoke(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
-		public static void LogException(Exception e) { Engine.Fault(e); }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 		public int tapCount;
 	}
@@ -89,10 +82,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static Vector3 mousePosition;
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 
 	/// <summary>Typed values in one file under Application.persistentDataPath.</summary>
@@ -219,7 +208,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
-		public static void UnloadAsset(Object asset) { }
 		internal static void Forget() { cache.Clear(); }
 	}
 
@@ -227,8 +215,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	/// <summary>A real HTTP GET, made when it is created.</summary>
@@ -260,9 +246,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public Color backgroundColor;
 		public static Camera main
 		{
 			get
@@ -290,8 +274,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool IsValid() { return !string.IsNullOrEmpty(name); }
 	}
 	public enum LoadSceneMode { Single, Additive }
 
@@ -302,6 +284,5 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName, false); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestScene(sceneName, true); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.RequestScene(sceneName, true); }
-		public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
-		public int GetPersistentEventCount() { return 0; }
 		/// <summary>Listeners added while a scene or prefab is built: what the inspector would hold (persistent calls).</summary>
 		internal readonly List<Delegate> persistent = new List<Delegate>();
 		internal void Added(Delegate call) { if (Engine.deferring || Engine.buildingAsset) persistent.Add(call); }
@@ -52,13 +51,11 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
-		public int pointerId;
 		public GameObject pointerPress;
 	}
 	public interface IEventSystemHandler { }
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public class UIBehaviour : MonoBehaviour { }
 	public class EventSystem : UIBehaviour
@@ -77,7 +74,6 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public Material material;
 	}
 	public abstract class MaskableGraphic : Graphic { }
@@ -86,7 +82,6 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public int fontSize = 14;
-		public TextAnchor alignment;
 	}
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
@@ -94,11 +89,8 @@ namespace UnityEngine.UI
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
-		public Sprite overrideSprite;
 		public Type type;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
-		public void SetNativeSize() { }
 	}
 
 	public class Selectable : UIBehaviour
@@ -130,17 +122,13 @@ namespace UnityEngine.UI
 			get { return current; }
 			set { if (current == value) return; current = value; onValueChanged.Invoke(value); }
 		}
-		public void RefreshShownValue() { }
 	}
 
-	public abstract class BaseMeshEffect : UIBehaviour { }
-	public class Shadow : BaseMeshEffect
+	public class Shadow : UIBehaviour
 	{
 		public Color effectColor = new Color(0, 0, 0, 0.5f);
-		public Vector2 effectDistance = new Vector2(1, -1);
 	}
 	public class Outline : Shadow { }
 
 	public class GraphicRaycaster : UIBehaviour { }
-	public class CanvasScaler : UIBehaviour { }
 }
