@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
 		public static float time { get { return (float)timeD; } }
 		public static float unscaledTime { get { return (float)unscaledTimeD; } }
-		public static float realtimeSinceStartup { get { return (float)unscaledTimeD; } }
 		public static float timeSinceLevelLoad { get { return (float)(timeD - levelLoadTime); } }
 		internal static void Advance() { timeD += Engine.FrameStep * scale; unscaledTimeD += Engine.FrameStep; }
 		internal static void Reset() { timeD = unscaledTimeD = levelLoadTime = 0; scale = 1f; }
@@ -41,7 +40,8 @@ namespace UnityEngine
 		public static void Quit() { quitRequested = true; Debug.Log("[quit]"); }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Screen
 	{

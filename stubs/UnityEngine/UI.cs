@@ -83,7 +83,6 @@ namespace UnityEngine.UI
 		public string text = "";
 		public int fontSize = 14;
 	}
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
 	public class Image : MaskableGraphic
 	{
