@@ -1,5 +1,6 @@
 // Stand-in for the mobile native pop-up plug-in's rate-us dialog (MNRateUsPopup): no dialog on screen.
-// Show records the pop-up; it is answered by Answer(...) or, at once on Show, by MNRateUsPopup.autoAnswer.
+// Show records the pop-up; it is answered by Answer(...) or, at once on Show, by MNRateUsPopup.autoAnswer
+// (from the player: the setting RATEUS_ANSWER = Rate, Remind, Decline or Dismiss).
 // The answer fires the matching listener; Rate also opens the store URL (Application.OpenURL).
 using System;
 using UnityEngine;
@@ -10,7 +11,7 @@ public class MNRateUsPopup
 
 	/// <summary>Test hooks: the answer given as soon as a pop-up shows (None waits for Answer),
 	/// how many pop-ups were shown, and the latest one.</summary>
-	public static Choice autoAnswer = Choice.None;
+	public static Choice autoAnswer = Enum.TryParse(Environment.GetEnvironmentVariable("RATEUS_ANSWER"), true, out Choice c) ? c : Choice.None;
 	public static int shownCount;
 	public static MNRateUsPopup last;
 
