@@ -336,11 +336,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			// a Destroy a tap asked for between frames belongs to the frame the tap came in, which has ended
-			foreach (var d in destroyQueue.Where(d => d.Value <= Time.timeD + 1e-6).ToList())
-			{
-				destroyQueue.Remove(d);
-				DestroyNow(d.Key);
-			}
+			DestroyDue();
 			frame++;
 			Time.Advance();
 			foreach (MonoBehaviour s in Snapshot())
@@ -364,14 +360,20 @@ namespace UnityEngine
 			Triggers();
 			foreach (Animator a in Animator.live.ToList()) a.Tick();
 			foreach (Coroutine c in routines.ToList()) if (!c.done && c.endOfFrame && c.lastFrame == frame) { c.endOfFrame = false; c.lastFrame = -1; Advance(c); }
-			foreach (var d in destroyQueue.Where(d => d.Value <= now + 1e-6).ToList())
+			DestroyDue();
+			if (frame % 60 == 0) { objects.RemoveAll(o => o.destroyed); scripts.RemoveAll(s => s.destroyed); }
+			if (pendingScene != null && pendingFrames-- <= 0) LoadScene(pendingScene);
+			PlayerPrefs.Flush();
+		}
+
+		/// <summary>Destroys what Destroy(obj, t) asked for by now.</summary>
+		static void DestroyDue()
+		{
+			foreach (var d in destroyQueue.Where(d => d.Value <= Time.timeD + 1e-6).ToList())
 			{
 				destroyQueue.Remove(d);
 				DestroyNow(d.Key);
 			}
-			if (frame % 60 == 0) { objects.RemoveAll(o => o.destroyed); scripts.RemoveAll(s => s.destroyed); }
-			if (pendingScene != null && pendingFrames-- <= 0) LoadScene(pendingScene);
-			PlayerPrefs.Flush();
 		}
 
 		static List<MonoBehaviour> Snapshot() { return scripts.ToList(); }
