@@ -133,17 +133,25 @@ public static class Host
 		Input.touches.Clear();
 	}
 
-	/// <summary>The loaded scene's name and every active Text and TextMesh with its object path.</summary>
+	/// <summary>The loaded scene's name and every active Text and TextMesh with its object path, in the order they stand on
+	/// screen: each root (in the order made) depth first, children in their sibling order.</summary>
 	public static string Show()
 	{
 		var sb = new StringBuilder("scene " + Engine.SceneName);
-		foreach (Component c in Live(typeof(Text)).Concat(Live(typeof(TextMesh))))
+		var texts = new HashSet<Component>(Live(typeof(Text)).Concat(Live(typeof(TextMesh))));
+		foreach (Transform root in Live(typeof(Transform)).Cast<Transform>().Where(t => t.parent == null)) Show(root, texts, sb);
+		return sb.ToString();
+	}
+
+	static void Show(Transform t, HashSet<Component> texts, StringBuilder sb)
+	{
+		foreach (Component c in t.GetComponents<Component>())
 		{
-			if (!c.gameObject.activeInHierarchy || c is Behaviour b && !b.enabled) continue;
-			string text = c is Text t ? t.text : ((TextMesh)c).text;
+			if (!texts.Contains(c) || !c.gameObject.activeInHierarchy || c is Behaviour b && !b.enabled) continue;
+			string text = c is Text x ? x.text : ((TextMesh)c).text;
 			sb.Append('\n').Append(PathOf(c.transform)).Append(": ").Append(text.Replace("\n", "\\n"));
 		}
-		return sb.ToString();
+		foreach (Transform child in t) Show(child, texts, sb);
 	}
 
 	public static string PathOf(Transform t)

@@ -52,6 +52,12 @@ public class MyHeroesTests
 		return Enumerable.Range(0, c.contents.childCount).Select(i => c.contents.GetChild(i).GetComponent<HeroBoxController>().id).ToArray();
 	}
 
+	/// <summary>The hero boxes' names as the player's show lists them, top to bottom.</summary>
+	static string[] Shown()
+	{
+		return Host.Show().Split('\n').Where(l => l.Contains("/contents/") && l.Contains("/heroName: ")).Select(l => l.Substring(l.IndexOf(": ") + 2)).ToArray();
+	}
+
 	[Fact]
 	public void ListShowsEveryHeroWithOwnedOnesLevelledAndTheInventory()
 	{
@@ -109,10 +115,10 @@ public class MyHeroesTests
 		// newest (the first launch's choice): the last taken first, then the heroes not owned
 		Assert.Equal(new[] { "chemist", "theif", "ddongcat", "noob_healer", "noob_archer", "noob_magition", "noob_knight" }, Order(c).Take(7));
 		c.sortBysortBtns("level");
-		Assert.Equal("noob_archer", Order(c)[0]);
+		Assert.Equal("Rookie Archer", Shown()[0]);
 		c.sortBysortBtns("oldest");
-		Assert.Equal("siegearcher", Order(c)[0]);
-		Assert.Equal("noob_knight", Order(c).Skip(6).First());
+		Assert.Equal("Siege Archer", Shown()[0]);
+		Assert.Equal("Rookie Knight", Shown()[6]);
 		Assert.Equal("oldest", ObscuredPrefs.GetString("sorthero_by"));
 		string[] before = Order(c);
 		Reload();
