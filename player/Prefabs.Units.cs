@@ -30,14 +30,15 @@ public static partial class Prefabs
 		};
 	}
 
-	/// <summary>The four points a monster walks around the field, clockwise from the top right, at the heroes' depth (z 1); an asset that
+	/// <summary>The four points a monster walks around the field, clockwise from the top right; an asset that
 	/// every monster prefab shares, as a designer would point the prefab at a path object.</summary>
 	static Transform[] path;
 	static Transform[] MonsterPath()
 	{
 		if (path != null && path.All(p => p)) return path;
 		var root = new GameObject("MonsterPath");
-		Vector3[] at = { new Vector3(1.9f, 3.1f, 1f), new Vector3(1.9f, -1.1f, 1f), new Vector3(-1.9f, -1.1f, 1f), new Vector3(-1.9f, 3.1f, 1f) };
+		// z 0.5: midway between the heroes' set places (z 1) and where a drag or a touch puts them (z 0), so both reach.
+		Vector3[] at = { new Vector3(1.9f, 3.1f, 0.5f), new Vector3(1.9f, -1.1f, 0.5f), new Vector3(-1.9f, -1.1f, 0.5f), new Vector3(-1.9f, 3.1f, 0.5f) };
 		path = new Transform[at.Length];
 		for (int i = 0; i < at.Length; i++)
 		{

@@ -58,7 +58,7 @@ public static partial class Scenes
 		// The field: where heroes stand (Start places them from the saved positions), where monsters come in,
 		// the pools, the six game backgrounds.
 		Transform spawn = Build.Obj("spawnPoint").transform;
-		spawn.position = new Vector3(-1.9f, 3.1f, 1f);
+		spawn.position = new Vector3(-1.9f, 3.1f, 0.5f); // the monster path's depth (Prefabs.MonsterPath)
 		GameObject pool = Build.Obj("inintObjects");
 		GameObject mobs = Build.Obj("inintMobsObj");
 		GameObject maps = Build.Obj("gameMaps");
@@ -93,6 +93,13 @@ public static partial class Scenes
 			return b.gameObject;
 		}).ToArray();
 		Build.Obj<AutoSkillController>("AutoSkillController");
+		Services(ui);
+	}
+
+	/// <summary>The platform services (sign-in, achievements, scores, the cloud record) and their panels; the wiring
+	/// gives the saving text.</summary>
+	static void Services(Transform ui)
+	{
 		GamePlayController services = Build.Obj<GamePlayController>("GamePlayController");
 		services.heroNameLists = AllHeroIds();
 		services.cloudPanel = Build.Hidden("cloudPanel", ui);

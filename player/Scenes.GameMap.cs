@@ -23,9 +23,9 @@ public static partial class Scenes
 		bgm.AddComponent<MusicSettings>();
 		map.Set("bgm", bgm);
 		TutorialController tuto = Build.Obj<TutorialController>("TutorialController");
-		Build.Obj<RateController>("RateController")
+		Build.Obj<RateController>("RateController").Set("androidAppUrl", VersionUrl)
 			.Set("reviewStages", new[] { "GameLv0_stage5", "GameLv0_stage10", "GameLv1_stage10", "GameLv2_stage10" });
-		VersionCheckController version = Build.Obj<VersionCheckController>("VersionCheckController").Set("url", VersionUrl);
+		VersionCheckController version = Build.Obj<VersionCheckController>("VersionCheckController").Set("url", VersionUrl).Set("andMarket", VersionUrl);
 
 		GameObject canvas = Build.Canvas();
 		Transform c = canvas.transform;
@@ -186,6 +186,8 @@ public static partial class Scenes
 			.Set("interactibles", new List<Button> { heroes, shop, avility, questBtn, games[0] });
 
 		map.Set("texts", texts.ToArray());
+		// The cloud record is saved and loaded here: its load ends by opening the map's loading screen.
+		Services(c);
 	}
 }
 

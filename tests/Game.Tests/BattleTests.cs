@@ -1,6 +1,5 @@
 // The battle ("playgame"): a stage from its start to its clear or game over, its controls and its services.
 using System;
-using System.IO;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using GooglePlayGames;
@@ -204,23 +203,24 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void AchievementsAndTheCloudRecordReachTheirStandIns()
+	public void AKnightDraggedBesideThePathReachesTheMonsters()
 	{
-		PlayGamesPlatform.achievements.Clear();
-		Enter(0, 1, 0, null, "noob_knight");
-		Play.Do("call GamePlayController.UnlockAchievement GameLv0_stage10", "call GamePlayController.UnlockAchievement GameLv0_stage3");
-		Assert.Equal(new[] { "ACHIEVEMENT_ID_1" }, PlayGamesPlatform.achievements.Keys.ToArray());
-
-		// The record carries the prefs, the killed-boss count under the name the game reads included.
-		ObscuredPrefs.SetLong("lgold", 777);
-		ObscuredPrefs.SetInt("killedboss", 4);
-		Play.Do("call GamePlayController.setisSave true", "call GamePlayController.saveOrLoad");
-		string record = File.ReadAllText(Path.Combine(PlayGamesPlatform.SavedGameFolder, "lastgame1.sav"));
-		Assert.Contains("|killedboss:4|", record);
-		ObscuredPrefs.SetLong("lgold", 1);
-		ObscuredPrefs.SetInt("killedboss", 0);
-		Play.Do("call GamePlayController.setisSave false", "call GamePlayController.saveOrLoad");
-		Assert.Equal(777, ObscuredPrefs.GetLong("lgold"));
-		Assert.Equal(4, ObscuredPrefs.GetInt("killedboss"));
+		// On the stage screen the knight (range 1), alone in the party, is dragged to the field's right edge, beside the monsters' walk.
+		Play.Fresh();
+		Play.Until("begin", 3);
+		Play.Wait(0.1f);
+		Play.Party(0, new[] { "noob_knight" });
+		foreach (string t in new[] { "tuto_stage", "tuto_stage2", "tuto_play", "tuto_play2", "tuto_skill" }) ObscuredPrefs.SetBool(t, true);
+		Engine.LoadScene("stages");
+		Play.Wait(0.5f);
+		Play.Do("down TouchController#1", "touch 1080 1152", "up TouchController#1");
+		Assert.Equal(new Vector3(1.2f, 1f, 0), ObscuredPrefs.GetVector3("heropos0"));
+		Play.Do("call StageInfo#1.selectedStage", "call StageController.startGamePlay");
+		Play.Until("playgame", 5);
+		Play.Wait(0.1f);
+		GameController game = Play.Get<GameController>();
+		Play.Do("call GameSpeedControl.setTimeSpeed 3");
+		Until(() => game.killedNormal > 0, 30);
+		Play.NoErrors();
 	}
 }

@@ -1,11 +1,13 @@
 // The world map ("gamemap"): opening it, entering games and the dungeon, the bottom menu, options and language,
 // quests, rate-us, the store version check and the tips panel.
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using CodeStage.AntiCheat.ObscuredTypes;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -233,6 +235,7 @@ public class GameMapTests
 				Map(() => ObscuredPrefs.SetBool("GameLv0_stage5", true));
 				Assert.Equal(shown + 1, MNRateUsPopup.shownCount);
 				Assert.Equal((review, stage), (ObscuredPrefs.GetBool("isreview"), ObscuredPrefs.GetInt("reivew_stage")));
+				if (answer == MNRateUsPopup.Choice.Rate) Assert.Equal(Scenes.VersionUrl, Application.openedUrls.Last());
 			}
 			MNRateUsPopup.autoAnswer = MNRateUsPopup.Choice.None;
 			int before = MNRateUsPopup.shownCount;
@@ -277,11 +280,38 @@ public class GameMapTests
 				Map();
 				Play.Wait(0.2f);
 				Assert.Equal(shown, Active("VersionPanel"));
+				if (shown) { Press("update"); Assert.Equal(Scenes.VersionUrl, Application.openedUrls.Last()); }
 				Assert.Equal(!shown && path == "/store", Play.Get<VersionCheckController>().isSamePlayStoreVersion);
 			}
 			Play.NoErrors();
 		}
 		finally { Environment.SetEnvironmentVariable("GAME_VERSION_URL", null); server.Stop(); }
+	}
+
+	[Fact]
+	public void AchievementsAndTheCloudRecordReachTheirStandIns()
+	{
+		PlayGamesPlatform.achievements.Clear();
+		Map(() => { ObscuredPrefs.SetLong("lgold", 1234); ObscuredPrefs.SetLong("lcristal", 56); });
+		Play.Do("call GamePlayController.UnlockAchievement GameLv0_stage10", "call GamePlayController.UnlockAchievement GameLv0_stage3");
+		Assert.Equal(new[] { "ACHIEVEMENT_ID_1" }, PlayGamesPlatform.achievements.Keys.ToArray());
+
+		// The record carries the prefs, the killed-boss count under the name the game reads included; its load
+		// restores them and goes through the loading screen back to the map.
+		ObscuredPrefs.SetInt("killedboss", 4);
+		Play.Do("call GamePlayController.setisSave true", "call GamePlayController.saveOrLoad");
+		string record = File.ReadAllText(Path.Combine(PlayGamesPlatform.SavedGameFolder, "lastgame1.sav"));
+		Assert.Contains("|killedboss:4|", record);
+		ObscuredPrefs.SetLong("lgold", 1);
+		ObscuredPrefs.SetLong("lcristal", 1);
+		ObscuredPrefs.SetInt("killedboss", 0);
+		Play.Do("call GamePlayController.setisSave false", "call GamePlayController.saveOrLoad");
+		Play.Until("loading", 1);
+		Play.Until("gamemap", 10);
+		Play.Wait(0.1f);
+		Assert.Equal(("1,234", "56"), (GameMapController.instance.gold.text, GameMapController.instance.cristal.text));
+		Assert.Equal(4, ObscuredPrefs.GetInt("killedboss"));
+		Play.NoErrors();
 	}
 
 	[Fact]
