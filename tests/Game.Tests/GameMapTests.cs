@@ -1,5 +1,5 @@
 // The world map ("gamemap"): opening it, entering games and the dungeon, the bottom menu, options and language,
-// quests, rate-us, the store version check and the tips panel.
+// quests, rate-us, the store version check, the tips panel and the cloud record.
 using System;
 using System.IO;
 using System.Linq;
