@@ -123,6 +123,7 @@ public class QuestItemController : MonoBehaviour {
     public void completeQuest()
     {
         ClearTxt.SetActive(true);
+        ClearBtn.GetComponent<Button>().interactable = false;
         GetComponent<Image>().color = new Color32(80, 80, 80, 255);
 
         // The "_clear" flag makes each quest count toward its game's set only once, even though
@@ -226,11 +227,11 @@ public class QuestItemController : MonoBehaviour {
         string kill = string.Format("{0}_kill", monsterId);
         int nowKill = ObscuredPrefs.GetInt(kill);
         // Progress is shown capped at the target, and the claim button is enabled only once the
-        // target is reached.
+        // target is reached and while the quest is not completed.
         if (nowKill >= killCnt)
         {
             nowKill = killCnt;
-            ClearBtn.GetComponent<Button>().interactable = true;
+            ClearBtn.GetComponent<Button>().interactable = !ClearTxt.activeSelf;
 
             // Completed panels do not raise the global "quest complete" indicator.
             if (!ClearTxt.activeSelf)

@@ -207,10 +207,13 @@ public class GameMapTests
 		Map(() =>
 		{
 			ObscuredPrefs.SetLong("lcristal", 0); ObscuredPrefs.SetInt("game0_0", 3); ObscuredPrefs.SetInt("game0_1", 4);
-			ObscuredPrefs.SetInt("slime_kill", 60); ObscuredPrefs.SetInt("huntclear_0", 12);
+			ObscuredPrefs.SetInt("slime_kill", 60); ObscuredPrefs.SetInt("huntclear_0", 12); ObscuredPrefs.SetInt("mushroom_kill", 60);
 		});
 		QuestItemController slime = Host.Named("slime").GetComponent<QuestItemController>();
-		Assert.True(Host.Named("mushroom").GetComponent<QuestItemController>().ClearTxt.activeSelf);
+		QuestItemController mushroom = Host.Named("mushroom").GetComponent<QuestItemController>();
+		Assert.True(mushroom.ClearTxt.activeSelf);
+		// A completed quest can no longer be claimed, after a load or right after its last claim.
+		Assert.False(mushroom.ClearBtn.GetComponent<Button>().interactable);
 		Assert.Equal(13, ObscuredPrefs.GetInt("huntclear_0"));
 		Press("questBtn");
 		slime.ClearBtn.GetComponent<Button>().Press();
@@ -218,8 +221,10 @@ public class GameMapTests
 		Assert.Equal(15, ObscuredPrefs.GetInt("huntclear_0"));
 		Assert.Equal("All hunts in Meadow done! +100 crystals", GameMapController.instance.huntclear.text);
 		Assert.False(Active("QuestPanel"));
+		Press("questBtn");
+		slime.ClearBtn.GetComponent<Button>().Press();
 		Play.Wait(1f);
-		Assert.Equal(115, ObscuredPrefs.GetLong("lcristal"));
+		Assert.Equal((4, 115L), (ObscuredPrefs.GetInt("game0_0"), ObscuredPrefs.GetLong("lcristal")));
 		Play.NoErrors();
 	}
 
