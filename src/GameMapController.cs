@@ -123,8 +123,9 @@ public class GameMapController : MonoBehaviour {
         else
         {
             // The bgm object kept by DontDestroyOnLoad is found by name, so it must stay named
-            // "bgm" or every later map load loses its music reference.
-            Destroy(bgm);
+            // "bgm" or every later map load loses its music reference. This scene's copy goes at
+            // once, so the search cannot return it.
+            DestroyImmediate(bgm);
             bgm = GameObject.Find("bgm");
         }
 
@@ -498,7 +499,7 @@ public class GameMapController : MonoBehaviour {
 
     /// <summary>
     /// Checks every 0.1 s, and only on Android. The back key first closes the quest panel and opens
-    /// the exit dialog only when that panel is already closed.
+    /// the exit dialog only when that panel is already closed; one press does one of the two.
     /// </summary>
     IEnumerator exit()
     {
@@ -514,6 +515,7 @@ public class GameMapController : MonoBehaviour {
                 {
                     exitDialog.SetActive(true);
                 }
+                while (Input.GetKey(KeyCode.Escape)) yield return null;
             }
             yield return new WaitForSeconds(0.1f);
         }
