@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Globalization;
 
 /// <summary>
 /// Drives step-by-step tutorial panels loaded from XML and records finished tutorials in prefs.
@@ -83,8 +84,8 @@ public class TutorialController : MonoBehaviour {
 		// On devices flagged by IphoneResController the pointer is moved 0.5 units lower.
 		if (Application.platform == RuntimePlatform.IPhonePlayer && IphoneResController.instance!=null && IphoneResController.instance.isIphoneX == true)
 			f = -0.5f;
-		pointObj.transform.position = new Vector3 (float.Parse (tmpPoints [0]), float.Parse (tmpPoints [1])+f, float.Parse (tmpPoints [2]));
-		pointObj.transform.Rotate (0, 0, float.Parse (mTutos [tutoIdx].rotate));
+		pointObj.transform.position = new Vector3 (float.Parse (tmpPoints [0], CultureInfo.InvariantCulture), float.Parse (tmpPoints [1], CultureInfo.InvariantCulture)+f, float.Parse (tmpPoints [2], CultureInfo.InvariantCulture));
+		pointObj.transform.Rotate (0, 0, float.Parse (mTutos [tutoIdx].rotate, CultureInfo.InvariantCulture));
 		pointObj.gameObject.SetActive (true);
 	}
 

@@ -1,6 +1,7 @@
 // Skills in the battle ("playgame"): hero skills and passives, bosses, special monsters, drops and tutorials,
 // driven as the player does: skill buttons, touches on the field, waiting.
 using System;
+using System.Globalization;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -285,7 +286,18 @@ public class SkillTests
 		Play.Do("wait 3", "call TutorialController.nextStep", "call TutorialController.nextStep");
 		Assert.Empty(game.monsterList);
 		Assert.Equal("OK!", tuto.tuto_btn.text);
-		Play.Do("call TutorialController.nextStep");
+		// "OK!" puts the pointer where its step says, read the same on a comma-decimal device.
+		TutorialController.TutoInfo step = tuto.mTutos[2];
+		step.point = "1.5,-2.5,0";
+		tuto.mTutos[2] = step;
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			Play.Do("call TutorialController.nextStep");
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(new Vector3(1.5f, -2.5f, 0f), tuto.pointObj.transform.position);
 		Assert.True(ObscuredPrefs.GetBool("tuto_play") && !tuto.tutoPanel.activeSelf);
 		// Round 2 stops the game for the "play2" tutorial; its end gives the speed back.
 		Until(() => tuto.tutoPanel.activeSelf, 30f);
