@@ -82,6 +82,7 @@ public class EndingController : MonoBehaviour
                 if (credit.localPosition.y > 2000)
                 {
                     Destroy(unit);
+                    yield break;
                 }
             }
             unit.transform.position = Vector3.MoveTowards(unit.transform.position, endPos, Time.deltaTime * moveSpeed);
