@@ -56,7 +56,7 @@ public class QuestItemController : MonoBehaviour {
     /// </summary>
     public void ClearQuest()
     {
-        // The completion indicator is hidden here; setQuestInfo turns it back on if this panel is
+        // The completion indicator is hidden here; setQuestInfo turns it back on if any panel is
         // still claimable.
         QuestController.instance.QuestComplete.SetActive(false);
 
@@ -84,6 +84,10 @@ public class QuestItemController : MonoBehaviour {
         {
             setCnts(questLv);
             setQuestInfo();
+        }
+        foreach (GameObject quest in QuestController.instance.quests)
+        {
+            quest.GetComponent<QuestItemController>().setQuestInfo();
         }
 
         
