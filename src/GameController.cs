@@ -1040,7 +1040,8 @@ public class GameController : MonoBehaviour {
                     }
                 }
             }
-            yield return new WaitForSeconds(0.1f);
+            // Real time, since a pause sets the time scale to zero.
+            yield return new WaitForSecondsRealtime(0.1f);
         }
     }
 

@@ -27,12 +27,16 @@ public class GamePlayMoaController : MonoBehaviour
 
     public void setMoaHeroes()
     {
-        // Reloads set definitions, so counts restart from the loaded values before the team is
-        // tallied again.
+        // Reloads set definitions and empties the completed list, so counts restart from the
+        // loaded values before the team is tallied again; a hero name counts once.
         moaSet = XmlLoader._HeroSetLoadByXml();
+        currentMoaList.Clear();
         for (var i = 0; i < GameController.instance.heroList.Count; i++)
         {
-            CheckHeroSet(GameController.instance.heroList[i].id);
+            if (GameController.instance.heroList.FindIndex(h => h.id == GameController.instance.heroList[i].id) == i)
+            {
+                CheckHeroSet(GameController.instance.heroList[i].id);
+            }
         }
     }
 
@@ -73,13 +77,13 @@ public class GamePlayMoaController : MonoBehaviour
                 GameController.instance.heroList[i].armorPercent += bonus.armor;
                 GameController.instance.heroList[i].atkSpeedPercent += bonus.atkspeed;
                 GameController.instance.heroList[i].moveSpeedPercent += bonus.movespeed;
-                // Total HP is recomputed from oriHp, then written back into oriHp, so the boosted
-                // value becomes the base for any later bonus.
+                // Total HP is oriHp raised by this set's hp bonus alone, then written back into
+                // oriHp, so the boosted value becomes the base for any later bonus.
                 GameController.instance.heroList[i].setTotalHp(
                     GameController.instance.heroList[i].Calc(GameController.instance.heroList[i].oriHp,
                         GameController.instance.heroList[i].oriHp,
-                        GameController.instance.heroList[i].additionHp,
-                        GameController.instance.heroList[i].hpPercent));
+                        0,
+                        bonus.hp));
                 GameController.instance.heroList[i].oriHp = GameController.instance.heroList[i].getTotalHp();
                 // Current HP is reset to the new maximum, which fully heals the hero.
                 GameController.instance.heroList[i].setHp(GameController.instance.heroList[i].oriHp);
@@ -116,8 +120,7 @@ public class GamePlayMoaController : MonoBehaviour
                         moaSet[i] = setcurrentNumber(moaSet[i],1);
                     }
                     
-                    // A set is added to currentMoaList when its count equals setNumber; a later
-                    // duplicate name finds the count still equal and adds the same set again.
+                    // A set is added to currentMoaList when its count equals setNumber.
                     if (moaSet[i].currentNumber == moaSet[i].setNumber)
                     {
                         currentMoaList.Add(moaSet[i]);

@@ -548,13 +548,6 @@ public class HeroControl : MonoBehaviour
         {
             CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetBool("first_40", true);
         }
-        // Reaching the cap by levelling up gives the same target bonus that setLevel gives at the
-        // cap.
-        if (level == maxLv)
-        {
-            //target 수치 업
-            target += getTargetRate();
-        }
         if (mSkills)
         {
             mSkills.setLevel(level - overLv);
@@ -955,17 +948,18 @@ public class HeroControl : MonoBehaviour
     private IEnumerator StopFlowerBuff(GameObject skill)
     {
         float sArmor = skill.GetComponent<BuffSkill>().armor;
-        int shp = skill.GetComponent<BuffSkill>().hp;
+        // The buff raised the hp percent by its atk value.
+        int shp = skill.GetComponent<BuffSkill>().atk;
 
         while (true)
         {
             if (!skill)
             {
                 this.addArmor(-sArmor);
-                additionHp -= shp;
-                // The total is rebuilt from its current value, then hp is cut down to it, since
-                // setTotalHp will not go below hp.
-                setTotalHp(Calc(getTotalHp(), getTotalHp(), additionHp, hpPercent));
+                hpPercent -= shp;
+                // The total is rebuilt from oriHp and set directly, since setTotalHp will not go
+                // below hp; then hp is cut down to it.
+                totalHp = Calc(oriHp, oriHp, additionHp, hpPercent);
                 if (getHp() > getTotalHp())
                 {
                     setHp(getTotalHp());

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 using UnityEngine.EventSystems;
 
 /// <summary>
@@ -141,37 +142,37 @@ public class SkillInfo : MonoBehaviour,IPointerDownHandler, IPointerUpHandler{
 		if (skillType.Equals ("Shoot") || skillType.Equals ("Field")) {
 			this.minAtk = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "minatk"));
 			this.maxAtk = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "maxatk"));
-			this.range = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "range"));
-			this.slow = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "slow"));
+			this.range = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "range"), CultureInfo.InvariantCulture);
+			this.slow = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "slow"), CultureInfo.InvariantCulture);
 			//addstat
 			this.addMinAtk = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "minatk"));
 			this.addMaxAtk = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "maxatk"));
-			this.addRange = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "range"));
-			this.addSlow = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "slow"));
+			this.addRange = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "range"), CultureInfo.InvariantCulture);
+			this.addSlow = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "slow"), CultureInfo.InvariantCulture);
 
 		} else {
 			this.minAtk = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "atk"));
 			this.hp = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "hp"));
-			this.armor = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "armor"));
-			this.range = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "atkrange"));
-			this.atkspeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "atkspeed"));
-			this.movespeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "movespeed"));
+			this.armor = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "armor"), CultureInfo.InvariantCulture);
+			this.range = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "atkrange"), CultureInfo.InvariantCulture);
+			this.atkspeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "atkspeed"), CultureInfo.InvariantCulture);
+			this.movespeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "movespeed"), CultureInfo.InvariantCulture);
 			// Critical is stored as a fraction in XML and multiplied by 100 for display.
-			this.critical = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "critical"))*100f;
-			this.criticalChance = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "critical_chance"));
+			this.critical = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "critical"), CultureInfo.InvariantCulture)*100f;
+			this.criticalChance = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "critical_chance"), CultureInfo.InvariantCulture);
 			//addstat
 			this.addMinAtk = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "atk"));
 			this.addHp = int.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "hp"));
-			this.addArmor = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "armor"));
-			this.addRange = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "atkrange"));
-			this.addAtkspeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "atkspeed"));
-			this.addMovespeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "movespeed"));
-			this.addCritical = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "critical"))*100f;
-			this.addCriticalChance = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "critical_chance"));
+			this.addArmor = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "armor"), CultureInfo.InvariantCulture);
+			this.addRange = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "atkrange"), CultureInfo.InvariantCulture);
+			this.addAtkspeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "atkspeed"), CultureInfo.InvariantCulture);
+			this.addMovespeed = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "movespeed"), CultureInfo.InvariantCulture);
+			this.addCritical = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "critical"), CultureInfo.InvariantCulture)*100f;
+			this.addCriticalChance = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "critical_chance"), CultureInfo.InvariantCulture);
 		}
 
-		duration = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "duration"));
-		addDur = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "duration"));
+		duration = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkill", pattern, "duration"), CultureInfo.InvariantCulture);
+		addDur = float.Parse (XmlLoader.getDataByElementName ("XML/HeroSkillLevelUp", pattern, "duration"), CultureInfo.InvariantCulture);
 
 		//add stat by level
 		if (skillType.Equals ("Shoot") || skillType.Equals ("Field")) {
@@ -214,11 +215,13 @@ public class SkillInfo : MonoBehaviour,IPointerDownHandler, IPointerUpHandler{
 		//상승 스탯만 더해주면 된다.
 		//상승 스탯 순서 XML/HeroSkillLevelUp 참고
 		if (skillType.Equals ("Shoot") || skillType.Equals ("Field")) {
-			this.minAtk +=  addMinAtk * skillLv; 
-			this.maxAtk +=  addMaxAtk * skillLv;
+			// Magic power multiplies the growth as setSkillStatus multiplies the whole attack
+			// (buffs only when tagged "Field").
+			this.minAtk +=  addMinAtk * skillLv * Math.Max (magicAtk, 1); 
+			this.maxAtk +=  addMaxAtk * skillLv * Math.Max (magicAtk, 1);
 			this.slow +=  addSlow;
 		} else {
-			this.minAtk += addMinAtk * skillLv;
+			this.minAtk += addMinAtk * skillLv * (magicAtk > 0 && XmlLoader.getDataByElementName ("XML/HeroSkill", string.Format ("//*[@name='{0}']", skillName), "tag").Equals ("Field") ? magicAtk : 1);
 			this.hp += addHp;
 			this.armor += addArmor;
 			this.range += addRange;

@@ -223,4 +223,36 @@ public class BattleTests
 		Until(() => game.killedNormal > 0, 30);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void HeroSetBonusCountsEachSetAndEachNameOnce()
+	{
+		GameController game = Enter(0, 1, 0, null, "noob_knight", "noob_magition", "noob_archer", "noob_healer");
+		GamePlayMoaController moa = GamePlayMoaController.instance;
+		HeroControl knight = game.heroList[0];
+		Assert.Equal(262, knight.getTotalHp());
+		// Tallied again, the team still lists its one set.
+		moa.setMoaHeroes();
+		Assert.Single(moa.currentMoaList);
+		// A second set's 5% hp raises the 262 by 5% once more, not by both sets' 10%.
+		moa.addMoaBons("noob_knight", moa.currentMoaList[0]);
+		Assert.Equal(275, knight.getTotalHp());
+
+		// A second thief after the set is complete does not list it again.
+		game = Enter(0, 1, 0, null, "Epic/kingoldlin", "theif", "theif");
+		Assert.Single(GamePlayMoaController.instance.currentMoaList);
+		Assert.Equal(5f, (float)game.heroList[0].atkPercent);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void AHeroLevellingUpToTheCapGainsItsTargetGrowthOnce()
+	{
+		// Level 39 at 10 exp short of 40; a kill (10 exp each) takes both to the cap: target 1 + target_rate 1.
+		GameController game = Enter(0, 1, 38990, () => ObscuredPrefs.SetInt("gamespeed", 3), "noob_knight", "noob_magition");
+		Assert.Equal(39, game.heroList[0].getLevel());
+		Until(() => game.heroList.All(h => h.getLevel() == 40), 30);
+		Assert.All(game.heroList, h => Assert.Equal(2, h.getTarget()));
+		Play.NoErrors();
+	}
 }

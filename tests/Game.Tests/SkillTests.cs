@@ -326,4 +326,54 @@ public class SkillTests
 		Assert.Equal((10, 30, "Field"), (burning.minatk, burning.maxatk, burning.Tag));
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void SkillButtonsGrowWithMagicAndReadDecimalsInAnyLocale()
+	{
+		// A level 9 mage, 10 exp short of level 10, wearing a ring of magic 2: at level 10 FireBall reaches level 2.
+		GameController game = Enter(0, 1, 2240, new[] { "noob_magition" }, () =>
+		{
+			var records = new GameObject("records").AddComponent<MyHeroes>();
+			records.PrefHeroList.Add(new MyHeroes.HeroInfo { id = "noob_magition", type = "Normal", ongame = true, exp = 2240, weapon = "0", shield = "0", boots = "0", ring = "knightRing_3" });
+			records.Save("hero_1", 0);
+			UnityEngine.Object.Destroy(records.gameObject);
+			ObscuredPrefs.SetInt("gamespeed", 3);
+		});
+		SkillInfo fireBall = game.myCanvs.herosSkill[0].GetComponent<SkillInfo>();
+		Assert.Equal((1, 2), (fireBall.skillLv, fireBall.magicAtk));
+		Until(() => fireBall.skillLv == 2, 30f);
+		// The button's grown attack is what a fresh reading of the data gives, magic included.
+		(int, int) shown = (fireBall.minAtk, fireBall.maxAtk);
+		fireBall.setSkillStatus();
+		Assert.Equal((fireBall.minAtk, fireBall.maxAtk), shown);
+		// The data's decimals read the same where a comma is the decimal separator.
+		float range = fireBall.range;
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		try
+		{
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			fireBall.setSkillStatus();
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.Equal(range, fireBall.range);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void FlowerBuffGivesItsHpBackWhenItsObjectGoes()
+	{
+		GameController game = Enter(0, 1, 0, new[] { "noob_knight" });
+		HeroControl knight = game.heroList[0];
+		int total = knight.getTotalHp();
+		// A Flower buff of 20% hp and 2 armor rides on the knight; its object goes before its time is up.
+		var flower = new GameObject("FlowerBuff");
+		flower.transform.SetParent(knight.transform);
+		flower.AddComponent<BuffSkill>().setInfo("FlowerBuff", "Untagged", 20, 2f, 0, 0f, 0f, 0f, 0f, 0f, 0f, 10f, 1f);
+		Play.Wait(0.1f);
+		Assert.Equal(total + total / 5, knight.getTotalHp());
+		UnityEngine.Object.Destroy(flower);
+		Play.Wait(1.1f);
+		Assert.Equal((total, total), (knight.getTotalHp(), knight.getHp()));
+		Play.NoErrors();
+	}
 }
