@@ -22,6 +22,7 @@ public class HeroSkillControl : MonoBehaviour
     public int index = 0;
     public Vector3 touchPos;
     bool skillSelect = false;
+    int selectIdx = 0;
     public GameObject skillRange;
     /// <summary>
     /// Holds one entry per button slot, so a third skill would overflow this array in Cooltime.
@@ -165,7 +166,21 @@ public class HeroSkillControl : MonoBehaviour
         {
             if (AutoSkillController.instance.isAuto)
             {
-                setSkillInfo(idx, attackSpot.position);
+                // Aims at the nearest living monster in range, as the auto skill picks it (a boss
+                // counts 0.5 closer); with none in range nothing is cast.
+                float nearest = skills[idx].skillrange + 0.1f;
+                bool aimed = false;
+                foreach (MonsterControl mob in GameController.instance.monsterList)
+                {
+                    float dist = Vector3.Distance(transform.position, mob.transform.position) - (mob.type.Equals("boss") ? 0.5f : 0f);
+                    if (mob.getHp() > 0 && dist <= nearest)
+                    {
+                        nearest = dist;
+                        touchPos = mob.transform.position;
+                        aimed = true;
+                    }
+                }
+                if (aimed) setSkillInfo(idx, attackSpot.position);
             }
             else
             {
@@ -182,12 +197,15 @@ public class HeroSkillControl : MonoBehaviour
     void setSkillRange(int idx)
     {
         // A second tap on the same button cancels aiming, stops the touch coroutine and clears
-        // onShoot.
-        skillSelect = !skillSelect;
+        // onShoot; a tap on the other slot's button moves the aiming to that skill.
+        skillSelect = !skillSelect || selectIdx != idx;
+        selectIdx = idx;
         skillRange.SetActive(skillSelect);
 
         if (skillSelect)
         {
+            StopCoroutine("getTouchPos");
+            GameController.instance.myCanvs.herosSkill[index + 1 - idx].GetComponent<Image>().color = new Color32(255, 255, 255, 255);
             GameController.instance.myCanvs.herosSkill[index + idx].GetComponent<Image>().color = new Color32(100, 100, 100, 255);
             // The range ring is drawn 0.3 smaller than the real range, so its edge stays inside
             // the distance accepted in getTouchPos.
@@ -256,8 +274,8 @@ public class HeroSkillControl : MonoBehaviour
                 temp.GetComponent<ShootSkill>().skillLevelUp(skills[idx].level, magicAtk);
                 temp.GetComponent<ShootSkill>().mHero = heroInfo;
                 temp.GetComponent<ShootSkill>().heroPos = transform.position;
-                // The aim point comes from touchPos, so in auto mode it is whatever point was last
-                // tapped.
+                // The aim point comes from touchPos: the tapped point, or in auto mode the monster
+                // picked in SetHeroSkillButton.
                 temp.SendMessage("Shoot", touchPos);
                 // Keeps onShoot set for one second after the shot.
                 Invoke("setOnShoot", 1);
@@ -371,7 +389,8 @@ public class HeroSkillControl : MonoBehaviour
 
     public void setOnShoot()
     {
-        onShoot = false;
+        // Stays set while any hero is still aiming.
+        onShoot = GameController.instance.heroList.Exists(h => h.mSkills && h.mSkills.skillSelect);
     }
 }
 

@@ -98,6 +98,21 @@ public class SkillTests
 	}
 
 	[Fact]
+	public void ThunderGodGivesItsAnimatorLayersBackAtItsEnd()
+	{
+		GameController game = Enter(1, 1, 20000, new[] { "Unique/liana" });
+		Animator animator = game.heroList[0].mAnimator;
+		animator.SetLayerWeight(1, 1f);
+		animator.SetLayerWeight(2, 1f);
+		// Liana's layers 1 and 2 give way to layer 4 for the 8 seconds of ThunderGod; then they are back and 3 stays off.
+		Play.Do("call HeroSkillControl#1.HeroSkillButton2", "wait 1");
+		Assert.Equal((0f, 0f, 1f), (animator.GetLayerWeight(1), animator.GetLayerWeight(2), animator.GetLayerWeight(4)));
+		Play.Wait(9f);
+		Assert.Equal((1f, 1f, 0f, 0f), (animator.GetLayerWeight(1), animator.GetLayerWeight(2), animator.GetLayerWeight(3), animator.GetLayerWeight(4)));
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void PassivesActAtStartAndOnAttack()
 	{
 		GameController game = Enter(1, 1, 3300, new[] { "noob_knight", "noob_magition", "ddongcat", "noob_archer" });
@@ -311,6 +326,19 @@ public class SkillTests
 		Until(() => Host.Live(typeof(ShootSkill)).Any(s => s.gameObject.activeInHierarchy), 25f);
 		Assert.False(game.myCanvs.herosSkill[0].enabled);
 		Assert.False(HeroSkillControl.onShoot && game.heroList[0].mSkills.skillRange.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ShootButtonInAutoModeFliesAtTheNearestMonster()
+	{
+		GameController game = Enter(1, 1, 3300, new[] { "noob_magition" }, () => ObscuredPrefs.SetBool("autoskill", true));
+		// Pressed before auto skill's first cast, FireBall flies at the monster beside the mage, not at a point
+		// never tapped.
+		MonsterControl slime = Spawn(game, "slime", new Vector3(-1.9f, 1.2f, 0));
+		long hp = slime.getHp();
+		Play.Do("call HeroSkillControl#1.HeroSkillButton1", "wait 1");
+		Assert.True(slime.getHp() < hp);
 		Play.NoErrors();
 	}
 
