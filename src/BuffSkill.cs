@@ -93,8 +93,7 @@ public class BuffSkill : MonoBehaviour
         atkRange += addAtkRange * (level - 1);
         critical += addCritical * (level - 1);
         criticalChance += addCriChance * (level - 1);
-        // Unlike the other stats, range grows by addRange exactly once, whatever the level.
-        buffRange += addRange;
+        buffRange += addRange * (level - 1);
         duration += addDuration * (level - 1);
     }
 
@@ -630,7 +629,7 @@ public class BuffSkill : MonoBehaviour
 
         mHero.atkPercent -= hp;
         mHero.mAnimator.SetLayerWeight(1, 1);
-        mHero.mAnimator.SetLayerWeight(3, 1);
+        mHero.mAnimator.SetLayerWeight(2, 1);
         mHero.mAnimator.SetLayerWeight(4, 0);
     }
 
