@@ -105,6 +105,7 @@ public class HeroMove : MonoBehaviour
                                 if (hit.tag.Equals("UI"))
                                 {
                                     moving = false;
+                                    SetAnimation(Status.Idle);
                                 }
                             }
                         }
@@ -167,13 +168,14 @@ public class HeroMove : MonoBehaviour
 
     /// <summary>
     /// Tapping toggles selection. Only the hero that becomes selected clears the others' state, and
-    /// it is drawn at sorting order 4 so it appears on top.
+    /// it is drawn at sorting order 4 so it appears on top; a deselected hero gets back its list
+    /// position as sorting order.
     /// </summary>
     public void selectMyHero()
     {
         selected = !selected;
         rangeRender.enabled = selected;
-        GetComponent<SpriteRenderer>().sortingOrder = 4;
+        GetComponent<SpriteRenderer>().sortingOrder = selected ? 4 : GameController.instance.heroList.IndexOf(myHero);
         GameController.instance.myCanvs.heroSelect_bg[myHero.index].SetActive(selected);
         SetAnimation(Status.Idle);
 

@@ -166,6 +166,16 @@ public class BattleTests
 		Vector3 screen = Camera.main.WorldToScreenPoint(new Vector3(0.5f, 2f, 0f));
 		Play.Do(string.Format("touch {0} {1}", screen.x, screen.y), "wait 2");
 		Assert.Equal(new Vector3(0.5f, 2f, 0f), knight.transform.position);
+		// A tap on a UI collider on the field stops the walk, and the hero stands idle.
+		var ui = new GameObject("fieldButton") { tag = "UI" };
+		ui.AddComponent<BoxCollider2D>().size = new Vector2(0.4f, 0.4f);
+		ui.transform.position = new Vector3(0f, 0.3f, 0f);
+		screen = Camera.main.WorldToScreenPoint(new Vector3(-1.3f, 2.6f, 0f));
+		Play.Do(string.Format("touch {0} {1}", screen.x, screen.y), "wait 0.1");
+		Assert.True(knight.mAnimator.GetBool("move"));
+		screen = Camera.main.WorldToScreenPoint(ui.transform.position);
+		Play.Do(string.Format("touch {0} {1}", screen.x, screen.y), "wait 0.1");
+		Assert.False(knight.mMove.moving || knight.mAnimator.GetBool("move"));
 		Play.Do("call GameController.SelectAllHeroes");
 		Assert.True(game.heroList.All(h => h.mMove.selected));
 		Play.Do("call GameController.SelectAllHeroes");
