@@ -39,7 +39,7 @@ public class EffectControl : MonoBehaviour {
         {
             sTime++;
 
-            if (sTime >= enableTime)
+            if (sTime > enableTime)
             {
                 gameObject.SetActive(false);
                 yield break;
