@@ -40,6 +40,7 @@ public class ShootSkill : MonoBehaviour
 	}
 	
 	IEnumerator followingMonster(){
+		iTween.Stop(gameObject);
 		while(true){
 			transform.position = Vector3.MoveTowards(transform.position, follwingTarget.position,
 		                                         Time.deltaTime * 0.5f);
@@ -173,8 +174,8 @@ public class ShootSkill : MonoBehaviour
 			Invoke("diableBloodHoleAnim", 1.5f);
 		}
 		#endregion
-		// Following skills move through followingMonster, so iTween must not also drive the
-		// position.
+		// Following skills move through followingMonster, which stops this tween once a monster
+		// is touched, so iTween does not also drive the position.
 		if(!isFollowing)
 			iTween.MoveTo(gameObject, iTween.Hash(
 			"position", attackPoint, "easetype", iTween.EaseType.easeOutCubic,
@@ -346,6 +347,7 @@ public class ShootSkill : MonoBehaviour
 					isFollowing = true;
 					follwingTarget = other.transform;
 					
+					StopCoroutine("followingMonster");
 					StartCoroutine("followingMonster");
 					mob.hitBySkill(damage, mTag);
 					break;
@@ -356,6 +358,7 @@ public class ShootSkill : MonoBehaviour
 					isFollowing = true;
 					follwingTarget = other.transform;
 					
+					StopCoroutine("followingMonster");
 					StartCoroutine("followingMonster");
 					mob.hitBySkill(damage, mTag);
 					break;

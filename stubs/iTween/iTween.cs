@@ -1,6 +1,6 @@
 // Stand-in for the iTween tweening plug-in: MoveTo adds an iTweenMover to the object, which moves its world
 // position from where it is on its first frame to the target over "time" seconds of scaled time with the
-// chosen easing curve, then removes itself; a newer MoveTo on the object replaces the running one.
+// chosen easing curve, then removes itself; a newer MoveTo on the object replaces the running one, Stop ends it.
 // MoveUpdate steps the object toward a target at once, a time-based fraction of the way each call.
 using System;
 using System.Collections;
@@ -37,9 +37,15 @@ public static class iTween
 	{
 		if (!target) return;
 		if (!(position is Vector3) && !(position is Transform)) throw new ArgumentException("iTween.MoveTo needs a Vector3 or Transform \"position\"");
-		foreach (iTweenMover old in target.GetComponents<iTweenMover>()) UnityEngine.Object.DestroyImmediate(old);
+		Stop(target);
 		iTweenMover mover = target.AddComponent<iTweenMover>();
 		mover.Set(position, time, ease);
+	}
+
+	/// <summary>Stops the object's running tweens where they are.</summary>
+	public static void Stop(GameObject target)
+	{
+		foreach (iTweenMover old in target.GetComponents<iTweenMover>()) UnityEngine.Object.DestroyImmediate(old);
 	}
 
 	/// <summary>Moves the object Time.deltaTime / time of the way to the position (all the way when time is 0).</summary>
