@@ -314,7 +314,7 @@ public class AutoSkillController : MonoBehaviour {
     /// Returns the monsterList index of the nearest living monster within range, or -1 if there is
     /// none.
     /// </summary>
-    int setTarget(Vector3 heroPos, float range)
+    public int setTarget(Vector3 heroPos, float range)
     {
         Dictionary<int, float> dictVal = new Dictionary<int, float>();
         {

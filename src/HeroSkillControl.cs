@@ -166,21 +166,13 @@ public class HeroSkillControl : MonoBehaviour
         {
             if (AutoSkillController.instance.isAuto)
             {
-                // Aims at the nearest living monster in range, as the auto skill picks it (a boss
-                // counts 0.5 closer); with none in range nothing is cast.
-                float nearest = skills[idx].skillrange + 0.1f;
-                bool aimed = false;
-                foreach (MonsterControl mob in GameController.instance.monsterList)
+                // Aims at the monster the auto skill picks; with none in range nothing is cast.
+                int target = AutoSkillController.instance.setTarget(transform.position, skills[idx].skillrange);
+                if (target != -1)
                 {
-                    float dist = Vector3.Distance(transform.position, mob.transform.position) - (mob.type.Equals("boss") ? 0.5f : 0f);
-                    if (mob.getHp() > 0 && dist <= nearest)
-                    {
-                        nearest = dist;
-                        touchPos = mob.transform.position;
-                        aimed = true;
-                    }
+                    touchPos = GameController.instance.monsterList[target].transform.position;
+                    setSkillInfo(idx, attackSpot.position);
                 }
-                if (aimed) setSkillInfo(idx, attackSpot.position);
             }
             else
             {
