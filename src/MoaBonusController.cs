@@ -197,17 +197,18 @@ public class MoaBonusController : MonoBehaviour
         {
             for (int j = 0; j < moaSet[i].sets.Length; j++)
             {
-                if (heroName.Equals(moaSet[i].sets[j]))
+                // A hero is counted only toward the first set that lists it (see CheckHeroSet), so
+                // only that set loses one, and only while the hero is still counted.
+                if (heroName.Equals(moaSet[i].sets[j]) && moaHeores.Remove(heroName))
                 {
-                    moaHeores.Remove(heroName);
                     // Removing the set from the completed list works by value equality, which
                     // still matches because the count has not yet been lowered.
-                    currentMoaList.Remove(moaSet[i]);
+                    bool completed = currentMoaList.Remove(moaSet[i]);
                     moaSet[i] = setcurrentNumber(moaSet[i], -1);
 
                     if (currentMoaIndex != 0)
                     {
-                        currentMoaIndex--;
+                        if (completed) currentMoaIndex--;
                     }
                     else
                     {

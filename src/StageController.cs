@@ -744,11 +744,11 @@ public class StageController : MonoBehaviour
 			mHero.stat.target += mHero.upStat.target;
 		}
 
-        // Adds level - 1 steps of growth, and only when that count is above 1. Attack speed is
+        // Adds level - 1 steps of growth, one for each level above 1. Attack speed is
         // reduced because a lower value means faster attacks.
         int idx = mHero.level - 1;
 
-        if (idx > 1)
+        if (idx > 0)
 		{			
 			mHero.stat.atk += (mHero.upStat.atk * idx);
 			mHero.stat.hp += (mHero.upStat.hp * idx);

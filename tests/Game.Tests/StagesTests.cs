@@ -107,6 +107,9 @@ public class StagesTests
 		Assert.False(moa.armor.activeSelf);
 		Slot(s, 0);
 		Assert.False(moa.BonusBtn.interactable);
+		// the archer counts toward the rookie set only, so only that set loses it
+		Slot(s, 2);
+		Assert.Equal(new[] { 2, 0, 0, 0, 0 }, moa.moaSet.Select(m => m.currentNumber));
 		Play.NoErrors();
 	}
 
@@ -224,6 +227,17 @@ public class StagesTests
 		Play.Until("loading", 1f);
 		Play.NoErrors();
 		Play.Until("gamemap", 2f);
+	}
+
+	[Fact]
+	public void LevelTwoHeroHasOneStepOfGrowth()
+	{
+		StageController s = Enter(() => Hero(1, "noob_knight", exp: 50));
+		StageBoxController box = s.heroBoxList.Single(b => b.name == "noob_knight").GetComponent<StageBoxController>();
+		Assert.Equal(2, box.level);
+		Assert.Equal(20 + 3, box.stat.atk);
+		Assert.Equal("275", box.hpTxt.text);
+		Play.NoErrors();
 	}
 
 	[Fact]
