@@ -635,9 +635,9 @@ public class HeroDetailController : MonoBehaviour {
             skillName.text = string.Format("Lv.{0} {1}", skill_lv, lang.getString(mSkillShorts[idx].id));
             skillgetLevel.text = string.Format("{0}", mSkillShorts[idx].levelup);
             float cooltime = mSkillShorts[idx].cooltime - (mSkillShorts[idx].addCooltime * (skill_lv - 1));
-            // The displayed cooldown is the base reduced by the reduceCool fraction. For example,
+            // The displayed cooldown is the level's one reduced by the reduceCool fraction. For example,
             // 10s with 0.2 shows "8.00s".
-            cooltime = mSkillShorts[idx].cooltime - (mSkillShorts[idx].cooltime * mHero.Calc_stat.reduceCool);
+            cooltime = cooltime - (cooltime * mHero.Calc_stat.reduceCool);
             skillCool.text = string.Format("{0}s", cooltime.ToString("N2"));
             skillDescribe.skillLv = skill_lv;
             skillDescribe.setSkillDescribe(mSkillShorts[idx].id, mSkillShorts[idx].type, mHero.Calc_stat.magic);

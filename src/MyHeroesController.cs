@@ -338,20 +338,22 @@ public class MyHeroesController : MonoBehaviour
             heroBoxList.Sort(new SortHeroDisc(mid));
         }
 
+        int owned = 0;
         for (int i = 0; i < heroBoxList.Count; i++)
         {
-            // Moves each PrefHeroList entry whose id matches the box name to position i. The match
-            // depends on the GameObject name, which setAllHeroBoxInContents sets to the localized
-            // name.
+            // Moves each PrefHeroList entry whose id matches the box's hero id to the next owned
+            // position, so the saved heroes follow the boxes' order. Boxes of heroes not owned have
+            // no entry and take no position.
             heroBoxList[i].transform.SetSiblingIndex(i);
             heroBoxList[i].GetComponent<HeroBoxController>().index = i;
             for (int j = 0; j < PrefHeroList.Count; j++)
             {
-                if (heroBoxList[i].gameObject.name.Equals(PrefHeroList[j].id))
+                if (heroBoxList[i].GetComponent<HeroBoxController>().id.Equals(PrefHeroList[j].id))
                 {
-                    MyHeroes.HeroInfo  h = PrefHeroList[i];
-                    PrefHeroList[i] = PrefHeroList[j];
+                    MyHeroes.HeroInfo  h = PrefHeroList[owned];
+                    PrefHeroList[owned] = PrefHeroList[j];
                     PrefHeroList[j] = h;
+                    owned++;
                     break;
                 }
             }
@@ -622,10 +624,10 @@ public class MyHeroesController : MonoBehaviour
         {
             mHero.stat.target += mHero.upStat.target;
         }
-        // Per-level growth is applied as (level-1) steps, and only when that count is above 1, so
-        // levels 1 and 2 keep the base stats.
+        // Per-level growth is applied as (level-1) steps, one for each level above 1, so only
+        // level 1 keeps the base stats.
         int tmpLv = mHero.level - 1;
-        if (tmpLv > 1)
+        if (tmpLv > 0)
         {
             mHero.stat.atk = mHero.stat.atk + mHero.upStat.atk * tmpLv;
             mHero.stat.hp = mHero.stat.hp + mHero.upStat.hp * tmpLv;

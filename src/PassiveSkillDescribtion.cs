@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Globalization;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -96,25 +97,25 @@ public class PassiveSkillDescribtion : MonoBehaviour {
 
 		atk = int.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "atk"));
 		hp = int.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "hp"));
-		armor = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "armor"));
-		atkspeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "atkspeed"));
-		atkrange = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "atkrange"));
-		movespeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "movespeed"));
-		effect_rate = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "effect_rate"));
-		ciritical = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "critical"));
-		ciriticalChance = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "critical_chance"));
-		duration = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "duration"));
+		armor = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "armor"), CultureInfo.InvariantCulture);
+		atkspeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "atkspeed"), CultureInfo.InvariantCulture);
+		atkrange = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "atkrange"), CultureInfo.InvariantCulture);
+		movespeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "movespeed"), CultureInfo.InvariantCulture);
+		effect_rate = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "effect_rate"), CultureInfo.InvariantCulture);
+		ciritical = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "critical"), CultureInfo.InvariantCulture);
+		ciriticalChance = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "critical_chance"), CultureInfo.InvariantCulture);
+		duration = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkill", path, "duration"), CultureInfo.InvariantCulture);
 
 		up_Attack = int.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "atk"));
 		up_Hp = int.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "hp"));
-		up_Armor = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "armor"));
-		up_Atkspeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "atkspeed"));
-		up_Atkrange = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "atkrange"));
-		up_Movespeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "movespeed"));
-		up_Effectrate = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "effect_rate"));
-		up_Ciritical = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "critical"));
-		up_CiriticalChance = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "critical_chance"));
-		up_Duration = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "duration"));
+		up_Armor = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "armor"), CultureInfo.InvariantCulture);
+		up_Atkspeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "atkspeed"), CultureInfo.InvariantCulture);
+		up_Atkrange = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "atkrange"), CultureInfo.InvariantCulture);
+		up_Movespeed = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "movespeed"), CultureInfo.InvariantCulture);
+		up_Effectrate = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "effect_rate"), CultureInfo.InvariantCulture);
+		up_Ciritical = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "critical"), CultureInfo.InvariantCulture);
+		up_CiriticalChance = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "critical_chance"), CultureInfo.InvariantCulture);
+		up_Duration = float.Parse(XmlLoader.getDataByElementName("XML/HeroSkillLevelUp", path, "duration"), CultureInfo.InvariantCulture);
 
 		// Values grow linearly as base + up*hlvl, so level 1 already includes one increment. For
 		// example, atk 10, up 3 and hlvl 5 gives 25.

@@ -116,6 +116,8 @@ public class MyHeroesTests
 		Assert.Equal(new[] { "chemist", "theif", "ddongcat", "noob_healer", "noob_archer", "noob_magition", "noob_knight" }, Order(c).Take(7));
 		c.sortBysortBtns("level");
 		Assert.Equal("Rookie Archer", Shown()[0]);
+		// the saved heroes follow the owned boxes' order
+		Assert.Equal(Order(c).Where(id => Box(id).level > 0), c.PrefHeroList.Select(h => h.id));
 		c.sortBysortBtns("oldest");
 		Assert.Equal("Siege Archer", Shown()[0]);
 		Assert.Equal("Rookie Knight", Shown()[6]);
@@ -165,6 +167,34 @@ public class MyHeroesTests
 		// a hero not owned opens with its detail blocked
 		Box("kingoldlin").showHeroDetail();
 		Assert.True(detail.blockClick.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void HeroDetailShowsTheSkillLevelsCooldownAndParsesPassivesInAnyLocale()
+	{
+		MyHeroesController c = Enter(() =>
+		{
+			SaveHero(1, "noob_knight", "Normal", 2250, 0);
+			SaveHero(8, "siegearcher", "Unique", 0, 7);
+			ObscuredPrefs.SetInt("heroCount", 8);
+		});
+		HeroDetailController detail = c.heroDetailPanel.GetComponent<HeroDetailController>();
+		// level 10: the first skill (every 5 levels, 8s, 0.2s less a level) is at level 2
+		Box("noob_knight").showHeroDetail();
+		detail.setHeroSkillInfo(0);
+		Assert.StartsWith("Lv.2 ", detail.skillName.text);
+		Assert.Equal("7.80s", detail.skillCool.text);
+		// a device whose locale writes decimals with a comma still reads the data's dots
+		Box("siegearcher").showHeroDetail();
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		try
+		{
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			detail.PassiveClick();
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.Equal("Attack +10%, critical damage +21%.", detail.skillDescribe.skillDescribe.text);
 		Play.NoErrors();
 	}
 
