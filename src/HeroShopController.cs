@@ -603,6 +603,11 @@ public class HeroShopController : MonoBehaviour
 	{
 		if (summon.Count == 0)
 		{
+			// The pool emptied during this summon and the rates are only set again after it: nothing
+			// comes out, so nothing is paid. Crystals were taken before the draw and are given back;
+			// gold is taken after it, so the same amount is added first.
+			if (summonByGold) myGold = myGold + needGold;
+			else addCristal((int)needCri);
 			yield break;
 		}
 
@@ -883,12 +888,12 @@ public class HeroShopController : MonoBehaviour
 				{
 					if (PrefHeroList[i].type.Equals("Normal"))
 					{
-						if(heroLv < 20)
+						if(heroLv < 5)
 							UpdateHero.exp = 500;
 					}
 					else if (PrefHeroList[i].type.Equals("Epic"))
 					{
-						if (heroLv < 10)
+						if (heroLv < 5)
 							UpdateHero.exp = 2000;
 					}
 					else
@@ -986,12 +991,12 @@ public class HeroShopController : MonoBehaviour
 				{
 					if (PrefHeroList[i].type.Equals("Normal"))
 					{
-						if (heroLv < 20)
+						if (heroLv < 5)
 							UpdateHero.exp = 500;
 					}
 					else if (PrefHeroList[i].type.Equals("Epic"))
 					{
-						if (heroLv < 10)
+						if (heroLv < 5)
 							UpdateHero.exp = 2000;
 					}
 					else

@@ -64,9 +64,9 @@ public class ShowSummonRate : MonoBehaviour
             }
             if (HeroShopController.instance.uniqueHero_dic.Count == 0 && HeroShopController.instance.normalHero_dic.Count == 0)
             {
-                epicRateF = 90f;
+                epicRateF = 100f;
                 uniqueRateF = 0f;
-                normalRateF = 10f;
+                normalRateF = 0f;
             }
             if (HeroShopController.instance.uniqueHero_dic.Count == 0 && HeroShopController.instance.epicHero_dic.Count == 0)
             {

@@ -45,6 +45,18 @@ public class ShopTests
 		ObscuredPrefs.SetString(key, Convert.ToBase64String(ms.ToArray()));
 	}
 
+	/// <summary>noob_knight (hero_1) and jhawk (hero_8, Epic) at these exps, and the gold and crystals held.</summary>
+	static void KnightAndJhawk(int knightExp, int jhawkExp, long gold, long cristal)
+	{
+		MyHeroes.HeroInfo knight = Hero("hero_1");
+		knight.exp = knightExp;
+		SaveHero("hero_1", knight);
+		ObscuredPrefs.SetInt("heroCount", 8);
+		SaveHero("hero_8", new MyHeroes.HeroInfo { id = "jhawk", type = "Epic", exp = jhawkExp, takeIdx = 8, weapon = "0", shield = "0", boots = "0", ring = "0" });
+		ObscuredPrefs.SetLong("lgold", gold);
+		ObscuredPrefs.SetLong("lcristal", cristal);
+	}
+
 	static void Summon(string how, int times, float seconds = 11f)
 	{
 		Play.Do("call HeroShopController." + how + " " + times, "call HeroShopController.summonOkbtn");
@@ -169,6 +181,54 @@ public class ShopTests
 		gold = Play.Get<ShowSummonRate>(1); cri = Play.Get<ShowSummonRate>(2);
 		Assert.Equal(new[] { "90%", "0%", "10%" }, new[] { gold.normalRate.text, gold.epicRate.text, gold.uniqueRate.text });
 		Assert.Equal(new[] { "0%", "0%", "100%" }, new[] { cri.normalRate.text, cri.epicRate.text, cri.uniqueRate.text });
+		// with every Normal and Unique hero done, gold gives only Epic heroes
+		Enter(() => { foreach (string id in Starters.Concat(EpicsAndUniques.Skip(3))) ObscuredPrefs.SetInt(id + "_overLv", 60); });
+		Play.Do("call ShowSummonRate#1.showRatePanel");
+		gold = Play.Get<ShowSummonRate>(1);
+		Assert.Equal(new[] { "0%", "100%", "0%" }, new[] { gold.normalRate.text, gold.epicRate.text, gold.uniqueRate.text });
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void SummonsAtGameLevelOneRaiseALowHeroButKeepTheExperienceOfAHigherOne()
+	{
+		// gold: only noob_knight is left to draw, at level 10; crystals: only jhawk, at level 6
+		foreach (bool byGold in new[] { true, false })
+		{
+			Enter(() =>
+			{
+				ObscuredPrefs.SetInt("maxGameLv", 1);
+				foreach (string id in EpicsAndUniques.Concat(Starters).Where(h => h != (byGold ? "noob_knight" : "jhawk"))) ObscuredPrefs.SetInt(id + "_overLv", 60);
+				KnightAndJhawk(2250, 3000, 5000, 100);
+			});
+			Summon(byGold ? "spawnHeroByGold" : "spawnHeroByCri", 1);
+			if (byGold) Assert.Equal(2250 + 500, Hero("hero_1").exp);
+			else Assert.Equal(3000 + 200 * 6, Hero("hero_8").exp);
+		}
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TenSummonPaysOnlyForTheHeroesItGivesOnceAPoolEmpties()
+	{
+		// the last hero of a pool is at the top level, one draw below the over-level cap: drawing it empties the pool
+		foreach (bool byGold in new[] { true, false })
+		{
+			HeroShopController shop = Enter(() =>
+			{
+				string last = byGold ? "noob_knight" : "jhawk";
+				foreach (string id in (byGold ? Starters : EpicsAndUniques.Take(3)).Where(h => h != last)) ObscuredPrefs.SetInt(id + "_overLv", 60);
+				ObscuredPrefs.SetInt(last + "_overLv", byGold ? 59 : 58);
+				KnightAndJhawk(39000, 156000, 20000, 1000);
+			});
+			Summon(byGold ? "spawnHeroByGold" : "spawnHeroByCri", 10, 40f);
+			int got = shop.spawnedList.Count;
+			Assert.InRange(got, 1, 9);
+			Assert.Equal(60, ObscuredPrefs.GetInt((byGold ? "noob_knight" : "jhawk") + "_overLv"));
+			if (byGold) Assert.Equal(20000 - 2000 * got, ObscuredPrefs.GetLong("lgold"));
+			else Assert.Equal(1000 - 100 * got, ObscuredPrefs.GetLong("lcristal"));
+			Assert.Equal(1f, Time.timeScale);
+		}
 		Play.NoErrors();
 	}
 
