@@ -10,7 +10,7 @@ public class AdsController : MonoBehaviour
     private const string rewarded_video_id = "rewardedVideo";
     /// <summary>
     /// Static flag telling the ad callback whether the reward is a dungeon item or crystals; it is
-    /// set before showing and cleared after a dungeon reward.
+    /// set before showing and cleared once the ad ends or cannot be shown.
     /// </summary>
     public static bool isDungeon = false;
     
@@ -30,8 +30,7 @@ public class AdsController : MonoBehaviour
             Advertisement.Show(rewarded_video_id, options);
         }else
         {
-            // When no ad is ready, isDungeon stays set and the next finished ad still grants the
-            // dungeon item.
+            isDungeon = false;
             HeroShopController.instance.StartCoroutine("showDialog", "NO MORE AD, TRY LATER :)");
         }
     }
@@ -71,8 +70,10 @@ public class AdsController : MonoBehaviour
                     
                 break;
             case ShowResult.Skipped:
+                isDungeon = false;
                 break;
             case ShowResult.Failed:
+                isDungeon = false;
                 break;
         }
     }

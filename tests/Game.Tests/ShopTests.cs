@@ -263,6 +263,18 @@ public class ShopTests
 		Assert.Equal(70, ObscuredPrefs.GetLong("lcristal"));
 		Assert.Equal(2, ObscuredPrefs.GetInt("adcount"));
 		Assert.Matches("^(knightBoots_[345]|dragonBoots_2)$", shop.item.ItemsList.Single().id);
+		// a chest ad that is not ready or is skipped leaves the next crystal ad paying crystals
+		foreach (var (ready, result) in new[] { (false, ShowResult.Finished), (true, ShowResult.Skipped) })
+		{
+			(Advertisement.ready, Advertisement.result) = (ready, result);
+			long crystals = ObscuredPrefs.GetLong("lcristal");
+			Play.Do("call AdsController.ShowReswardedAdForDungeonItem 1");
+			(Advertisement.ready, Advertisement.result) = (true, ShowResult.Finished);
+			Play.Do("call AdsController.ShowRewardedAd");
+			Assert.Equal(crystals + 70, ObscuredPrefs.GetLong("lcristal"));
+		}
+		Play.Wait(5f);
+		Assert.Single(shop.item.ItemsList);
 		Play.NoErrors();
 	}
 
