@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using System.Text;
+using System.Globalization;
 using GooglePlayGames.BasicApi.SavedGame;
 
 
@@ -17,6 +18,9 @@ public class GamePlayController : MonoBehaviour
     public Text saving;
     public bool isSave;
     public GameObject icloudPanel; 
+    // Time.unscaledTime at this program's last cloud save; the time since then is added to the
+    // record's played time.
+    static float lastCloudSave;
 
 
     /// <summary>
@@ -34,8 +38,11 @@ public class GamePlayController : MonoBehaviour
     }
     void OnDestroy()
     {
-        // Clears the static reference even when this object was not the registered instance.
-        instance = null;
+        // Clears the static reference only when this object is the registered instance.
+        if (instance == this)
+        {
+            instance = null;
+        }
         heroNameLists = null;
         cloudPanel = null;
         saving = null;
@@ -107,8 +114,7 @@ public class GamePlayController : MonoBehaviour
     }
     public void ShowAchievementUI()
     {
-        // When not signed in, the UI is requested once after authentication and once straight away
-        // below.
+        // When not signed in, the UI is requested only after authentication succeeds.
         if (!Social.localUser.authenticated)
         {
             Social.localUser.Authenticate((bool success) =>
@@ -118,6 +124,7 @@ public class GamePlayController : MonoBehaviour
                     Social.ShowAchievementsUI();
                 }
             });
+            return;
         }
         Social.ShowAchievementsUI();
     }
@@ -149,6 +156,7 @@ public class GamePlayController : MonoBehaviour
                     Social.ShowLeaderboardUI();
                 }
             });
+            return;
         }
         PlayGamesPlatform.Instance.ShowLeaderboardUI();
     }
@@ -157,6 +165,7 @@ public class GamePlayController : MonoBehaviour
     void SaveToiClud()
     {
         //This event is fires when game data request is completed
+        ISN_GameSaves.ActionGameSaved -= HandleActionGameSavedIOS;
         ISN_GameSaves.ActionGameSaved += HandleActionGameSavedIOS;
         //Let's create some data. It cna be any kind of raw data, lake strings or Unity textures
         //It's your work to pack it as raw byte array
@@ -184,18 +193,19 @@ public class GamePlayController : MonoBehaviour
     }
     void FetchiCloud()
     {
-        // Same as saving: each fetch adds another handler subscription.
+        // Same as saving: the handler is subscribed once however often this runs.
+        ISN_GameSaves.ActionSavesFetched -= HandleActionSavesFetched;
         ISN_GameSaves.ActionSavesFetched += HandleActionSavesFetched;
         SA.Common.Pattern.Singleton<ISN_GameSaves>.Instance.FetchSavedGames();
     }
     void HandleActionSavesFetched(GK_FetchResult res)
     {
         //You should always check the result, to see did the request succeed
-        if (res.IsSucceeded)
+        if (res.IsSucceeded && res.SavedGames.Count > 0)
         {
             //Everything went well
             StartCoroutine("LoadingText");
-            // Only the first fetched record is loaded. An empty SavedGames list throws here.
+            // Only the first fetched record is loaded. An empty SavedGames list takes the failure path.
             LoadFromiCloud(res.SavedGames[0]);
             icloudPanel.SetActive(true);
         }
@@ -225,6 +235,7 @@ public class GamePlayController : MonoBehaviour
         }
         else
         {
+            StopCoroutine("LoadingText");
             saving.text = "Load Failed";
             Invoke("disableCloudPanel", 1f);
         }
@@ -260,8 +271,8 @@ public class GamePlayController : MonoBehaviour
         if (bSave)
         {
             // Both paths open the same record with UseLongestPlaytime, so when copies conflict,
-            // the one with the larger played time wins. SaveGame stores the time of day as played
-            // time, so that comparison follows the hour of the save.
+            // the one with the larger played time wins. Each save adds the time played since the
+            // last one, so that comparison follows the time played.
             savedGameClient.OpenWithAutomaticConflictResolution(filename, DataSource.ReadCacheOrNetwork, ConflictResolutionStrategy.UseLongestPlaytime, OnsavedGameOpenedToSave);
         }
         else
@@ -476,11 +487,11 @@ public class GamePlayController : MonoBehaviour
         float HealmanSpawn = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetFloat("HealmanSpawn");
         float summonbonus = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetFloat("summonbonus");
         float legendrate = CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetFloat("legendrate");
-        // Floats are written with the current culture. float.Parse on a device whose culture uses
-        // ',' as the decimal mark may read them differently or throw.
-        results += "floatdata|" + "BoommanAvility" + ":" + BoommanAvility + "|" + "IcemanAvility" + ":" + IcemanAvility + "|" + "GoblinAvility" + ":" + GoblinAvility + "|" +
-            "HealmanAvility" + ":" + HealmanAvility + "|" + "BoommanSpawn" + ":" + BoommanSpawn + "|" + "IcemanSpawn" + ":" + IcemanSpawn + "|" + "GoblinSpawn" + ":" + GoblinSpawn + "|" +
-            "GoblinluckySpawn" + ":" + GoblinluckySpawn + "|" + "HealmanSpawn" + ":" + HealmanSpawn + "|" + "summonbonus" + ":" + summonbonus + "|" + "legendrate" + ":" + legendrate + "|";
+        // Floats are written and read with the invariant culture, so a record moves between
+        // devices whatever their decimal mark.
+        results += "floatdata|" + "BoommanAvility" + ":" + BoommanAvility.ToString(CultureInfo.InvariantCulture) + "|" + "IcemanAvility" + ":" + IcemanAvility.ToString(CultureInfo.InvariantCulture) + "|" + "GoblinAvility" + ":" + GoblinAvility.ToString(CultureInfo.InvariantCulture) + "|" +
+            "HealmanAvility" + ":" + HealmanAvility.ToString(CultureInfo.InvariantCulture) + "|" + "BoommanSpawn" + ":" + BoommanSpawn.ToString(CultureInfo.InvariantCulture) + "|" + "IcemanSpawn" + ":" + IcemanSpawn.ToString(CultureInfo.InvariantCulture) + "|" + "GoblinSpawn" + ":" + GoblinSpawn.ToString(CultureInfo.InvariantCulture) + "|" +
+            "GoblinluckySpawn" + ":" + GoblinluckySpawn.ToString(CultureInfo.InvariantCulture) + "|" + "HealmanSpawn" + ":" + HealmanSpawn.ToString(CultureInfo.InvariantCulture) + "|" + "summonbonus" + ":" + summonbonus.ToString(CultureInfo.InvariantCulture) + "|" + "legendrate" + ":" + legendrate.ToString(CultureInfo.InvariantCulture) + "|";
 
         results += "stringdata|";
         // The number of hero_N strings comes from the stored heroCount, so hero_1 through
@@ -503,12 +514,13 @@ public class GamePlayController : MonoBehaviour
         if (status == SavedGameRequestStatus.Success)
         {            
             byte[] data = System.Text.Encoding.UTF8.GetBytes(setUserDataToOnestring());
-            // Passes the current clock time of day, not real play time, as the record's played
-            // time. For example, a save at 18:30 records 18h30m.
-            SaveGame(game, data, System.DateTime.Now.TimeOfDay);
+            // The record's played time grows by the time played since this program last saved it.
+            SaveGame(game, data, game.TotalTimePlayed + TimeSpan.FromSeconds(Time.unscaledTime - lastCloudSave));
+            lastCloudSave = Time.unscaledTime;
         }
         else
         {
+            StopCoroutine("savingText");
             saving.text = status + " Saved Failed...:(";
             Invoke("disableCloudPanel", 1f);
         }
@@ -540,6 +552,7 @@ public class GamePlayController : MonoBehaviour
         }
         else
         {
+            StopCoroutine("savingText");
             saving.text = status + " Saved Failed... ;(";
             Invoke("disableCloudPanel", 1f);
         }
@@ -567,6 +580,7 @@ public class GamePlayController : MonoBehaviour
         }
         else
         {
+            StopCoroutine("LoadingText");
             saving.text = "Load Failed";
             Invoke("disableCloudPanel", 1f);
         }
@@ -577,13 +591,19 @@ public class GamePlayController : MonoBehaviour
         savedGameClient.ReadBinaryData(game, OnSavedGameDataRead);
     }
     /// <summary>
-    /// A failed read returns without updating the panel, so the loading text keeps running.
+    /// A failed read stops the loading text and shows the failure as the open does.
     /// </summary>
     static void OnSavedGameDataRead(SavedGameRequestStatus status, byte[] data)
     {       
         if (status == SavedGameRequestStatus.Success)
         {           
             loadFromByteData(data);
+        }
+        else
+        {
+            instance.StopCoroutine("LoadingText");
+            instance.saving.text = "Load Failed";
+            instance.Invoke("disableCloudPanel", 1f);
         }
     }
 
@@ -695,7 +715,7 @@ public class GamePlayController : MonoBehaviour
                 string[] onefloat = savedata[i].Split(':');
                 if (onefloat.Length > 1)
                 {
-                    CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat(onefloat[0], float.Parse(onefloat[1]));
+                    CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetFloat(onefloat[0], float.Parse(onefloat[1], CultureInfo.InvariantCulture));
                 }
             }
             if (issstring)
@@ -711,10 +731,17 @@ public class GamePlayController : MonoBehaviour
                 }
             }
         }        
-        // Runs only after every field is applied. It needs GameMapController.instance to be
-        // non-null, unlike the save path, which checks it first.
+        // Runs only after every field is applied. Outside the game map the loading scene is
+        // opened directly.
         LoadingController.sceneName = "gamemap";
-        GameMapController.instance.loadingScreen();
+        if (GameMapController.instance != null)
+        {
+            GameMapController.instance.loadingScreen();
+        }
+        else
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene("loading");
+        }
     }
     #endregion
 
@@ -733,8 +760,8 @@ public class GamePlayController : MonoBehaviour
                 com = ".";
             }
             // Gives up after about ten one-second ticks, shows "Failed..." for 3 seconds, then
-            // hides the panel. A success callback stops this coroutine by name before that
-            // happens.
+            // hides the panel. A success or failure callback stops this coroutine by name before
+            // that happens.
             if (time == 10)
             {
                 saving.text = "Failed...";
@@ -749,7 +776,7 @@ public class GamePlayController : MonoBehaviour
         }
     }
     /// <summary>
-    /// Runs until the scene changes or the object is destroyed; nothing in this class stops it.
+    /// Runs until the scene changes, the object is destroyed or a load fails.
     /// </summary>
     IEnumerator LoadingText()
     {

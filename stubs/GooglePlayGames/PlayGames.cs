@@ -5,6 +5,7 @@
 // called at once.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using GooglePlayGames.BasicApi;
@@ -83,7 +84,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3 }
 	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
-	public interface ISavedGameMetadata { }
+	public interface ISavedGameMetadata { TimeSpan TotalTimePlayed { get; } }
 
 	public interface ISavedGameClient
 	{
@@ -110,6 +111,8 @@ namespace GooglePlayGames.BasicApi.SavedGame
 	sealed class SavedGameMetadata : ISavedGameMetadata
 	{
 		internal string file;
+		/// <summary>The played time of the last commit (the second line of &lt;filename&gt;.txt), or zero.</summary>
+		public TimeSpan TotalTimePlayed { get { string t = file + ".txt"; return File.Exists(t) && TimeSpan.TryParse(File.ReadAllLines(t)[1], CultureInfo.InvariantCulture, out TimeSpan v) ? v : TimeSpan.Zero; } }
 	}
 
 	/// <summary>Each saved game is SavedGameFolder/&lt;filename&gt;.sav; a commit also writes &lt;filename&gt;.txt

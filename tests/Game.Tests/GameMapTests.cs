@@ -315,6 +315,28 @@ public class GameMapTests
 	}
 
 	[Fact]
+	public void CloudRecordAddsThePlayedTimeAndLoadsOutsideTheMap()
+	{
+		Map(() => ObscuredPrefs.SetLong("lgold", 1234));
+		string meta = Path.Combine(PlayGamesPlatform.SavedGameFolder, "lastgame1.txt");
+		Play.Do("call GamePlayController.setisSave true", "call GamePlayController.saveOrLoad");
+		TimeSpan first = TimeSpan.Parse(File.ReadAllLines(meta)[1]);
+		Play.Wait(60f);
+		Play.Do("call GamePlayController.saveOrLoad");
+		Assert.InRange((TimeSpan.Parse(File.ReadAllLines(meta)[1]) - first).TotalSeconds, 59.9, 60.1);
+
+		// loaded from the shop, the record still goes through the loading screen to the map
+		ObscuredPrefs.SetLong("lgold", 1);
+		Play.Do("call GameMapController.StartSceneByBottom 4");
+		Play.Until("shop", 2f);
+		Play.Do("call GamePlayController.setisSave false", "call GamePlayController.saveOrLoad");
+		Play.Until("loading", 1);
+		Play.Until("gamemap", 10);
+		Assert.Equal(1234, ObscuredPrefs.GetLong("lgold"));
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void TipsPanelListsTipsByTab()
 	{
 		Map();

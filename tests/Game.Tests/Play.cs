@@ -22,6 +22,7 @@ public static class Play
 		Engine.Output = Lines.Add;
 		Application.persistentDataPath = dir;
 		GameMapController.playing = false; // a static the map keeps across scene loads: a new program starts it false
+		typeof(GamePlayController).GetField("lastCloudSave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0f); // likewise the cloud save's clock
 		if (prefs != null) { prefs(); PlayerPrefs.Flush(); }
 		Host.Start(dir, seed);
 		return dir;
