@@ -17,7 +17,7 @@ public class VersionCheckController : MonoBehaviour {
     {
         get
         {
-            return url.Substring(url.IndexOf("details"), url.LastIndexOf("details") + 1);
+            return url.Substring(url.IndexOf("details?id=") + "details?id=".Length).Split('&')[0];
         }
     }
 
@@ -44,21 +44,26 @@ public class VersionCheckController : MonoBehaviour {
 
     IEnumerator PlayStoreVersionCheck()
     {
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
 
         if(www.error == null)
         {
             /// the http response is returned in www.text
-            /// take the 30 letters starting at "softwareVersion"
+            /// take up to 30 letters starting at "softwareVersion"
             int idx = www.text.IndexOf("softwareVersion");
-            // Reads the 30 characters starting at "softwareVersion"; the version is taken after
-            // the first '>' in that window. It is one character longer than the local version,
-            // then trimmed.
-            string temp = www.text.Substring(idx, 30);
+            // A page without the marker shows nothing, as a failed request does.
+            if (idx < 0)
+            {
+                yield break;
+            }
+            // Reads up to 30 characters starting at "softwareVersion"; the version is taken after
+            // the first '>' in that window. It is at most one character longer than the local
+            // version, then trimmed.
+            string temp = www.text.Substring(idx, Math.Min(30, www.text.Length - idx));
             int vidx = temp.IndexOf(">");
 
-            string pvx = temp.Substring(vidx + 1, (Application.version.Length + 1));
+            string pvx = temp.Substring(vidx + 1, Math.Min(Application.version.Length + 1, temp.Length - vidx - 1));
 
             /// check if the local version is the same as the play store version
             if (pvx.Trim().Equals(Application.version))

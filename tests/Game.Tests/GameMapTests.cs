@@ -273,15 +273,18 @@ public class GameMapTests
 		});
 		try
 		{
-			foreach (var (path, version, shown) in new[] { ("/store", "1.0.1", true), ("/store", Application.version, false), ("/gone", "1.0.1", false) })
+			string Page(string version) { return "<div itemprop=\"softwareVersion\"> " + version + "  </div></html>"; }
+			// the last two: the version at the very end of the page, and a page without it
+			foreach (var (path, body, shown, same) in new[] { ("/store", Page("1.0.1"), true, false), ("/store", Page(Application.version), false, true),
+				("/gone", Page("1.0.1"), false, false), ("/store", "<div itemprop=\"softwareVersion\">1.0.1", true, false), ("/store", "<html></html>", false, false) })
 			{
-				page = "<div itemprop=\"softwareVersion\"> " + version + "  </div></html>";
+				page = body;
 				Environment.SetEnvironmentVariable("GAME_VERSION_URL", "http://127.0.0.1:" + port + path);
 				Map();
 				Play.Wait(0.2f);
 				Assert.Equal(shown, Active("VersionPanel"));
 				if (shown) { Press("update"); Assert.Equal(Scenes.VersionUrl, Application.openedUrls.Last()); }
-				Assert.Equal(!shown && path == "/store", Play.Get<VersionCheckController>().isSamePlayStoreVersion);
+				Assert.Equal(same, Play.Get<VersionCheckController>().isSamePlayStoreVersion);
 			}
 			Play.NoErrors();
 		}
