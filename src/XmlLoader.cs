@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Xml;
 using System.IO;
 using System.Text;
+using System.Globalization;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class XmlLoader {
@@ -47,7 +48,7 @@ public class XmlLoader {
 		for (int i = 0; i<list.Count; i++) {
 			// The round must have a spawn element whenever it has at least one unit. With no
 			// units, spawn_time is left untouched.
-			GameController.instance.spawn_time = float.Parse(node.SelectSingleNode("spawn").InnerText);
+			GameController.instance.spawn_time = float.Parse(node.SelectSingleNode("spawn").InnerText, CultureInfo.InvariantCulture);
 			string _name = list[i].SelectSingleNode("name").InnerText;
 			int _count = int.Parse(list[i].SelectSingleNode("count").InnerText);
 			dic.Add(_name,_count);
@@ -108,22 +109,22 @@ public class XmlLoader {
 					statusdata.hp += long.Parse (monsterNode.SelectSingleNode ("hp").InnerText);
 					statusdata.gold += int.Parse (monsterNode.SelectSingleNode ("gold").InnerText);
 					statusdata.exp += int.Parse (monsterNode.SelectSingleNode ("exp").InnerText);
-					statusdata.armor = float.Parse (monsterNode.SelectSingleNode ("armor").InnerText);
-					statusdata.moveSpeed = float.Parse (monsterNode.SelectSingleNode ("movespeed").InnerText);
+					statusdata.armor = float.Parse (monsterNode.SelectSingleNode ("armor").InnerText, CultureInfo.InvariantCulture);
+					statusdata.moveSpeed = float.Parse (monsterNode.SelectSingleNode ("movespeed").InnerText, CultureInfo.InvariantCulture);
 
 					// Archers match by substring, so any type that contains "archer" qualifies.
 					// Bosses need an exact match. Archers get only minAtk; maxAtk stays at its
 					// default.
 					if (statusdata.type.Contains ("archer")) {
 						statusdata.minAtk = int.Parse (monsterNode.SelectSingleNode ("atk").InnerText);
-						statusdata.atkRange = float.Parse (monsterNode.SelectSingleNode ("atkrange").InnerText);
-						statusdata.atkSpeed = float.Parse (monsterNode.SelectSingleNode ("atkspeed").InnerText);
+						statusdata.atkRange = float.Parse (monsterNode.SelectSingleNode ("atkrange").InnerText, CultureInfo.InvariantCulture);
+						statusdata.atkSpeed = float.Parse (monsterNode.SelectSingleNode ("atkspeed").InnerText, CultureInfo.InvariantCulture);
 					}
 					if(statusdata.type.Equals("boss")) {
 						statusdata.minAtk = int.Parse(monsterNode.SelectSingleNode("minatk").InnerText);
 						statusdata.maxAtk = int.Parse(monsterNode.SelectSingleNode("maxatk").InnerText);
-						statusdata.atkRange = float.Parse(monsterNode.SelectSingleNode("atkrange").InnerText);
-						statusdata.atkSpeed = float.Parse(monsterNode.SelectSingleNode("atkspeed").InnerText);
+						statusdata.atkRange = float.Parse(monsterNode.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture);
+						statusdata.atkSpeed = float.Parse(monsterNode.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture);
 					}
 				}
 
@@ -174,8 +175,8 @@ public class XmlLoader {
 			statusdata.hp = long.Parse (monsterNode.SelectSingleNode ("hp").InnerText);
 			statusdata.gold = int.Parse (monsterNode.SelectSingleNode ("gold").InnerText);
 			statusdata.exp = int.Parse (monsterNode.SelectSingleNode ("exp").InnerText);
-			statusdata.armor = float.Parse (monsterNode.SelectSingleNode ("armor").InnerText);
-			statusdata.moveSpeed = float.Parse (monsterNode.SelectSingleNode ("movespeed").InnerText);
+			statusdata.armor = float.Parse (monsterNode.SelectSingleNode ("armor").InnerText, CultureInfo.InvariantCulture);
+			statusdata.moveSpeed = float.Parse (monsterNode.SelectSingleNode ("movespeed").InnerText, CultureInfo.InvariantCulture);
 		}
 
 		return statusdata;
@@ -190,7 +191,7 @@ public class XmlLoader {
 		string xPath = string.Format("//*[@id='{0}']", id);
 		XmlNode node = xmldoc.SelectSingleNode(xPath);
 
-		float levelbalance = float.Parse(node.SelectSingleNode("levelbalance").InnerText);
+		float levelbalance = float.Parse(node.SelectSingleNode("levelbalance").InnerText, CultureInfo.InvariantCulture);
 
 		return levelbalance;
 	}
@@ -215,13 +216,13 @@ public class XmlLoader {
 			node.SelectSingleNode("atkeffect").InnerText,
 			int.Parse(node.SelectSingleNode("atk").InnerText),
 			int.Parse(node.SelectSingleNode("hp").InnerText),
-			float.Parse(node.SelectSingleNode("hpregen").InnerText),
-			float.Parse(node.SelectSingleNode("armor").InnerText),
-			float.Parse(node.SelectSingleNode("atkrange").InnerText),
-			float.Parse(node.SelectSingleNode("atkspeed").InnerText),
-			float.Parse(node.SelectSingleNode("critical").InnerText),
-			float.Parse(node.SelectSingleNode("critical_chance").InnerText),
-			float.Parse(node.SelectSingleNode("movespeed").InnerText),
+			float.Parse(node.SelectSingleNode("hpregen").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(node.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(node.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(node.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(node.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(node.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(node.SelectSingleNode("movespeed").InnerText, CultureInfo.InvariantCulture),
 			int.Parse(node.SelectSingleNode("levelbalance").InnerText),
 			int.Parse(node.SelectSingleNode("target").InnerText));
 
@@ -241,16 +242,16 @@ public class XmlLoader {
 				info.id = skill;
 				info.levelup = int.Parse(newNode.SelectSingleNode("levelup").InnerText);
 				// OriCooltime keeps the unmodified value, and cooltime starts equal to it.
-				info.OriCooltime = info.cooltime = float.Parse(newNode.SelectSingleNode("cooltime").InnerText);
+				info.OriCooltime = info.cooltime = float.Parse(newNode.SelectSingleNode("cooltime").InnerText, CultureInfo.InvariantCulture);
 				info.skillName = newNode.SelectSingleNode("name").InnerText;
 				info.type = newNode.SelectSingleNode("type").InnerText;
-				info.skillrange = float.Parse(newNode.SelectSingleNode("range").InnerText);
+				info.skillrange = float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture);
 
 				textAsset = (TextAsset)Resources.Load ("XML/HeroSkillLevelUp");
 				xmldoc = new XmlDocument ();
 				xmldoc.LoadXml (textAsset.text);
 				newNode = xmldoc.SelectSingleNode(string.Format("//*[@id='{0}']", skill));
-				info.addCooltime = float.Parse(newNode.SelectSingleNode("cooltime").InnerText);
+				info.addCooltime = float.Parse(newNode.SelectSingleNode("cooltime").InnerText, CultureInfo.InvariantCulture);
 				// Skills are appended, so calling this twice on the same hero lists every skill
 				// twice.
 				myHero.GetComponent<HeroSkillControl>().skills.Add(info);
@@ -263,13 +264,13 @@ public class XmlLoader {
 		myHero.setAtkRate(int.Parse(upNodeList.SelectSingleNode("atk_rate").InnerText));
 		myHero.setTargetRate(int.Parse(upNodeList.SelectSingleNode("target_rate").InnerText));
 		myHero.setHpRate(int.Parse(upNodeList.SelectSingleNode("hp_rate").InnerText));
-		myHero.setArmorRate(float.Parse(upNodeList.SelectSingleNode("armor_rate").InnerText));
-		myHero.setHpregenRate(float.Parse(upNodeList.SelectSingleNode("hpregen_rate").InnerText));
-		myHero.setAtkRangeRate(float.Parse(upNodeList.SelectSingleNode("atkrange_rate").InnerText));
-		myHero.setAtkSpeedRate(float.Parse(upNodeList.SelectSingleNode("atkspeed_rate").InnerText));
-		myHero.setCriticalRate(float.Parse(upNodeList.SelectSingleNode("critical_rate").InnerText));
-		myHero.setCriticalChanceRate(float.Parse(upNodeList.SelectSingleNode("critical_chance_rate").InnerText));
-		myHero.setMoveSpeedRate(float.Parse(upNodeList.SelectSingleNode("movespeed_rate").InnerText));
+		myHero.setArmorRate(float.Parse(upNodeList.SelectSingleNode("armor_rate").InnerText, CultureInfo.InvariantCulture));
+		myHero.setHpregenRate(float.Parse(upNodeList.SelectSingleNode("hpregen_rate").InnerText, CultureInfo.InvariantCulture));
+		myHero.setAtkRangeRate(float.Parse(upNodeList.SelectSingleNode("atkrange_rate").InnerText, CultureInfo.InvariantCulture));
+		myHero.setAtkSpeedRate(float.Parse(upNodeList.SelectSingleNode("atkspeed_rate").InnerText, CultureInfo.InvariantCulture));
+		myHero.setCriticalRate(float.Parse(upNodeList.SelectSingleNode("critical_rate").InnerText, CultureInfo.InvariantCulture));
+		myHero.setCriticalChanceRate(float.Parse(upNodeList.SelectSingleNode("critical_chance_rate").InnerText, CultureInfo.InvariantCulture));
+		myHero.setMoveSpeedRate(float.Parse(upNodeList.SelectSingleNode("movespeed_rate").InnerText, CultureInfo.InvariantCulture));
 
 		// This runs only when the hero carries a passive component. The hero entry must then have
 		// passive/id, and that id must exist in both HeroSkill and HeroSkillLevelUp.
@@ -286,16 +287,16 @@ public class XmlLoader {
 				pssvNode.SelectSingleNode("passivetiype").InnerText,
 				pssvNode.SelectSingleNode("type").InnerText,
 				int.Parse(pssvNode.SelectSingleNode("atk").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("armor").InnerText),
+				float.Parse(pssvNode.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture),
 				int.Parse(pssvNode.SelectSingleNode("hp").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("atkspeed").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("atkrange").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("movespeed").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("critical").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("critical_chance").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("duration").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("range").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("effect_rate").InnerText));		
+				float.Parse(pssvNode.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("movespeed").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("effect_rate").InnerText, CultureInfo.InvariantCulture));		
 			textAsset = (TextAsset)Resources.Load ("XML/HeroSkillLevelUp");
 			xmldoc = new XmlDocument ();
 			xmldoc.LoadXml (textAsset.text);
@@ -305,15 +306,15 @@ public class XmlLoader {
 			myHero.mPassive.setLvUpInfo(
 				int.Parse(pssvNode.SelectSingleNode("atk").InnerText),
 				int.Parse(pssvNode.SelectSingleNode("hp").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("armor").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("atkspeed").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("atkrange").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("critical").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("critical_chance").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("range").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("duration").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("movespeed").InnerText),
-				float.Parse(pssvNode.SelectSingleNode("effect_rate").InnerText));
+				float.Parse(pssvNode.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("movespeed").InnerText, CultureInfo.InvariantCulture),
+				float.Parse(pssvNode.SelectSingleNode("effect_rate").InnerText, CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -332,15 +333,15 @@ public class XmlLoader {
 		skill.name = newNode.SelectSingleNode("name").InnerText;
 		skill.stat.atk = int.Parse(newNode.SelectSingleNode("atk").InnerText);
 		skill.stat.hp = int.Parse(newNode.SelectSingleNode("hp").InnerText);
-		skill.stat.armor = float.Parse(newNode.SelectSingleNode("armor").InnerText);
-		skill.stat.atkspeed = float.Parse(newNode.SelectSingleNode("atkspeed").InnerText);
-		skill.stat.atkrange = float.Parse(newNode.SelectSingleNode("atkrange").InnerText);
-		skill.stat.critical = float.Parse(newNode.SelectSingleNode("critical").InnerText);
-		skill.stat.cri_chance = float.Parse(newNode.SelectSingleNode("critical_chance").InnerText);
+		skill.stat.armor = float.Parse(newNode.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture);
+		skill.stat.atkspeed = float.Parse(newNode.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture);
+		skill.stat.atkrange = float.Parse(newNode.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture);
+		skill.stat.critical = float.Parse(newNode.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture);
+		skill.stat.cri_chance = float.Parse(newNode.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture);
 
-		skill.sStat.duration = float.Parse(newNode.SelectSingleNode("duration").InnerText);
-		skill.sStat.range = float.Parse(newNode.SelectSingleNode("range").InnerText);
-		skill.sStat.effect_rate = float.Parse(newNode.SelectSingleNode("effect_rate").InnerText);
+		skill.sStat.duration = float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture);
+		skill.sStat.range = float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture);
+		skill.sStat.effect_rate = float.Parse(newNode.SelectSingleNode("effect_rate").InnerText, CultureInfo.InvariantCulture);
 
 		textAsset = (TextAsset)Resources.Load ("XML/HeroSkillLevelUp");
 		xmldoc = new XmlDocument ();
@@ -349,15 +350,15 @@ public class XmlLoader {
 
 		skill.up_stat.atk = int.Parse(newNode.SelectSingleNode("atk").InnerText);
 		skill.up_stat.hp = int.Parse(newNode.SelectSingleNode("hp").InnerText);
-		skill.up_stat.armor = float.Parse(newNode.SelectSingleNode("armor").InnerText);
-		skill.up_stat.atkspeed = float.Parse(newNode.SelectSingleNode("atkspeed").InnerText);
-		skill.up_stat.atkrange = float.Parse(newNode.SelectSingleNode("atkrange").InnerText);
-		skill.up_stat.critical = float.Parse(newNode.SelectSingleNode("critical").InnerText);
-		skill.up_stat.cri_chance = float.Parse(newNode.SelectSingleNode("critical_chance").InnerText);
+		skill.up_stat.armor = float.Parse(newNode.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture);
+		skill.up_stat.atkspeed = float.Parse(newNode.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture);
+		skill.up_stat.atkrange = float.Parse(newNode.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture);
+		skill.up_stat.critical = float.Parse(newNode.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture);
+		skill.up_stat.cri_chance = float.Parse(newNode.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture);
 
-		skill.up_sStat.duration = float.Parse(newNode.SelectSingleNode("duration").InnerText);
-		skill.up_sStat.range = float.Parse(newNode.SelectSingleNode("range").InnerText);
-		skill.up_sStat.effect_rate = float.Parse(newNode.SelectSingleNode("effect_rate").InnerText);
+		skill.up_sStat.duration = float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture);
+		skill.up_sStat.range = float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture);
+		skill.up_sStat.effect_rate = float.Parse(newNode.SelectSingleNode("effect_rate").InnerText, CultureInfo.InvariantCulture);
 
 		return skill;
 	}
@@ -378,10 +379,10 @@ public class XmlLoader {
 			newNode.SelectSingleNode("tag").InnerText,
 			int.Parse(newNode.SelectSingleNode("minatk").InnerText),
 			int.Parse(newNode.SelectSingleNode("maxatk").InnerText),
-			float.Parse(newNode.SelectSingleNode("duration").InnerText),
-			float.Parse(newNode.SelectSingleNode("slow").InnerText),
-			float.Parse(newNode.SelectSingleNode("range").InnerText),
-			float.Parse(newNode.SelectSingleNode("shootspeed").InnerText));
+			float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("slow").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("shootspeed").InnerText, CultureInfo.InvariantCulture));
 
 		// Must come after setInfo, because it reloads the shared document.
 		upShootSkillInfo(skill, id);
@@ -399,10 +400,10 @@ public class XmlLoader {
 		skill.setLvUpInfo( 
 			int.Parse(newNode.SelectSingleNode("minatk").InnerText),
 			int.Parse(newNode.SelectSingleNode("maxatk").InnerText),
-			float.Parse(newNode.SelectSingleNode("duration").InnerText),
-			float.Parse(newNode.SelectSingleNode("slow").InnerText),
-			float.Parse(newNode.SelectSingleNode("range").InnerText),
-			float.Parse(newNode.SelectSingleNode("shootspeed").InnerText));
+			float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("slow").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("shootspeed").InnerText, CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>
@@ -421,9 +422,9 @@ public class XmlLoader {
 			newNode.SelectSingleNode("tag").InnerText,
 			int.Parse(newNode.SelectSingleNode("minatk").InnerText),
 			int.Parse(newNode.SelectSingleNode("maxatk").InnerText),
-			float.Parse(newNode.SelectSingleNode("duration").InnerText),
-			float.Parse(newNode.SelectSingleNode("slow").InnerText),
-			float.Parse(newNode.SelectSingleNode("range").InnerText));
+			float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("slow").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture));
 
 		upFieldSkillInfo(skill, id);
 	}
@@ -439,9 +440,9 @@ public class XmlLoader {
 		skill.setLvUpInfo(
 			int.Parse(newNode.SelectSingleNode("minatk").InnerText),
 			int.Parse(newNode.SelectSingleNode("maxatk").InnerText),
-			float.Parse(newNode.SelectSingleNode("duration").InnerText),
-			float.Parse(newNode.SelectSingleNode("slow").InnerText),
-			float.Parse(newNode.SelectSingleNode("range").InnerText));
+			float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("slow").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>
@@ -459,16 +460,16 @@ public class XmlLoader {
 			newNode.SelectSingleNode("name").InnerText,
 			newNode.SelectSingleNode("tag").InnerText,
 			int.Parse(newNode.SelectSingleNode("atk").InnerText),
-			float.Parse(newNode.SelectSingleNode("armor").InnerText),
+			float.Parse(newNode.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture),
 			int.Parse(newNode.SelectSingleNode("hp").InnerText),
-			float.Parse(newNode.SelectSingleNode("hpregen").InnerText),
-			float.Parse(newNode.SelectSingleNode("atkspeed").InnerText),
-			float.Parse(newNode.SelectSingleNode("atkrange").InnerText),
-			float.Parse(newNode.SelectSingleNode("movespeed").InnerText),
-			float.Parse(newNode.SelectSingleNode("critical").InnerText),
-			float.Parse(newNode.SelectSingleNode("critical_chance").InnerText),
-			float.Parse(newNode.SelectSingleNode("duration").InnerText),
-			float.Parse(newNode.SelectSingleNode("range").InnerText));
+			float.Parse(newNode.SelectSingleNode("hpregen").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("movespeed").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture));
 
 		UpBuffSkillInfo(skill, id);
 	}
@@ -486,13 +487,13 @@ public class XmlLoader {
 		skill.setLvUpInfo(
 			int.Parse(newNode.SelectSingleNode("atk").InnerText),
 			int.Parse(newNode.SelectSingleNode("hp").InnerText),
-			float.Parse(newNode.SelectSingleNode("armor").InnerText),
-			float.Parse(newNode.SelectSingleNode("atkspeed").InnerText),
-			float.Parse(newNode.SelectSingleNode("atkrange").InnerText),
-			float.Parse(newNode.SelectSingleNode("critical").InnerText),
-			float.Parse(newNode.SelectSingleNode("critical_chance").InnerText),
-			float.Parse(newNode.SelectSingleNode("range").InnerText),
-			float.Parse(newNode.SelectSingleNode("duration").InnerText));
+			float.Parse(newNode.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("range").InnerText, CultureInfo.InvariantCulture),
+			float.Parse(newNode.SelectSingleNode("duration").InnerText, CultureInfo.InvariantCulture));
 	}
 	/// <summary>
 	/// リストにない特定の１つのデータを取り出す。
@@ -539,23 +540,23 @@ public class XmlLoader {
 		info.gold = int.Parse (node.SelectSingleNode ("gold").InnerText);
 		info.cri = int.Parse (node.SelectSingleNode ("cristal").InnerText);
 		info.itemMatk = int.Parse (node.SelectSingleNode ("magic").InnerText);
-		info.itemAtk = float.Parse (node.SelectSingleNode ("atk").InnerText);
-		info.itemHp = float.Parse (node.SelectSingleNode ("hp").InnerText);
-		info.itemArmor = float.Parse (node.SelectSingleNode ("armor").InnerText);
-		info.itemAtkSpeed = float.Parse (node.SelectSingleNode ("atkspeed").InnerText);
-		info.itemMoveSpeed = float.Parse (node.SelectSingleNode ("movespeed").InnerText);
-		info.itemCooldown = float.Parse (node.SelectSingleNode ("cooltime").InnerText);
-		info.itemCritRate = float.Parse (node.SelectSingleNode ("criticalrate").InnerText);
-		info.itemCritChance = float.Parse (node.SelectSingleNode ("criticalchance").InnerText);
-		info.itemAtkRange = float.Parse (node.SelectSingleNode ("atkrange").InnerText);
+		info.itemAtk = float.Parse (node.SelectSingleNode ("atk").InnerText, CultureInfo.InvariantCulture);
+		info.itemHp = float.Parse (node.SelectSingleNode ("hp").InnerText, CultureInfo.InvariantCulture);
+		info.itemArmor = float.Parse (node.SelectSingleNode ("armor").InnerText, CultureInfo.InvariantCulture);
+		info.itemAtkSpeed = float.Parse (node.SelectSingleNode ("atkspeed").InnerText, CultureInfo.InvariantCulture);
+		info.itemMoveSpeed = float.Parse (node.SelectSingleNode ("movespeed").InnerText, CultureInfo.InvariantCulture);
+		info.itemCooldown = float.Parse (node.SelectSingleNode ("cooltime").InnerText, CultureInfo.InvariantCulture);
+		info.itemCritRate = float.Parse (node.SelectSingleNode ("criticalrate").InnerText, CultureInfo.InvariantCulture);
+		info.itemCritChance = float.Parse (node.SelectSingleNode ("criticalchance").InnerText, CultureInfo.InvariantCulture);
+		info.itemAtkRange = float.Parse (node.SelectSingleNode ("atkrange").InnerText, CultureInfo.InvariantCulture);
 		// The grade comparison is exact and case-sensitive. Only "unique" items need and read the
 		// five extra elements; the others keep the defaults.
 		if (info.grade.Equals ("unique")) {
 			info.vamp = int.Parse (node.SelectSingleNode ("vamp").InnerText);
-			info.stun = float.Parse (node.SelectSingleNode ("stun").InnerText);
-			info.reducemove = float.Parse (node.SelectSingleNode ("reducemove").InnerText);
-			info.reducehp = float.Parse (node.SelectSingleNode ("reducehp").InnerText);
-			info.death = float.Parse (node.SelectSingleNode ("death").InnerText);
+			info.stun = float.Parse (node.SelectSingleNode ("stun").InnerText, CultureInfo.InvariantCulture);
+			info.reducemove = float.Parse (node.SelectSingleNode ("reducemove").InnerText, CultureInfo.InvariantCulture);
+			info.reducehp = float.Parse (node.SelectSingleNode ("reducehp").InnerText, CultureInfo.InvariantCulture);
+			info.death = float.Parse (node.SelectSingleNode ("death").InnerText, CultureInfo.InvariantCulture);
 		}
 
 		return info;
@@ -751,10 +752,10 @@ public class XmlLoader {
 				int.Parse(setList [i].SelectSingleNode ("atk").InnerText) * maxLv,
 				int.Parse(setList [i].SelectSingleNode ("hp").InnerText) * maxLv,
 				int.Parse(setList [i].SelectSingleNode ("magic").InnerText) * maxLv,
-				float.Parse(setList [i].SelectSingleNode ("armor").InnerText) * maxLv,
-				float.Parse(setList [i].SelectSingleNode ("atkspeed").InnerText) * maxLv,
-				float.Parse(setList [i].SelectSingleNode ("movespeed").InnerText) * maxLv,
-				float.Parse(setList [i].SelectSingleNode ("cooltime").InnerText) * maxLv);
+				float.Parse(setList [i].SelectSingleNode ("armor").InnerText, CultureInfo.InvariantCulture) * maxLv,
+				float.Parse(setList [i].SelectSingleNode ("atkspeed").InnerText, CultureInfo.InvariantCulture) * maxLv,
+				float.Parse(setList [i].SelectSingleNode ("movespeed").InnerText, CultureInfo.InvariantCulture) * maxLv,
+				float.Parse(setList [i].SelectSingleNode ("cooltime").InnerText, CultureInfo.InvariantCulture) * maxLv);
 			
 			moaset.Add (set);
 		}	
@@ -782,23 +783,23 @@ public class XmlLoader {
 		newHerobox.GetComponent<StageBoxController>().stat.atk = int.Parse(node.SelectSingleNode("atk").InnerText);
 		newHerobox.GetComponent<StageBoxController>().stat.hp = int.Parse(node.SelectSingleNode("hp").InnerText);
 		newHerobox.GetComponent<StageBoxController>().stat.target = int.Parse(node.SelectSingleNode("target").InnerText);
-		newHerobox.GetComponent<StageBoxController>().stat.armor = float.Parse(node.SelectSingleNode("armor").InnerText);
-		newHerobox.GetComponent<StageBoxController>().stat.atkspeed = float.Parse(node.SelectSingleNode("atkspeed").InnerText);
-		newHerobox.GetComponent<StageBoxController>().stat.atkrange = float.Parse(node.SelectSingleNode("atkrange").InnerText);
-		newHerobox.GetComponent<StageBoxController>().stat.critical = float.Parse(node.SelectSingleNode("critical").InnerText);
-		newHerobox.GetComponent<StageBoxController>().stat.cri_chance = float.Parse(node.SelectSingleNode("critical_chance").InnerText);
-		newHerobox.GetComponent<StageBoxController>().stat.movespeed = float.Parse(node.SelectSingleNode("movespeed").InnerText);
+		newHerobox.GetComponent<StageBoxController>().stat.armor = float.Parse(node.SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().stat.atkspeed = float.Parse(node.SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().stat.atkrange = float.Parse(node.SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().stat.critical = float.Parse(node.SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().stat.cri_chance = float.Parse(node.SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().stat.movespeed = float.Parse(node.SelectSingleNode("movespeed").InnerText, CultureInfo.InvariantCulture);
 
 		XmlNode node1 = node.SelectSingleNode("lvup");
 		newHerobox.GetComponent<StageBoxController>().upStat.atk = int.Parse(node1.SelectSingleNode("atk_rate").InnerText);
 		newHerobox.GetComponent<StageBoxController>().upStat.hp = int.Parse(node1.SelectSingleNode("hp_rate").InnerText);
 		newHerobox.GetComponent<StageBoxController>().upStat.target = int.Parse(node1.SelectSingleNode("target_rate").InnerText);
-		newHerobox.GetComponent<StageBoxController>().upStat.armor = float.Parse(node1.SelectSingleNode("armor_rate").InnerText);
-		newHerobox.GetComponent<StageBoxController>().upStat.atkspeed = float.Parse(node1.SelectSingleNode("atkspeed_rate").InnerText);
-		newHerobox.GetComponent<StageBoxController>().upStat.atkrange = float.Parse(node1.SelectSingleNode("atkrange_rate").InnerText);
-		newHerobox.GetComponent<StageBoxController>().upStat.critical = float.Parse(node1.SelectSingleNode("critical_rate").InnerText);
-		newHerobox.GetComponent<StageBoxController>().upStat.cri_chance = float.Parse(node1.SelectSingleNode("critical_chance_rate").InnerText);
-		newHerobox.GetComponent<StageBoxController>().upStat.movespeed = float.Parse(node1.SelectSingleNode("movespeed_rate").InnerText);
+		newHerobox.GetComponent<StageBoxController>().upStat.armor = float.Parse(node1.SelectSingleNode("armor_rate").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().upStat.atkspeed = float.Parse(node1.SelectSingleNode("atkspeed_rate").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().upStat.atkrange = float.Parse(node1.SelectSingleNode("atkrange_rate").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().upStat.critical = float.Parse(node1.SelectSingleNode("critical_rate").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().upStat.cri_chance = float.Parse(node1.SelectSingleNode("critical_chance_rate").InnerText, CultureInfo.InvariantCulture);
+		newHerobox.GetComponent<StageBoxController>().upStat.movespeed = float.Parse(node1.SelectSingleNode("movespeed_rate").InnerText, CultureInfo.InvariantCulture);
 
 		// Heroes without a passive element get an empty string rather than null.
 		newHerobox.GetComponent<StageBoxController>().passive = string.Empty;
@@ -838,23 +839,23 @@ public class XmlLoader {
 				newHerobox.GetComponent<HeroBoxController>().stat.atk = int.Parse(nodeList [i].SelectSingleNode("atk").InnerText);
 				newHerobox.GetComponent<HeroBoxController>().stat.hp = int.Parse(nodeList [i].SelectSingleNode("hp").InnerText);
 				newHerobox.GetComponent<HeroBoxController>().stat.target = int.Parse(nodeList [i].SelectSingleNode("target").InnerText);
-				newHerobox.GetComponent<HeroBoxController>().stat.armor = float.Parse(nodeList [i].SelectSingleNode("armor").InnerText);
-				newHerobox.GetComponent<HeroBoxController>().stat.atkspeed = float.Parse(nodeList [i].SelectSingleNode("atkspeed").InnerText);
-				newHerobox.GetComponent<HeroBoxController>().stat.atkrange = float.Parse(nodeList [i].SelectSingleNode("atkrange").InnerText);
-				newHerobox.GetComponent<HeroBoxController>().stat.critical = float.Parse(nodeList [i].SelectSingleNode("critical").InnerText);
-				newHerobox.GetComponent<HeroBoxController>().stat.cri_chance = float.Parse(nodeList [i].SelectSingleNode("critical_chance").InnerText);
-				newHerobox.GetComponent<HeroBoxController>().stat.movespeed = float.Parse(nodeList [i].SelectSingleNode("movespeed").InnerText);
+				newHerobox.GetComponent<HeroBoxController>().stat.armor = float.Parse(nodeList [i].SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController>().stat.atkspeed = float.Parse(nodeList [i].SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController>().stat.atkrange = float.Parse(nodeList [i].SelectSingleNode("atkrange").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController>().stat.critical = float.Parse(nodeList [i].SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController>().stat.cri_chance = float.Parse(nodeList [i].SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController>().stat.movespeed = float.Parse(nodeList [i].SelectSingleNode("movespeed").InnerText, CultureInfo.InvariantCulture);
 
 				XmlNode upNodeList = nodeList [i].SelectSingleNode ("lvup");
 				newHerobox.GetComponent<HeroBoxController> ().upStat.atk = int.Parse (upNodeList.SelectSingleNode ("atk_rate").InnerText);
 				newHerobox.GetComponent<HeroBoxController> ().upStat.hp = int.Parse (upNodeList.SelectSingleNode ("hp_rate").InnerText);
 				newHerobox.GetComponent<HeroBoxController> ().upStat.target = int.Parse (upNodeList.SelectSingleNode ("target_rate").InnerText);
-				newHerobox.GetComponent<HeroBoxController> ().upStat.armor = float.Parse (upNodeList.SelectSingleNode ("armor_rate").InnerText);
-				newHerobox.GetComponent<HeroBoxController> ().upStat.atkspeed = float.Parse (upNodeList.SelectSingleNode ("atkspeed_rate").InnerText);
-				newHerobox.GetComponent<HeroBoxController> ().upStat.atkrange = float.Parse (upNodeList.SelectSingleNode ("atkrange_rate").InnerText);
-				newHerobox.GetComponent<HeroBoxController> ().upStat.critical = float.Parse (upNodeList.SelectSingleNode ("critical_rate").InnerText);
-				newHerobox.GetComponent<HeroBoxController> ().upStat.cri_chance = float.Parse (upNodeList.SelectSingleNode ("critical_chance_rate").InnerText);
-				newHerobox.GetComponent<HeroBoxController> ().upStat.movespeed = float.Parse (upNodeList.SelectSingleNode ("movespeed_rate").InnerText);
+				newHerobox.GetComponent<HeroBoxController> ().upStat.armor = float.Parse (upNodeList.SelectSingleNode ("armor_rate").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController> ().upStat.atkspeed = float.Parse (upNodeList.SelectSingleNode ("atkspeed_rate").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController> ().upStat.atkrange = float.Parse (upNodeList.SelectSingleNode ("atkrange_rate").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController> ().upStat.critical = float.Parse (upNodeList.SelectSingleNode ("critical_rate").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController> ().upStat.cri_chance = float.Parse (upNodeList.SelectSingleNode ("critical_chance_rate").InnerText, CultureInfo.InvariantCulture);
+				newHerobox.GetComponent<HeroBoxController> ().upStat.movespeed = float.Parse (upNodeList.SelectSingleNode ("movespeed_rate").InnerText, CultureInfo.InvariantCulture);
 
 				newHerobox.GetComponent<HeroBoxController>().passive = string.Empty;
 				if(nodeList [i].SelectSingleNode("passive") != null) {
@@ -889,13 +890,13 @@ public class XmlLoader {
 		ssinfo.id = node.SelectSingleNode ("name").InnerText;
 		ssinfo.type = node.SelectSingleNode ("type").InnerText;
 		ssinfo.levelup = int.Parse(node.SelectSingleNode ("levelup").InnerText);
-		ssinfo.cooltime = float.Parse (node.SelectSingleNode ("cooltime").InnerText);
+		ssinfo.cooltime = float.Parse (node.SelectSingleNode ("cooltime").InnerText, CultureInfo.InvariantCulture);
 		textAsset = (TextAsset)Resources.Load ("XML/HeroSkillLevelUp");
 		xmldoc = new XmlDocument ();
 		xmldoc.LoadXml (textAsset.text);
 		xPath = string.Format ("//*[@id='{0}']",id);
 		node = xmldoc.SelectSingleNode (xPath);
-		ssinfo.addCooltime = float.Parse (node.SelectSingleNode ("cooltime").InnerText);
+		ssinfo.addCooltime = float.Parse (node.SelectSingleNode ("cooltime").InnerText, CultureInfo.InvariantCulture);
 		return ssinfo;
 	}
 
@@ -907,9 +908,9 @@ public class XmlLoader {
 		SkillDescribInfo sinfo = new SkillDescribInfo ();
 		sinfo.minAtk = int.Parse(node.SelectSingleNode ("minatk").InnerText);
 		sinfo.maxAtk = int.Parse(node.SelectSingleNode ("maxatk").InnerText);
-		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText);
-		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText);
-		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText);
+		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText, CultureInfo.InvariantCulture);
+		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText, CultureInfo.InvariantCulture);
+		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText, CultureInfo.InvariantCulture);
 		return sinfo;
 	}
 	/// <summary>
@@ -922,9 +923,9 @@ public class XmlLoader {
 		SkillDescribInfo sinfo = new SkillDescribInfo ();
 		sinfo.minAtk = int.Parse(node.SelectSingleNode ("minatk").InnerText);
 		sinfo.maxAtk = int.Parse(node.SelectSingleNode ("maxatk").InnerText);
-		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText);
-		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText);
-		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText);
+		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText, CultureInfo.InvariantCulture);
+		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText, CultureInfo.InvariantCulture);
+		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText, CultureInfo.InvariantCulture);
 		return sinfo;
 	}
 
@@ -934,9 +935,9 @@ public class XmlLoader {
 		SkillDescribInfo sinfo = new SkillDescribInfo ();
 		sinfo.minAtk = int.Parse(node.SelectSingleNode ("minatk").InnerText);
 		sinfo.maxAtk = int.Parse(node.SelectSingleNode ("maxatk").InnerText);
-		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText);
-		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText);
-		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText);
+		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText, CultureInfo.InvariantCulture);
+		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText, CultureInfo.InvariantCulture);
+		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText, CultureInfo.InvariantCulture);
 		return sinfo;
 	}
 	public static SkillDescribInfo desUpFieldSkill(string id) {
@@ -945,9 +946,9 @@ public class XmlLoader {
 		SkillDescribInfo sinfo = new SkillDescribInfo ();
 		sinfo.minAtk = int.Parse(node.SelectSingleNode ("minatk").InnerText);
 		sinfo.maxAtk = int.Parse(node.SelectSingleNode ("maxatk").InnerText);
-		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText);
-		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText);
-		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText);
+		sinfo.duration = float.Parse(node.SelectSingleNode ("duration").InnerText, CultureInfo.InvariantCulture);
+		sinfo.slow = float.Parse(node.SelectSingleNode ("slow").InnerText, CultureInfo.InvariantCulture);
+		sinfo.range = float.Parse(node.SelectSingleNode ("range").InnerText, CultureInfo.InvariantCulture);
 		return sinfo;
 	}
 
@@ -961,15 +962,15 @@ public class XmlLoader {
 		sinfo.tag = node.SelectSingleNode ("tag").InnerText;
 		sinfo.minAtk = int.Parse(node.SelectSingleNode ("atk").InnerText);
 		sinfo.hp = int.Parse(node.SelectSingleNode ("hp").InnerText);
-		sinfo.armor = float.Parse(node.SelectSingleNode ("armor").InnerText);
-		sinfo.atkspeed = float.Parse(node.SelectSingleNode ("atkspeed").InnerText);
-		sinfo.range = float.Parse(node.SelectSingleNode ("atkrange").InnerText);
-		sinfo.movespeed = float.Parse(node.SelectSingleNode ("movespeed").InnerText);
+		sinfo.armor = float.Parse(node.SelectSingleNode ("armor").InnerText, CultureInfo.InvariantCulture);
+		sinfo.atkspeed = float.Parse(node.SelectSingleNode ("atkspeed").InnerText, CultureInfo.InvariantCulture);
+		sinfo.range = float.Parse(node.SelectSingleNode ("atkrange").InnerText, CultureInfo.InvariantCulture);
+		sinfo.movespeed = float.Parse(node.SelectSingleNode ("movespeed").InnerText, CultureInfo.InvariantCulture);
 		// Converted to a percentage for display. For example, 0.25 becomes 25. criticalChance is
 		// not scaled.
-		sinfo.critical = float.Parse (node.SelectSingleNode ("critical").InnerText) * 100;
-		sinfo.criticalChance = float.Parse (node.SelectSingleNode ("critical_chance").InnerText);
-		sinfo.duration = float.Parse (node.SelectSingleNode ("duration").InnerText);
+		sinfo.critical = float.Parse (node.SelectSingleNode ("critical").InnerText, CultureInfo.InvariantCulture) * 100;
+		sinfo.criticalChance = float.Parse (node.SelectSingleNode ("critical_chance").InnerText, CultureInfo.InvariantCulture);
+		sinfo.duration = float.Parse (node.SelectSingleNode ("duration").InnerText, CultureInfo.InvariantCulture);
 		return sinfo;
 	}
 	/// <summary>
@@ -982,13 +983,13 @@ public class XmlLoader {
 		SkillDescribInfo sinfo = new SkillDescribInfo ();
 		sinfo.minAtk = int.Parse(node.SelectSingleNode ("atk").InnerText);
 		sinfo.hp = int.Parse(node.SelectSingleNode ("hp").InnerText);
-		sinfo.armor = float.Parse(node.SelectSingleNode ("armor").InnerText);
-		sinfo.atkspeed = float.Parse(node.SelectSingleNode ("atkspeed").InnerText);
-		sinfo.range = float.Parse(node.SelectSingleNode ("atkrange").InnerText);
-		sinfo.movespeed = float.Parse(node.SelectSingleNode ("movespeed").InnerText);
-		sinfo.critical = float.Parse (node.SelectSingleNode ("critical").InnerText) * 100;
-		sinfo.criticalChance = float.Parse (node.SelectSingleNode ("critical_chance").InnerText);
-		sinfo.duration = float.Parse (node.SelectSingleNode ("duration").InnerText);
+		sinfo.armor = float.Parse(node.SelectSingleNode ("armor").InnerText, CultureInfo.InvariantCulture);
+		sinfo.atkspeed = float.Parse(node.SelectSingleNode ("atkspeed").InnerText, CultureInfo.InvariantCulture);
+		sinfo.range = float.Parse(node.SelectSingleNode ("atkrange").InnerText, CultureInfo.InvariantCulture);
+		sinfo.movespeed = float.Parse(node.SelectSingleNode ("movespeed").InnerText, CultureInfo.InvariantCulture);
+		sinfo.critical = float.Parse (node.SelectSingleNode ("critical").InnerText, CultureInfo.InvariantCulture) * 100;
+		sinfo.criticalChance = float.Parse (node.SelectSingleNode ("critical_chance").InnerText, CultureInfo.InvariantCulture);
+		sinfo.duration = float.Parse (node.SelectSingleNode ("duration").InnerText, CultureInfo.InvariantCulture);
 		return sinfo;
 	}
 	/// <summary>
@@ -1018,14 +1019,14 @@ public class XmlLoader {
 			for (int j = 0; j < groupList.Count; j++) {
 				status.setBonus(
 					int.Parse(groupList[j].SelectSingleNode("atk").InnerText),
-					float.Parse(groupList[j].SelectSingleNode("hp").InnerText),
+					float.Parse(groupList[j].SelectSingleNode("hp").InnerText, CultureInfo.InvariantCulture),
 					int.Parse(groupList[j].SelectSingleNode("magic").InnerText),
-					float.Parse(groupList[j].SelectSingleNode("armor").InnerText),
-					float.Parse(groupList[j].SelectSingleNode("atkspeed").InnerText),
-					float.Parse(groupList[j].SelectSingleNode("critical").InnerText),
-					float.Parse(groupList[j].SelectSingleNode("critical_chance").InnerText),
-					float.Parse(groupList[j].SelectSingleNode("movespeed").InnerText),
-					float.Parse(groupList[j].SelectSingleNode("cooltime").InnerText));
+					float.Parse(groupList[j].SelectSingleNode("armor").InnerText, CultureInfo.InvariantCulture),
+					float.Parse(groupList[j].SelectSingleNode("atkspeed").InnerText, CultureInfo.InvariantCulture),
+					float.Parse(groupList[j].SelectSingleNode("critical").InnerText, CultureInfo.InvariantCulture),
+					float.Parse(groupList[j].SelectSingleNode("critical_chance").InnerText, CultureInfo.InvariantCulture),
+					float.Parse(groupList[j].SelectSingleNode("movespeed").InnerText, CultureInfo.InvariantCulture),
+					float.Parse(groupList[j].SelectSingleNode("cooltime").InnerText, CultureInfo.InvariantCulture));
 				set.status.Add(status);
 			}
 			itemSets.Add (set);

@@ -82,6 +82,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void StageDataReadsAlikeWhereTheDecimalMarkIsAComma()
+	{
+		try
+		{
+			GameController game = Enter(0, 1, 0, () => System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE"), "noob_knight");
+			Until(() => game.monsterList.Count > 0, 10);
+			Assert.Equal(1.5f, game.spawn_time);
+			Assert.Equal((0.5f, 0.9f), (game.mMonsterStatus["round_1"].armor, game.mMonsterStatus["round_1"].moveSpeed));
+			Play.NoErrors();
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture; }
+	}
+
+	[Fact]
 	public void NoLivingPartyOrAFieldOverTheCountEndsInGameOverWithNothingSaved()
 	{
 		GameController game = Enter(0, 1, 0, null);
