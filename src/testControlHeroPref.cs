@@ -69,12 +69,16 @@ public class testControlHeroPref : MonoBehaviour
         if (delete)
         {
             delete = false;
-            Debug.Log ("delete " + hero_key);
-            // Lowers the count before deleting, but the key removed is whatever hero_key holds,
-            // which need not be the last hero.
-            herocount--;
-            ObscuredPrefs.SetInt ("heroCount", herocount);
-            DeleteHeroes (hero_key);
+            // Removes the last hero, the one the lowered count leaves out, if there is one;
+            // hero_key then names the next unused key again.
+            if (herocount > 0)
+            {
+                hero_key = "hero_" + herocount;
+                Debug.Log ("delete " + hero_key);
+                herocount--;
+                ObscuredPrefs.SetInt ("heroCount", herocount);
+                DeleteHeroes (hero_key);
+            }
         }
         if (deleteAll)
         {
@@ -85,9 +89,9 @@ public class testControlHeroPref : MonoBehaviour
 
     void saveHeroes()
     {
-        // Assumes PrefHeroList and heroKeys each hold at least herocount entries; a key whose data
-        // was empty at load leaves the list short.
-        for (int i = 0; i < herocount; i++)
+        // PrefHeroList and heroKeys stay in step; a key whose data was empty at load is in neither
+        // and is not written.
+        for (int i = 0; i < PrefHeroList.Count; i++)
         {
             BinaryFormatter binary = new BinaryFormatter ();
             MemoryStream memoryStream = new MemoryStream ();
@@ -111,15 +115,22 @@ public class testControlHeroPref : MonoBehaviour
     void addHeroes()
     {
         herocount++;
-        // Adds the shared hero object, so adding again without reassigning it stores the same
-        // instance twice.
+        // Adds the shared hero object, then gives the field a new one, so no instance is stored
+        // twice.
         PrefHeroList.Add (hero);
         heroKeys.Add (hero_key);
+        hero = new MyHeroes.HeroInfo ();
     }
 
     void DeleteHeroes(string key)
     {
         ObscuredPrefs.DeleteKey (key);
+        int idx = heroKeys.IndexOf (key);
+        if (idx >= 0)
+        {
+            heroKeys.RemoveAt (idx);
+            PrefHeroList.RemoveAt (idx);
+        }
     }
 
     void DeleteAllHeroes()
@@ -131,14 +142,19 @@ public class testControlHeroPref : MonoBehaviour
     public void Load(string key)
     {
         string data = ObscuredPrefs.GetString (key);
-        // Missing or empty data is skipped without adding a placeholder, so list indexes can fall
-        // out of step with key numbers.
+        // Missing or empty data is skipped without adding a placeholder, and its key leaves
+        // heroKeys, so both lists stay in step.
         if (!String.IsNullOrEmpty (data))
         {
             BinaryFormatter binary = new BinaryFormatter ();
             MemoryStream memoryStream = new MemoryStream (Convert.FromBase64String (data));
             hero = (MyHeroes.HeroInfo)binary.Deserialize (memoryStream);
             PrefHeroList.Add (hero);
+            hero = new MyHeroes.HeroInfo ();
+        }
+        else
+        {
+            heroKeys.Remove (key);
         }
     }
 

@@ -322,4 +322,34 @@ public class MyHeroesTests
 		Play.Wait(0.1f);
 		Play.NoErrors();
 	}
+
+	[Fact]
+	public void HeroPrefsDebugToolSavesAroundAnEmptyRecordAndDeletesTheLastHero()
+	{
+		// the inspector tool, ticked as in the editor, over hero_1, an empty hero_2 and hero_3
+		Play.Fresh();
+		Play.Until("begin", 5f);
+		Play.Wait(0.1f);
+		SaveHero(1, "noob_knight", "Normal", 10, 0);
+		SaveHero(3, "noob_archer", "Normal", 30, 2);
+		ObscuredPrefs.SetString("hero_2", "");
+		ObscuredPrefs.SetInt("heroCount", 3);
+		string first = ObscuredPrefs.GetString("hero_1");
+		testControlHeroPref tool = new GameObject("debug").AddComponent<testControlHeroPref>();
+		tool.mItem = new GameObject("items").AddComponent<Items>();
+		Play.Wait(0.1f);
+		tool.gold = 500;
+		tool.saveData = true;
+		Play.Wait(0.1f);
+		Assert.Equal(500, ObscuredPrefs.GetLong("lgold"));
+		Assert.Equal((first, "", 3), (ObscuredPrefs.GetString("hero_1"), ObscuredPrefs.GetString("hero_2"), ObscuredPrefs.GetInt("heroCount")));
+
+		tool.delete = true;
+		Play.Wait(0.1f);
+		tool.saveData = true;
+		Play.Wait(0.1f);
+		Assert.Equal(("", 2, "hero_3"), (ObscuredPrefs.GetString("hero_3"), ObscuredPrefs.GetInt("heroCount"), tool.hero_key));
+		Assert.Equal(first, ObscuredPrefs.GetString("hero_1"));
+		Play.NoErrors();
+	}
 }
