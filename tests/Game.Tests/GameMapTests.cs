@@ -278,15 +278,18 @@ public class GameMapTests
 		});
 		try
 		{
-			foreach (var (path, version, shown) in new[] { ("/store", "1.0.1", true), ("/store", Application.version, false), ("/gone", "1.0.1", false) })
+			string Page(string version) { return "<div itemprop=\"softwareVersion\"> " + version + "  </div></html>"; }
+			// the last two: the version at the very end of the page, and a page without it
+			foreach (var (path, body, shown, same) in new[] { ("/store", Page("1.0.1"), true, false), ("/store", Page(Application.version), false, true),
+				("/gone", Page("1.0.1"), false, false), ("/store", "<div itemprop=\"softwareVersion\">1.0.1", true, false), ("/store", "<html></html>", false, false) })
 			{
-				page = "<div itemprop=\"softwareVersion\"> " + version + "  </div></html>";
+				page = body;
 				Environment.SetEnvironmentVariable("GAME_VERSION_URL", "http://127.0.0.1:" + port + path);
 				Map();
 				Play.Wait(0.2f);
 				Assert.Equal(shown, Active("VersionPanel"));
 				if (shown) { Press("update"); Assert.Equal(Scenes.VersionUrl, Application.openedUrls.Last()); }
-				Assert.Equal(!shown && path == "/store", Play.Get<VersionCheckController>().isSamePlayStoreVersion);
+				Assert.Equal(same, Play.Get<VersionCheckController>().isSamePlayStoreVersion);
 			}
 			Play.NoErrors();
 		}
@@ -316,6 +319,28 @@ public class GameMapTests
 		Play.Wait(0.1f);
 		Assert.Equal(("1,234", "56"), (GameMapController.instance.gold.text, GameMapController.instance.cristal.text));
 		Assert.Equal(4, ObscuredPrefs.GetInt("killedboss"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void CloudRecordAddsThePlayedTimeAndLoadsOutsideTheMap()
+	{
+		Map(() => ObscuredPrefs.SetLong("lgold", 1234));
+		string meta = Path.Combine(PlayGamesPlatform.SavedGameFolder, "lastgame1.txt");
+		Play.Do("call GamePlayController.setisSave true", "call GamePlayController.saveOrLoad");
+		TimeSpan first = TimeSpan.Parse(File.ReadAllLines(meta)[1]);
+		Play.Wait(60f);
+		Play.Do("call GamePlayController.saveOrLoad");
+		Assert.InRange((TimeSpan.Parse(File.ReadAllLines(meta)[1]) - first).TotalSeconds, 59.9, 60.1);
+
+		// loaded from the shop, the record still goes through the loading screen to the map
+		ObscuredPrefs.SetLong("lgold", 1);
+		Play.Do("call GameMapController.StartSceneByBottom 4");
+		Play.Until("shop", 2f);
+		Play.Do("call GamePlayController.setisSave false", "call GamePlayController.saveOrLoad");
+		Play.Until("loading", 1);
+		Play.Until("gamemap", 10);
+		Assert.Equal(1234, ObscuredPrefs.GetLong("lgold"));
 		Play.NoErrors();
 	}
 
