@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.Advertisements;
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Globalization;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.SocialPlatforms.GameCenter;
 
@@ -273,15 +274,15 @@ public class AvilityControl : MonoBehaviour
 		basicAvil = new List<ObscuredFloat>();
 		basicRate = new List<ObscuredFloat>();
 
-        basicAvil.Add(float.Parse(lang.getString("avility_boomman_dmg_basic")));
-        basicAvil.Add(float.Parse(lang.getString("avility_iceman_dmg_basic")));
-        basicAvil.Add(float.Parse(lang.getString("avility_goblin_dmg_basic")));
-        basicAvil.Add(float.Parse(lang.getString("avility_healman_dmg_basic")));
+        basicAvil.Add(float.Parse(lang.getString("avility_boomman_dmg_basic"), CultureInfo.InvariantCulture));
+        basicAvil.Add(float.Parse(lang.getString("avility_iceman_dmg_basic"), CultureInfo.InvariantCulture));
+        basicAvil.Add(float.Parse(lang.getString("avility_goblin_dmg_basic"), CultureInfo.InvariantCulture));
+        basicAvil.Add(float.Parse(lang.getString("avility_healman_dmg_basic"), CultureInfo.InvariantCulture));
 
-		basicRate.Add(float.Parse(lang.getString("avility_boomman_rate_basic")));
-		basicRate.Add(float.Parse(lang.getString("avility_iceman_rate_basic")));
-		basicRate.Add(float.Parse(lang.getString("avility_goblin_rate_basic")));
-		basicRate.Add(float.Parse(lang.getString("avility_healman_rate_basic")));
+		basicRate.Add(float.Parse(lang.getString("avility_boomman_rate_basic"), CultureInfo.InvariantCulture));
+		basicRate.Add(float.Parse(lang.getString("avility_iceman_rate_basic"), CultureInfo.InvariantCulture));
+		basicRate.Add(float.Parse(lang.getString("avility_goblin_rate_basic"), CultureInfo.InvariantCulture));
+		basicRate.Add(float.Parse(lang.getString("avility_healman_rate_basic"), CultureInfo.InvariantCulture));
 	}
 
     IEnumerator showDialog(string txt)

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Globalization;
 
 /// <summary>
 /// Drives each special monster's timed or on-death skill as a coroutine, chosen by the monster's
@@ -379,7 +380,7 @@ public class MonsterSkillControl : MonoBehaviour {
    IEnumerator vampskeleton () {
       // addhp is a fraction of max HP healed per tick. For example, 0.05 on 10000 initial HP heals
       // 500 per tick, for up to 4 ticks.
-      float healHp = float.Parse (XmlLoader.getDataByElementName ("XML/Monster", "Monsters/Epic/Unit[@id='" + mMonster.id + "']", "addhp"));
+      float healHp = float.Parse (XmlLoader.getDataByElementName ("XML/Monster", "Monsters/Epic/Unit[@id='" + mMonster.id + "']", "addhp"), CultureInfo.InvariantCulture);
       float time = 0f;
       float limit = Random.Range (60, 90);
       while (true) {
@@ -778,7 +779,7 @@ public class MonsterSkillControl : MonoBehaviour {
    IEnumerator mudman () {
       float addAr = 0f;
       // On death, addarmor is given to every living monster through ArmorHealMonster.
-      addAr = float.Parse (XmlLoader.getDataByElementName ("XML/Monster", "Monsters/Epic/Unit[@id='" + mMonster.id + "']", "addarmor"));
+      addAr = float.Parse (XmlLoader.getDataByElementName ("XML/Monster", "Monsters/Epic/Unit[@id='" + mMonster.id + "']", "addarmor"), CultureInfo.InvariantCulture);
       while (true) {
          if (mMonster.getHp () <= 0) {
             for (int a = 0; a < GameController.instance.monsterList.Count; a++) {

@@ -1,5 +1,6 @@
 // The ability upgrade screen ("avility") and the ending, entered after the first launch's defaults are written.
 using CodeStage.AntiCheat.ObscuredTypes;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -86,6 +87,18 @@ public class AvilityTests
 		a.upAvility(3);
 		Assert.Equal("Not enough crystals.", a.dialogTxt.text);
 		Assert.Equal(45000, ObscuredPrefs.GetInt("HealmanGold"));
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void BasicValuesReadAlikeOnACommaDecimalDevice()
+	{
+		AvilityControl a;
+		try { a = Enter(6500, 0, () => CultureInfo.CurrentCulture = new CultureInfo("de-DE")); }
+		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+		a.upAvility(0);
+		Assert.Equal(0.02f, ObscuredPrefs.GetFloat("BoommanAvility"), 4);
+		Assert.Equal(0.6f, ObscuredPrefs.GetFloat("BoommanSpawn"), 4);
 		Play.NoErrors();
 	}
 
