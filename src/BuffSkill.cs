@@ -520,12 +520,11 @@ public class BuffSkill : MonoBehaviour
             {
                 cur.addArmor(-armor);
                 cur.hpPercent = ((float)cur.hpPercent) - atk;
-                cur.setTotalHp(cur.Calc(cur.oriHp, cur.oriHp, cur.additionHp, cur.hpPercent));
-
                 // After the hp bonus is removed, current hp is clamped so it cannot exceed the
-                // lowered total.
-                if(cur.getHp() > cur.getTotalHp())
-                    cur.setHp(cur.getTotalHp());
+                // lowered total; this comes first, since setTotalHp keeps the total at least hp.
+                if(cur.getHp() > cur.Calc(cur.oriHp, cur.oriHp, cur.additionHp, cur.hpPercent))
+                    cur.setHp(cur.Calc(cur.oriHp, cur.oriHp, cur.additionHp, cur.hpPercent));
+                cur.setTotalHp(cur.Calc(cur.oriHp, cur.oriHp, cur.additionHp, cur.hpPercent));
 
                 cur.StopCoroutine("StopFlowerBuff");
             }

@@ -414,6 +414,12 @@ public class SkillTests
 		UnityEngine.Object.Destroy(flower);
 		Play.Wait(1.1f);
 		Assert.Equal((total, total), (knight.getTotalHp(), knight.getHp()));
+		// One that runs to its end gives it back the same way.
+		flower = new GameObject("FlowerBuff");
+		flower.transform.SetParent(knight.transform);
+		flower.AddComponent<BuffSkill>().setInfo("FlowerBuff", "Untagged", 20, 2f, 0, 0f, 0f, 0f, 0f, 0f, 0f, 1f, 1f);
+		Play.Wait(2.1f);
+		Assert.Equal((total, total), (knight.getTotalHp(), knight.getHp()));
 		Play.NoErrors();
 	}
 }
