@@ -17,6 +17,7 @@ public class BossSkillControl : MonoBehaviour
     public List<int> skillTime;
     
     public int bossHitCount;
+    bool grimacRaged;
 
     private void Start()
     {
@@ -79,7 +80,7 @@ public class BossSkillControl : MonoBehaviour
         StartCoroutine("grimacEarthPunch");
         while (true)
         {
-            if (mMonster.getHp() <= originHp)
+            if (!grimacRaged && mMonster.getHp() <= originHp)
             {
                 // Cancel a charging punch and hide its marker so the rage visuals do not overlap
                 // it.
@@ -91,8 +92,10 @@ public class BossSkillControl : MonoBehaviour
                 MakeEffect(string.Format("Sound/Monster/{0}_rage", mMonster.id), transform.position);
                 mAnimator.SetBool(skillList[0], true);
                 mBoss.attackAnim = "skill1_attack";
+                grimacRaged = true;
                 // Rage lasts 30s: three times attack, attack speed 1 and range 1.5, then the
-                // captured values come back. Rage happens once because the loop breaks.
+                // captured values come back. Rage happens once: the loop breaks, and the watcher
+                // that each punch restarts does not rage again.
                 mMonster.setAtkSpeed(1f);
                 mMonster.setMinAtk(oriMinAtk * 3);
                 mMonster.setMaxAtk(oriMaxAtk * 3);
@@ -460,8 +463,8 @@ public class BossSkillControl : MonoBehaviour
                 Vector3 targetPoint = new Vector3(0, 0, 0);
 
                 bool setOk = false;
-                // A single draw decides the target: if the chosen hero is dead the whole skill is
-                // cancelled, not redrawn.
+                // A single draw decides the target: if the chosen hero is dead this cast is
+                // cancelled, not redrawn, and the timers go back as after a cast.
                 while (!setOk)
                 {
                     int randomNum = UnityEngine.Random.Range(0, heroCnt);
@@ -475,9 +478,17 @@ public class BossSkillControl : MonoBehaviour
                         Destroy(skillPoint);
                         mAnimator.SetBool(skillList[1], false);
                         mBoss.StartCoroutine("FindTargetHeroAttack");
-                        yield break;
+                        break;
                     }
                     yield return new WaitForSeconds(0.2f);
+                }
+                if (!setOk)
+                {
+                    time = 0;
+                    skillTime[1] = skill1_time;
+                    skillTime[0] = skill0_time;
+                    yield return new WaitForSeconds(1.0f);
+                    continue;
                 }
                 // The aim marker slides to the target over 1s and then stays there; the arrow
                 // flies to the position fixed here, not to where the hero later stands.

@@ -182,6 +182,31 @@ public class SkillTests
 	}
 
 	[Fact]
+	public void BossSkillTimersComeBackAndGrimacRagesOnce()
+	{
+		GameController game = Enter(0, 1, 100000, new[] { "noob_knight", "noob_magition", "noob_archer" }, () => ObscuredPrefs.SetInt("gamespeed", 3));
+		// Grimac under half health rages for 30 s; the punches after it (every 1 to 10 s here) bring no new rage.
+		MonsterControl grimac = Spawn(game, "boss_grimac", new Vector3(-2.2f, -1.4f, 0));
+		grimac.setInitHp(1000000);
+		grimac.setHp(500000);
+		GameObject rage = grimac.GetComponent<BossSkillControl>().SkillEffect[0];
+		grimac.GetComponent<BossSkillControl>().skillTime[0] = 1;
+		Until(() => rage.activeSelf, 1f);
+		Until(() => !rage.activeSelf, 12f);
+		Until(() => Host.Live(typeof(BossSkills)).Cast<BossSkills>().Any(b => b.skillName == "grimacPunch"), 15f);
+		Play.Wait(0.1f);
+		Assert.False(rage.activeSelf);
+		// Balensa's huge attack draws its target once a second; a draw on a fallen hero gives the other skills'
+		// timers back, so the fire arrow still comes.
+		game.heroList[1].Damaged(int.MaxValue / 2);
+		game.heroList[2].Damaged(int.MaxValue / 2);
+		BossSkillControl balensa = Spawn(game, "boss_balensa", new Vector3(2.2f, -1.4f, 0)).GetComponent<BossSkillControl>();
+		balensa.skillTime[2] = 1;
+		Until(() => Host.Live(typeof(BossSkills)).Any(b => b.name == "fireArrowBoom"), 60f);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void SpecialMonstersSpawnAtTheirRatesAndAct()
 	{
 		GameController game = Enter(0, 1, 9500, new[] { "noob_knight", "noob_magition", "noob_archer" }, () =>
