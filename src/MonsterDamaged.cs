@@ -69,20 +69,19 @@ public class MonsterDamaged : MonoBehaviour
     }
 
     /// <summary>
-    /// Stacking rule: a stun that arrives while one is active only bumps atkCount and exits,
-    /// without adding its duration, because isStun is set before the first yield. atkCount is
-    /// decremented once when the active stun ends, so each ignored call leaves it one higher.
+    /// Stacking rule: a stun that arrives while one is active exits at once, without adding its
+    /// duration or touching atkCount, because isStun is set before the first yield. atkCount is
+    /// raised by the active stun and lowered once when it ends.
     /// </summary>
     IEnumerator StartStun(float duration)
     {
-        // atkCount must be back at zero before attacking restarts at the end of the stun, so an
-        // extra increment keeps the attack search stopped.
-        atkCount++;
-
         if (isStun)
         {
             yield break;
         }
+
+        // atkCount must be back at zero before attacking restarts at the end of the stun.
+        atkCount++;
 
         stunTime += duration;
 

@@ -158,9 +158,11 @@ public class MonsterSkill : MonoBehaviour
             }
             else if (skillName.Equals("CrystalCurse"))
             {
-                if (other.transform.Find("reduce_armor"))
+                // The curse's own flag says whether its 20 armor is to come back; the marker may
+                // already be gone with an AcidRain that shared it.
+                if (other.GetComponent<HeroControl>().isReduceArmor)
                 {
-                    Destroy(other.transform.Find("reduce_armor").gameObject);
+                    if (other.transform.Find("reduce_armor")) Destroy(other.transform.Find("reduce_armor").gameObject);
                     other.GetComponent<HeroControl>().ArmorRed = null;
                     other.GetComponent<HeroControl>().isReduceArmor = false;
                     other.GetComponent<HeroControl>().addArmor(20);

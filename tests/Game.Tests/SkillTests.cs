@@ -207,6 +207,41 @@ public class SkillTests
 	}
 
 	[Fact]
+	public void StunsAndArmorCursesWearOff()
+	{
+		GameController game = Enter(0, 1, 0, new[] { "noob_knight" });
+		HeroControl knight = game.heroList[0];
+		// A stun hitting a stunned archer adds nothing: once the stun is over the archer shoots again.
+		MonsterControl archer = Spawn(game, "dark_archer", knight.transform.position + new Vector3(0f, -0.6f, 0f));
+		// Its attack as a stage gives it (Monster.xml atk, atkrange, atkspeed), standing still.
+		archer.setMinAtk(20); archer.setAtkRange(2f); archer.setAtkSpeed(2f); archer.level = 1;
+		archer.setMoveSpeed(0f);
+		Play.Wait(0.1f);
+		archer.GetComponent<MonsterDamaged>().StartCoroutine("StartStun", 1f);
+		archer.GetComponent<MonsterDamaged>().StartCoroutine("StartStun", 1f);
+		Play.Wait(1.2f);
+		int hp = knight.getHp();
+		Until(() => knight.getHp() < hp, 10f);
+		archer.killSelf();
+		// A hero cursed by the crystal golem and in an acid rain (which shares the curse mark) leaves the rain, then the
+		// curse: both armors come back.
+		float armor = knight.getArmor();
+		MonsterControl golem = Spawn(game, "mid_crystalgolem", knight.transform.position);
+		golem.setMoveSpeed(0f);
+		golem.GetComponent<MonsterSkillControl>().SkillEffect[0].SetActive(true);
+		Play.Wait(0.1f);
+		var acid = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MonsterSkill/AcidRain"), knight.transform.position, Quaternion.identity);
+		Play.Wait(0.1f);
+		Assert.Equal(armor - 30f, knight.getArmor());
+		acid.transform.position = new Vector3(0f, -5f, 0f);
+		Play.Wait(0.1f);
+		golem.transform.position = new Vector3(0f, -5f, 0f);
+		Play.Wait(0.1f);
+		Assert.Equal((armor, false), (knight.getArmor(), knight.isReduceArmor));
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void SpecialMonstersSpawnAtTheirRatesAndAct()
 	{
 		GameController game = Enter(0, 1, 9500, new[] { "noob_knight", "noob_magition", "noob_archer" }, () =>
