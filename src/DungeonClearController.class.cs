@@ -78,6 +78,9 @@ public class DungeonClearController : MonoBehaviour
         heroName.text = string.Empty;
         heroLv.text = string.Empty;
         setNextFloorTxt();
+        // Each clear offers both retries again; a maxed roster or a short currency turns them off.
+        resummonGoldBtn.interactable = true;
+        resummonCryBtn.interactable = true;
         removeMaxlvHero();
 
         // The free roll comes 1 s after the reset, once the screen is showing.

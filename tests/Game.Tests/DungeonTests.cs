@@ -54,6 +54,14 @@ public class DungeonTests
 		Play.Do("call DungeonClearController.tryLegendSummon false");
 		Assert.Equal(gold - 10000000, ObscuredPrefs.GetLong("lgold"));
 		Assert.Equal("No legend hero this time...", floor.heroName.text);
+
+		// With crystals earned since, the next floor's failed roll offers the crystal retry.
+		game.addcristal(3000);
+		Play.Do("call GameController.startNextFloor true");
+		Cleared(game);
+		Play.Wait(2.1f);
+		Assert.True(floor.reSummonPanel.activeSelf);
+		Assert.True(floor.resummonCryBtn.interactable && !floor.resummonGoldBtn.interactable);
 		Play.NoErrors();
 	}
 
