@@ -126,11 +126,11 @@ public class ItemDropController : MonoBehaviour
 
         for (int i = 0; i < bossDropList.Length; i++) {
             float rateTemp = Random.Range(0f, 100f);
-            // Until this boss has been cleared at this tier, every item drops for sure; this
-            // writes 100 into the shared rate array and so also changes later rolls.
+            // Until this boss has been cleared at this tier, every item drops for sure: the roll
+            // becomes 0, and the configured rates stay for later kills.
             if (!CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetBool(string.Format("{0}_{1}_clear",mMonster.id,bossItemIndex)))
             {
-                bossDropRate[i] = 100;
+                rateTemp = 0;
             }
             if (rateTemp <= bossDropRate[i])
             {

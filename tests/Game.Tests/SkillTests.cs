@@ -317,6 +317,8 @@ public class SkillTests
 		Assert.Equal(pieces, game.item.ItemsList.Select(i => i.id));
 		Assert.NotEqual("", ObscuredPrefs.GetString("Items"));
 		Assert.True(ObscuredPrefs.GetBool("boss_druid_1_clear"));
+		// The sure first drop leaves the boss's own drop rates as they were set.
+		Assert.Equal(new[] { 10f, 10f, 10f, 10f }, druid.GetComponent<ItemDropController>().bossDropRate);
 		// The hero scroll goes straight into the count of scrolls; each drop shows as a row of the item panel.
 		Assert.Equal(1, ObscuredPrefs.GetInt("heroscroll"));
 		DungeonItemInfo[] rows = game.itemPanel.GetComponentsInChildren<DungeonItemInfo>();
