@@ -58,7 +58,7 @@ public class BossSkills : MonoBehaviour
                     GameObject clone2 = Instantiate(skillTextPrefab2, other.transform.position, Quaternion.identity);
                     clone2.transform.SetParent(GameObject.Find("Canvas").GetComponent<Canvas>().transform);
                     clone2.GetComponent<HudTextUI>().setAnimationSpeed(0.2f);
-                    clone2.GetComponent<HudTextUI>().SetHudText("Damage -30% \n", new Color(100f, 100f, 100f, 255f), 10);
+                    clone2.GetComponent<HudTextUI>().SetHudText("Damage -30% \n", new Color(100f / 255f, 100f / 255f, 100f / 255f, 255f / 255f), 10);
                     // Lowers the hero's attack by 30% of its current value, so repeated hits
                     // compound: 100 becomes 70, then 49.
                     other.GetComponent<HeroControl>().addAtk(-(int)(other.GetComponent<HeroControl>().getAtk() * 0.3f));

@@ -70,9 +70,8 @@ public class EpicMonsterControl : MonoBehaviour
         MakeEffect("Sound/Monster/goblin_apear", transform.position);
         while (true)
         {
-            // Nothing here changes goblinDie, so another component must set it; with no break,
-            // this block runs again every second until the object is destroyed three seconds
-            // later.
+            // Nothing here changes goblinDie, so another component must set it; the block runs
+            // once and the loop ends, so a goblin that runs away pays nothing.
             if (goblinDie == 5)
             {
                 GetComponent<MonsterMove>().StopCoroutine("moveMonster");
@@ -85,6 +84,7 @@ public class EpicMonsterControl : MonoBehaviour
                 GameController.instance.monsterList.Remove(mMonster);
                 GameController.instance.setMonstersCount();
                 Destroy(gameObject, 3f);
+                break;
             }
             if (mMonster.getHp() <= 0)
             {
@@ -171,6 +171,7 @@ public class EpicMonsterControl : MonoBehaviour
                 GameController.instance.monsterList.Remove(mMonster);
                 GameController.instance.myCanvs.mobCount.text = string.Format("{0}/{1}", GameController.instance.monsterList.Count, GameController.instance.allMonsterCnt);
                 Destroy(gameObject, 3f);
+                break;
             }
             if (mMonster.getHp() <= 0)
             {
@@ -189,6 +190,7 @@ public class EpicMonsterControl : MonoBehaviour
                     // before the bonus.
                     gold = 10000 * GameController.instance.nowGameLv;
                     crystal = generateGoldCri(5, 10) * GameController.instance.nowGameLv;
+                    gold += (int)(gold * CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetFloat("GoblinAvility"));
                     crystal += (int)(crystal * CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.GetFloat("GoblinAvility"));
                 }
                 // Gold goes both to the monster and to the game total.
