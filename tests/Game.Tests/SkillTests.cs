@@ -198,6 +198,66 @@ public class SkillTests
 	}
 
 	[Fact]
+	public void BossSkillTimersComeBackAndGrimacRagesOnce()
+	{
+		GameController game = Enter(0, 1, 100000, new[] { "noob_knight", "noob_magition", "noob_archer" }, () => ObscuredPrefs.SetInt("gamespeed", 3));
+		// Grimac under half health rages for 30 s; the punches after it (every 1 to 10 s here) bring no new rage.
+		MonsterControl grimac = Spawn(game, "boss_grimac", new Vector3(-2.2f, -1.4f, 0));
+		grimac.setInitHp(1000000);
+		grimac.setHp(500000);
+		GameObject rage = grimac.GetComponent<BossSkillControl>().SkillEffect[0];
+		grimac.GetComponent<BossSkillControl>().skillTime[0] = 1;
+		Until(() => rage.activeSelf, 1f);
+		Until(() => !rage.activeSelf, 12f);
+		Until(() => Host.Live(typeof(BossSkills)).Cast<BossSkills>().Any(b => b.skillName == "grimacPunch"), 15f);
+		Play.Wait(0.1f);
+		Assert.False(rage.activeSelf);
+		// Balensa's huge attack draws its target once a second; a draw on a fallen hero gives the other skills'
+		// timers back, so the fire arrow still comes.
+		game.heroList[1].Damaged(int.MaxValue / 2);
+		game.heroList[2].Damaged(int.MaxValue / 2);
+		BossSkillControl balensa = Spawn(game, "boss_balensa", new Vector3(2.2f, -1.4f, 0)).GetComponent<BossSkillControl>();
+		balensa.skillTime[2] = 1;
+		Until(() => Host.Live(typeof(BossSkills)).Any(b => b.name == "fireArrowBoom"), 60f);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void StunsAndArmorCursesWearOff()
+	{
+		GameController game = Enter(0, 1, 0, new[] { "noob_knight" });
+		HeroControl knight = game.heroList[0];
+		// A stun hitting a stunned archer adds nothing: once the stun is over the archer shoots again.
+		MonsterControl archer = Spawn(game, "dark_archer", knight.transform.position + new Vector3(0f, -0.6f, 0f));
+		// Its attack as a stage gives it (Monster.xml atk, atkrange, atkspeed), standing still.
+		archer.setMinAtk(20); archer.setAtkRange(2f); archer.setAtkSpeed(2f); archer.level = 1;
+		archer.setMoveSpeed(0f);
+		Play.Wait(0.1f);
+		archer.GetComponent<MonsterDamaged>().StartCoroutine("StartStun", 1f);
+		archer.GetComponent<MonsterDamaged>().StartCoroutine("StartStun", 1f);
+		Play.Wait(1.2f);
+		int hp = knight.getHp();
+		Until(() => knight.getHp() < hp, 10f);
+		archer.killSelf();
+		// A hero cursed by the crystal golem and in an acid rain (which shares the curse mark) leaves the rain, then the
+		// curse: both armors come back.
+		float armor = knight.getArmor();
+		MonsterControl golem = Spawn(game, "mid_crystalgolem", knight.transform.position);
+		golem.setMoveSpeed(0f);
+		golem.GetComponent<MonsterSkillControl>().SkillEffect[0].SetActive(true);
+		Play.Wait(0.1f);
+		var acid = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("MonsterSkill/AcidRain"), knight.transform.position, Quaternion.identity);
+		Play.Wait(0.1f);
+		Assert.Equal(armor - 30f, knight.getArmor());
+		acid.transform.position = new Vector3(0f, -5f, 0f);
+		Play.Wait(0.1f);
+		golem.transform.position = new Vector3(0f, -5f, 0f);
+		Play.Wait(0.1f);
+		Assert.Equal((armor, false), (knight.getArmor(), knight.isReduceArmor));
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void SpecialMonstersSpawnAtTheirRatesAndAct()
 	{
 		GameController game = Enter(0, 1, 9500, new[] { "noob_knight", "noob_magition", "noob_archer" }, () =>
@@ -273,6 +333,8 @@ public class SkillTests
 		Assert.Equal(pieces, game.item.ItemsList.Select(i => i.id));
 		Assert.NotEqual("", ObscuredPrefs.GetString("Items"));
 		Assert.True(ObscuredPrefs.GetBool("boss_druid_1_clear"));
+		// The sure first drop leaves the boss's own drop rates as they were set.
+		Assert.Equal(new[] { 10f, 10f, 10f, 10f }, druid.GetComponent<ItemDropController>().bossDropRate);
 		// The hero scroll goes straight into the count of scrolls; each drop shows as a row of the item panel.
 		Assert.Equal(1, ObscuredPrefs.GetInt("heroscroll"));
 		DungeonItemInfo[] rows = game.itemPanel.GetComponentsInChildren<DungeonItemInfo>();
