@@ -285,13 +285,16 @@ public class DungeonClearController : MonoBehaviour
         GameController.instance.StopCoroutine("startRepeat");
         if (!iscry)
         {
-            // If there is not enough of the chosen currency, nothing is paid, and summonLegendHero
-            // still runs.
+            // If there is not enough of the chosen currency, nothing is paid and nothing is rolled.
             if (GameController.instance.gold >= needGold)
             {
                 GameController.instance.gold -= needGold;
                 ObscuredPrefs.SetLong("lgold", GameController.instance.gold);
                 GameController.instance.myCanvs.goldMount.text = GameController.instance.gold.ToString("N0");
+            }
+            else
+            {
+                return;
             }
         }
         else
@@ -301,6 +304,10 @@ public class DungeonClearController : MonoBehaviour
                 GameController.instance.cristal -= needCry;
                 ObscuredPrefs.SetLong("lcristal", GameController.instance.cristal);
                 GameController.instance.myCanvs.cristalMount.text = GameController.instance.cristal.ToString("N0");
+            }
+            else
+            {
+                return;
             }
 
         }

@@ -54,6 +54,12 @@ public class DungeonTests
 		Play.Do("call DungeonClearController.tryLegendSummon false");
 		Assert.Equal(gold - 10000000, ObscuredPrefs.GetLong("lgold"));
 		Assert.Equal("No legend hero this time...", floor.heroName.text);
+		// The gold left is short of another retry: a tap pays nothing and rolls nothing.
+		ObscuredPrefs.SetFloat("legendrate", 100f);
+		Play.Do("call DungeonClearController.tryLegendSummon false");
+		Assert.Equal(gold - 10000000, ObscuredPrefs.GetLong("lgold"));
+		Assert.Equal("No legend hero this time...", floor.heroName.text);
+		ObscuredPrefs.SetFloat("legendrate", 0f);
 
 		// With crystals earned since, the next floor's failed roll offers the crystal retry.
 		game.addcristal(3000);
