@@ -453,7 +453,7 @@ public class BuffSkill : MonoBehaviour
                     GameObject text = Instantiate(txt, cur.transform.position, Quaternion.identity);
                     text.transform.SetParent(GameController.instance.myCanvs.GetComponent<Canvas>().transform);
                     text.GetComponent<HudTextUI>().setAnimationSpeed(0.2f);
-                    text.GetComponent<HudTextUI>().SetHudText(string.Format("Atk +{0}%\nArmor +{1}", atk, armor), new Color(100, 100, 100, 255), 10);
+                    text.GetComponent<HudTextUI>().SetHudText(string.Format("Atk +{0}%\nArmor +{1}", atk, armor), new Color(100f / 255f, 100f / 255f, 100f / 255f, 255f / 255f), 10);
                 }
 
                 cur.addArmor(armor);
@@ -497,7 +497,7 @@ public class BuffSkill : MonoBehaviour
                     text.GetComponent<HudTextUI>().setAnimationSpeed(0.2f);
                     // The atk field serves as the hp percent bonus for this skill, which the text
                     // reflects.
-                    text.GetComponent<HudTextUI>().SetHudText(string.Format("Armor +{0}\nHp +{1}%", armor, atk), new Color(100, 100, 100, 255), 10);
+                    text.GetComponent<HudTextUI>().SetHudText(string.Format("Armor +{0}\nHp +{1}%", armor, atk), new Color(100f / 255f, 100f / 255f, 100f / 255f, 255f / 255f), 10);
                 }
                 
                 cur.addArmor(armor);
@@ -679,7 +679,7 @@ public class BuffSkill : MonoBehaviour
                     GameObject text = Instantiate(txt, cur.transform.position, Quaternion.identity);
                     text.transform.SetParent(GameController.instance.myCanvs.GetComponent<Canvas>().transform);
                     text.GetComponent<HudTextUI>().setAnimationSpeed(0.2f);
-                    text.GetComponent<HudTextUI>().SetHudText(string.Format("ATK +{0}%\nARMOR +{1}%\nATK SPEED +{2}%", atk, armor, atkSpeed), new Color(100, 100, 100, 255), 10);
+                    text.GetComponent<HudTextUI>().SetHudText(string.Format("ATK +{0}%\nARMOR +{1}%\nATK SPEED +{2}%", atk, armor, atkSpeed), new Color(100f / 255f, 100f / 255f, 100f / 255f, 255f / 255f), 10);
                 }
 
                 // Armor here is a percent of base armor. With oriArmor 50 and armor 20, each hero

@@ -193,11 +193,11 @@ public class MonsterSkillControl : MonoBehaviour {
                time = 0f;
             }
          } else {
-            // On death, any hero carrying an ArmorRed object loses it and gets 20 armour back
-            // through addArmor.
+            // On death, any hero under the curse loses its ArmorRed object, if an acid rain has
+            // not already taken it, and gets 20 armour back through addArmor.
             for (int b = 0; b < GameController.instance.heroList.Count; b++) {
-               if (GameController.instance.heroList [b].ArmorRed) {
-                  Destroy (GameController.instance.heroList [b].ArmorRed);
+               if (GameController.instance.heroList [b].isReduceArmor) {
+                  if (GameController.instance.heroList [b].ArmorRed) Destroy (GameController.instance.heroList [b].ArmorRed);
                   GameController.instance.heroList [b].isReduceArmor = false;
                   GameController.instance.heroList [b].addArmor (20f);
                }

@@ -721,7 +721,7 @@ public class ShootSkill : MonoBehaviour
 			else
 				armorText = string.Format("Armor -{0}", slow);
 				
-				hudtext.GetComponent<HudTextUI>().SetHudText(armorText,new Color(100, 100, 100, 255), 10);
+				hudtext.GetComponent<HudTextUI>().SetHudText(armorText,new Color(100f / 255f, 100f / 255f, 100f / 255f, 255f / 255f), 10);
 		}
 		
 		

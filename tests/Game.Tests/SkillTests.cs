@@ -254,6 +254,15 @@ public class SkillTests
 		golem.transform.position = new Vector3(0f, -5f, 0f);
 		Play.Wait(0.1f);
 		Assert.Equal((armor, false), (knight.getArmor(), knight.isReduceArmor));
+		// Cursed again and in a rain that goes first, the golem's death gives the curse's armor back.
+		golem.transform.position = knight.transform.position;
+		acid.transform.position = knight.transform.position;
+		Play.Wait(0.1f);
+		acid.transform.position = new Vector3(0f, -5f, 0f);
+		Play.Wait(0.1f);
+		golem.killSelf();
+		Play.Wait(1.1f);
+		Assert.Equal((armor, false), (knight.getArmor(), knight.isReduceArmor));
 		Play.NoErrors();
 	}
 
