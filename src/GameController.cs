@@ -1033,11 +1033,12 @@ public class GameController : MonoBehaviour {
         while (true) {
             if (Application.platform == RuntimePlatform.Android) {
                 // The Android back key toggles pause unless the game-over or clear dialog is open.
-                // Polling every 0.1 s while the key is held can toggle it more than once.
+                // A held key toggles it once: the poll waits for its release.
                 if (Input.GetKey(KeyCode.Escape)) {     
                     if (!gameOverDialog.activeSelf && !stageClearDialog.gameObject.activeSelf) {
                         exitTopBtn();
                     }
+                    while (Input.GetKey(KeyCode.Escape)) yield return null;
                 }
             }
             // Real time, since a pause sets the time scale to zero.
