@@ -49,13 +49,6 @@ public class MonsterMove : MonoBehaviour
 
                         transform.localScale = new Vector3(1, 1, 1);
                         mMonster.hpCtrl.gameObject.transform.localScale = new Vector3(1, 1, 1);//X 스케일 1로
-                        // Resets both shared counters whenever a monster that was ordered reaches
-                        // point 0 again, so orders stay near their starting values instead of
-                        // drifting each lap.
-                        if (ordered == true)
-                        {
-                            orderDec = 200; orderAsc = 0;
-                        }
                         break;
 
                     case 2:
@@ -104,6 +97,10 @@ public class MonsterMove : MonoBehaviour
                     if (idx == 4)//4 번에 도달시 0으로 돌아감
                     {
                         idx = 0;
+                        // Resets both shared counters whenever a monster that was ordered heads to
+                        // point 0 again, so orders stay near their starting values instead of
+                        // drifting each lap.
+                        orderDec = 200; orderAsc = 0;
                     }
                 }
             }
