@@ -115,7 +115,7 @@ public class BeginController : MonoBehaviour
         // Extents are half the sprite height, so the shadow lands at the sprite's bottom edge,
         // nudged 0.07 left.
         float monsterHeigth = character.GetComponent<SpriteRenderer>().sprite.bounds.extents.y;
-        shadow.transform.position += new Vector3(0f - 0.07f, 0f - monsterHeigth, 0f);
+        shadow.transform.position += new Vector3(-0.07f, -monsterHeigth, 0f);
         // Parenting after placement keeps the shadow's world offset and makes it move and die with
         // the monster.
         shadow.transform.parent = character.transform;
