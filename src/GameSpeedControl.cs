@@ -28,7 +28,7 @@ public class GameSpeedControl : MonoBehaviour
         {
             ObscuredPrefs.SetInt("gamespeed", 1);
         }
-        timeSpeed = (float)ObscuredPrefs.GetInt("gamespeed");
+        timeSpeed = ObscuredPrefs.GetInt("gamespeed");
         setGameSpeed();
     }
 

@@ -9,7 +9,7 @@ public static class ObjectPool
 		GameObject prefab = PrefabCache.LoadPrefabWithAssets(prefabPath);
 		if (prefab != null)
 		{
-			GameObject instance = (GameObject)GameObject.Instantiate(prefab, position, Quaternion.Euler(Vector3.zero));
+			GameObject instance = GameObject.Instantiate(prefab, position, Quaternion.Euler(Vector3.zero));
 			if (instance != null)
 			{
 				if (parent != null)

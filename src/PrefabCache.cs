@@ -7,7 +7,7 @@ public static class PrefabCache {
         // Only successful loads are cached, so a missing path is retried with Resources.Load on
         // every call.
         if (_prefabs.ContainsKey(path)) {
-            return (GameObject)_prefabs[path];
+            return _prefabs[path];
         } else {
             GameObject prefab = Resources.Load(path) as GameObject;
             if (prefab != null) {
