@@ -19,51 +19,51 @@ public class DamageTextControl : MonoBehaviour
 
         pos += new Vector3(xVal, yVal, 0);
 
-        GameObject skillTextPrefab2 = Resources.Load("HudTextUI") as GameObject;
-        GameObject clone2 = Instantiate(skillTextPrefab2, pos, Quaternion.identity);
-        clone2.transform.SetParent(GameController.instance.myCanvs.MessagePanel);
+        GameObject hudTextPrefab = Resources.Load("HudTextUI") as GameObject;
+        GameObject clone = Instantiate(hudTextPrefab, pos, Quaternion.identity);
+        clone.transform.SetParent(GameController.instance.myCanvs.MessagePanel);
         // The position is set again after reparenting so the text stays at the world position.
-        clone2.transform.position = pos;
+        clone.transform.position = pos;
 
         switch (tag)
         {
             case "Special":
-                clone2.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 64f / 255f, 255f / 255f, 255f / 255f), 15);
+                clone.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 64f / 255f, 255f / 255f, 255f / 255f), 15);
                 break;
             case "Critical":
-                clone2.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 0f / 255f, 0f / 255f, 255f / 255f), 15);
+                clone.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 0f / 255f, 0f / 255f, 255f / 255f), 15);
                 break;
             case "Shoot_Splash":
-                clone2.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 128f / 255f, 0f / 255f, 255f / 255f), 13);
+                clone.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 128f / 255f, 0f / 255f, 255f / 255f), 13);
                 break;
             case "Field":
-                clone2.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 128f / 255f, 0f / 255f, 255f / 255f), 13);
+                clone.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 128f / 255f, 0f / 255f, 255f / 255f), 13);
                 break;
             case "Passive_Attack":
-                clone2.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 255f / 255f, 0f / 255f, 255f / 255f), 12);
+                clone.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 255f / 255f, 0f / 255f, 255f / 255f), 12);
                 break;
             case "Heal":
                 // Heal and Armor texts reload the localisation table each call and prefix the
                 // localised label to the value.
                 GameController.instance.lang = new Lang("MonsterSkillInfo", GameController.instance.curruntLang, false);
                 string healInfo = GameController.instance.lang.getString(tag);
-                clone2.GetComponent<HudTextUI>().SetHudText(healInfo + dmg, new Color(0f / 255f, 255f / 255f, 0f / 255f, 255f / 255f), 10);
-                clone2.GetComponent<Animator>().speed = 0.5f;
+                clone.GetComponent<HudTextUI>().SetHudText(healInfo + dmg, new Color(0f / 255f, 255f / 255f, 0f / 255f, 255f / 255f), 10);
+                clone.GetComponent<Animator>().speed = 0.5f;
 
                 // These texts go under monsterInfo instead of the message panel and play at half
                 // speed.
-                clone2.transform.SetParent(GameController.instance.monsterInfo.transform);
+                clone.transform.SetParent(GameController.instance.monsterInfo.transform);
                 break;
             case "Armor":
                 GameController.instance.lang = new Lang("MonsterSkillInfo", GameController.instance.curruntLang, false);
                 string buffInfo = GameController.instance.lang.getString(tag);
-                clone2.GetComponent<HudTextUI>().SetHudText(buffInfo + dmg, new Color(255f / 255f, 204f / 255f, 128f / 255f, 255f / 255f), 10);
-                clone2.GetComponent<Animator>().speed = 0.5f;
+                clone.GetComponent<HudTextUI>().SetHudText(buffInfo + dmg, new Color(255f / 255f, 204f / 255f, 128f / 255f, 255f / 255f), 10);
+                clone.GetComponent<Animator>().speed = 0.5f;
 
-                clone2.transform.SetParent(GameController.instance.monsterInfo.transform);
+                clone.transform.SetParent(GameController.instance.monsterInfo.transform);
                 break;
             default:
-                clone2.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 255f / 255f, 255f / 255f, 255f / 255f), 10);
+                clone.GetComponent<HudTextUI>().SetHudText(dmg.ToString(), new Color(255f / 255f, 255f / 255f, 255f / 255f, 255f / 255f), 10);
                 break;
 
         }
