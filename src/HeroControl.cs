@@ -383,7 +383,7 @@ public class HeroControl : MonoBehaviour
                 break;
             }
             nowlevel += level;
-            beforeLevelExp = (int)nowlevel * (int)levelBalance;
+            beforeLevelExp = nowlevel * levelBalance;
 
             if (beforeLevelExp > sumExp)
             {
@@ -780,7 +780,7 @@ public class HeroControl : MonoBehaviour
     private void MakeEffect(string path, Vector3 pos)
     {
         GameObject particlePrefab = Resources.Load(path) as GameObject;
-        GameObject effect = Instantiate(particlePrefab) as GameObject;
+        GameObject effect = Instantiate(particlePrefab);
 
         effect.transform.position = pos;
         // The effect is parented to the hero and never destroyed here.
@@ -793,7 +793,7 @@ public class HeroControl : MonoBehaviour
     {
         MakeEffect("Sound/level_up", transform.position);
         GameObject particlePrefab = Resources.Load("level_up") as GameObject;
-        GameObject effect = Instantiate(particlePrefab) as GameObject;
+        GameObject effect = Instantiate(particlePrefab);
         effect.transform.position = transform.position;
         effect.transform.parent = transform;
         Destroy(effect, 1.5f);
@@ -977,7 +977,7 @@ public class HeroControl : MonoBehaviour
     {
         // The armor bonus is a percentage of the base armor taken when the hero loaded, so it must
         // be read the same way when removed.
-        float sArmor = (float)oriArmor * skill.GetComponent<BuffSkill>().armor * 0.01f;
+        float sArmor = oriArmor * skill.GetComponent<BuffSkill>().armor * 0.01f;
         float sAtk = skill.GetComponent<BuffSkill>().atk;
         float sAtkSpeed = skill.GetComponent<BuffSkill>().atkSpeed;
 
