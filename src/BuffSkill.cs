@@ -180,7 +180,7 @@ public class BuffSkill : MonoBehaviour
         mHero.additionAtkSpeed -= this.atkSpeed;
         mHero.additionAtkRange += this.atkRange;
         mHero.additionMoveSpeed += this.moveSpeed;
-        mHero.additionAtk = ((int)mHero.additionAtk) + atk ;
+        mHero.additionAtk = mHero.additionAtk + atk ;
 
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
         mHero.findEnemy.setRange(mHero.getAtkRange());
@@ -190,7 +190,7 @@ public class BuffSkill : MonoBehaviour
         mHero.additionAtkSpeed += this.atkSpeed;
         mHero.additionAtkRange -= this.atkRange;
         mHero.additionMoveSpeed -= this.moveSpeed;
-        mHero.additionAtk = ((int)mHero.additionAtk) - atk;
+        mHero.additionAtk = mHero.additionAtk - atk;
 
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
         // The recalculated range is pushed to findEnemy so target detection matches the hero's new
@@ -200,8 +200,8 @@ public class BuffSkill : MonoBehaviour
 
     IEnumerator LionRage()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
+        mHero.atkPercent = mHero.atkPercent + atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
         mHero.additionAtkRange += this.atkRange;
 
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
@@ -211,8 +211,8 @@ public class BuffSkill : MonoBehaviour
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
+        mHero.atkPercent = mHero.atkPercent - atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
         mHero.additionAtkRange -= this.atkRange;
         mHero.addCritical(-critical);
 
@@ -223,13 +223,13 @@ public class BuffSkill : MonoBehaviour
     IEnumerator UlmasPower()
     {
 
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
+        mHero.atkPercent = mHero.atkPercent + atk;
         mHero.GetComponent<PassiveControl>().addEffect(atkSpeed);
-        mHero.hpPercent = ((float)mHero.hpPercent) + hp;
+        mHero.hpPercent = mHero.hpPercent + hp;
 
         // The heal is a share of base hp equal to the hp percent bonus. With oriHp 1000 and hp 20,
         // the hero heals 200.
-        float heal = ((int)mHero.oriHp) * (hp * 0.01f);
+        float heal = mHero.oriHp * (hp * 0.01f);
 
 
         // Total hp is recalculated before the heal, so the heal can use the raised cap.
@@ -243,9 +243,9 @@ public class BuffSkill : MonoBehaviour
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
+        mHero.atkPercent = mHero.atkPercent - atk;
         mHero.GetComponent<PassiveControl>().addEffect(-atkSpeed);
-        mHero.hpPercent = ((float)mHero.hpPercent) - hp;
+        mHero.hpPercent = mHero.hpPercent - hp;
         mHero.setTotalHp(mHero.Calc(mHero.oriHp, mHero.oriHp, mHero.additionHp, mHero.hpPercent));
         GameController.instance.myCanvs.heroHp[mHero.index].transform.localScale = new Vector3((float)mHero.getHp() / mHero.getTotalHp(), 1, 1);
 
@@ -255,10 +255,10 @@ public class BuffSkill : MonoBehaviour
     IEnumerator GarimacRage()
     {
 
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
-        mHero.hpPercent = ((float)mHero.hpPercent) + hp;
+        mHero.atkPercent = mHero.atkPercent + atk;
+        mHero.hpPercent = mHero.hpPercent + hp;
 
-        float heal = ((int)mHero.oriHp) * (hp * 0.01f);
+        float heal = mHero.oriHp * (hp * 0.01f);
 
         mHero.setTotalHp( mHero.Calc(mHero.oriHp, mHero.oriHp, mHero.additionHp, mHero.hpPercent));
         GameController.instance.myCanvs.heroHp[mHero.index].transform.localScale = new Vector3((float)mHero.getHp()/mHero.getTotalHp(), 1, 1);
@@ -267,8 +267,8 @@ public class BuffSkill : MonoBehaviour
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
-        mHero.hpPercent = ((float)mHero.hpPercent) - hp;
+        mHero.atkPercent = mHero.atkPercent - atk;
+        mHero.hpPercent = mHero.hpPercent - hp;
         mHero.setTotalHp(mHero.Calc(mHero.oriHp, mHero.oriHp, mHero.additionHp, mHero.hpPercent));
         GameController.instance.myCanvs.heroHp[mHero.index].transform.localScale = new Vector3((float)mHero.getHp() / mHero.getTotalHp(),1, 1);
 
@@ -276,9 +276,9 @@ public class BuffSkill : MonoBehaviour
 
     IEnumerator GarimacFury()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
-        mHero.atkRangePercent = ((float)mHero.atkRangePercent) + atkRange;
+        mHero.atkPercent = mHero.atkPercent + atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
+        mHero.atkRangePercent = mHero.atkRangePercent + atkRange;
 
         // The hp field is reused here as the number of extra targets.
         mHero.addTarget(hp);
@@ -289,9 +289,9 @@ public class BuffSkill : MonoBehaviour
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
-        mHero.atkRangePercent = ((float)mHero.atkRangePercent) - atkRange;
+        mHero.atkPercent = mHero.atkPercent - atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
+        mHero.atkRangePercent = mHero.atkRangePercent - atkRange;
 
         mHero.addTarget(-hp);
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
@@ -301,18 +301,18 @@ public class BuffSkill : MonoBehaviour
 
     IEnumerator StarBless()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
-        mHero.atkRangePercent = ((float)mHero.atkRangePercent) + atkRange;
+        mHero.atkPercent = mHero.atkPercent + atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
+        mHero.atkRangePercent = mHero.atkRangePercent + atkRange;
 
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
         mHero.findEnemy.setRange(mHero.getAtkRange());
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
-        mHero.atkRangePercent = ((float)mHero.atkRangePercent) - atkRange;
+        mHero.atkPercent = mHero.atkPercent - atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
+        mHero.atkRangePercent = mHero.atkRangePercent - atkRange;
 
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
         mHero.findEnemy.setRange(mHero.getAtkRange());
@@ -334,8 +334,8 @@ public class BuffSkill : MonoBehaviour
 
     IEnumerator TessWants()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
+        mHero.atkPercent = mHero.atkPercent + atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
         mHero.additionAtkRange += this.atkRange;
 
         mHero.addCriticalChance(criticalChance);
@@ -345,8 +345,8 @@ public class BuffSkill : MonoBehaviour
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
+        mHero.atkPercent = mHero.atkPercent - atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
         mHero.additionAtkRange -= this.atkRange;
 
         mHero.addCriticalChance(-criticalChance);
@@ -357,7 +357,7 @@ public class BuffSkill : MonoBehaviour
 
     IEnumerator BloodGive()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent)+ atk;
+        mHero.atkPercent = mHero.atkPercent+ atk;
         // The critical field is passed as critical chance here.
         mHero.addCriticalChance(critical);
         // Passive type is swapped for the buff's duration and restored to "vampire" afterwards.
@@ -365,43 +365,43 @@ public class BuffSkill : MonoBehaviour
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
+        mHero.atkPercent = mHero.atkPercent - atk;
         mHero.addCriticalChance(-critical);
         mHero.mPassive.type = "vampire";
     }
 
     IEnumerator BloodFury()
     {
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
         mHero.addTarget(hp);
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
         mHero.addTarget(-hp);
     }
 
     IEnumerator JhawkMultiShot()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
+        mHero.atkPercent = mHero.atkPercent + atk;
         mHero.addTarget(hp);
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
+        mHero.atkPercent = mHero.atkPercent - atk;
         mHero.addTarget(-hp);
     }
 
     IEnumerator FasterShoot()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
+        mHero.atkPercent = mHero.atkPercent + atk;
         // Attack speed shifts by a fixed 3 regardless of the skill's atkSpeed value.
-        mHero.additionAtkSpeed = ((float)mHero.additionAtkSpeed) - 3;
+        mHero.additionAtkSpeed = mHero.additionAtkSpeed - 3;
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
-        mHero.additionAtkSpeed = ((float)mHero.additionAtkSpeed) + 3;
+        mHero.atkPercent = mHero.atkPercent - atk;
+        mHero.additionAtkSpeed = mHero.additionAtkSpeed + 3;
     }
 
     /// <summary>
@@ -425,11 +425,11 @@ public class BuffSkill : MonoBehaviour
             // atk-1.
             int randDmg = Random.Range(2, atk);
             // With oriAtk 100 and a roll of 4, the hero gets +400 attack for that tick.
-            long dmg = ((int)mHero.oriAtk * randDmg);
+            long dmg = mHero.oriAtk * randDmg;
 
-            mHero.additionAtk = ((int)mHero.additionAtk) + (int)dmg;
+            mHero.additionAtk = mHero.additionAtk + (int)dmg;
             yield return new WaitForSeconds(0.1f);
-            mHero.additionAtk = ((int)mHero.additionAtk) - (int)dmg;
+            mHero.additionAtk = mHero.additionAtk - (int)dmg;
 
         }
     }
@@ -457,7 +457,7 @@ public class BuffSkill : MonoBehaviour
                 }
 
                 cur.addArmor(armor);
-                cur.atkPercent = ((float)cur.atkPercent) + atk;
+                cur.atkPercent = cur.atkPercent + atk;
                 // Each hero runs a StopWaterShield coroutine with this object, and the loop after
                 // the timer stops it again.
                 cur.StartCoroutine("StopWaterShield", this.gameObject);
@@ -473,7 +473,7 @@ public class BuffSkill : MonoBehaviour
             if (cur.isDead == false)
             {
                 cur.addArmor(-armor);
-                cur.atkPercent = ((float)cur.atkPercent) - atk;
+                cur.atkPercent = cur.atkPercent - atk;
                 cur.StopCoroutine("StopWaterShield");
             }
         }
@@ -501,7 +501,7 @@ public class BuffSkill : MonoBehaviour
                 }
                 
                 cur.addArmor(armor);
-                cur.hpPercent = ((float)cur.hpPercent) + atk;
+                cur.hpPercent = cur.hpPercent + atk;
                 cur.setTotalHp(cur.Calc(cur.oriHp, cur.oriHp, cur.additionHp, cur.hpPercent));
                 // Every living hero is healed by its full new total, which in effect refills hp.
                 cur.healToHero(cur.getTotalHp(), false);
@@ -519,7 +519,7 @@ public class BuffSkill : MonoBehaviour
             if (cur.isDead == false)
             {
                 cur.addArmor(-armor);
-                cur.hpPercent = ((float)cur.hpPercent) - atk;
+                cur.hpPercent = cur.hpPercent - atk;
                 // After the hp bonus is removed, current hp is clamped so it cannot exceed the
                 // lowered total; this comes first, since setTotalHp keeps the total at least hp.
                 if(cur.getHp() > cur.Calc(cur.oriHp, cur.oriHp, cur.additionHp, cur.hpPercent))
@@ -543,7 +543,7 @@ public class BuffSkill : MonoBehaviour
             // Exit removes the attack stored when siege was entered, not the current atk. This
             // keeps the pair balanced even if atk changed in between.
             mHero.atkPercent -= mHero.GetComponent<HeroSkillControl>().beforBuffAtk;
-            mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
+            mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
             mHero.moveSpeedPercent -= moveSpeed;
             mHero.additionAtkRange -= atkRange;
             mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
@@ -562,7 +562,7 @@ public class BuffSkill : MonoBehaviour
         else
         {
             mHero.atkPercent += atk;
-            mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
+            mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
             mHero.moveSpeedPercent += moveSpeed;
             mHero.additionAtkRange += atkRange;
             // Records the exact attack bonus so the exit branch can subtract the same amount.
@@ -593,7 +593,7 @@ public class BuffSkill : MonoBehaviour
 
     IEnumerator Greedy()
     {
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
         mHero.additionMoveSpeed += moveSpeed;
         mHero.addTarget(hp);
         // Layer 4 is shown alone during the buff, and layers 1 and 3 are restored to full weight
@@ -604,7 +604,7 @@ public class BuffSkill : MonoBehaviour
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
 
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
         mHero.additionMoveSpeed -= moveSpeed;
         mHero.addTarget(-hp);
         mHero.mAnimator.SetLayerWeight(1, 1);
@@ -634,20 +634,20 @@ public class BuffSkill : MonoBehaviour
 
     IEnumerator SwordGod()
     {
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
         // The passive attack speed bonus is a fixed 80, added on start and removed on expiry.
         mHero.mPassive.plusAtkSpeed(80);
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
 
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
         mHero.mPassive.plusAtkSpeed(-80);
     }
 
     IEnumerator BloodOfFirst()
     {
-        mHero.atkPercent = ((float)mHero.atkPercent) + atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) - atkSpeed;
+        mHero.atkPercent = mHero.atkPercent + atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent - atkSpeed;
         mHero.additionAtkRange += this.atkRange;
 
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
@@ -655,8 +655,8 @@ public class BuffSkill : MonoBehaviour
 
         //스킬 종료 코드
         yield return StartCoroutine("startDuration", 1f);
-        mHero.atkPercent = ((float)mHero.atkPercent) - atk;
-        mHero.atkSpeedPercent = ((float)mHero.atkSpeedPercent) + atkSpeed;
+        mHero.atkPercent = mHero.atkPercent - atk;
+        mHero.atkSpeedPercent = mHero.atkSpeedPercent + atkSpeed;
         mHero.additionAtkRange -= this.atkRange;
 
         mHero.setAtkRange(mHero.Calc(mHero.getAtkRange(), mHero.oriAtkRange, mHero.additionAtkRange, mHero.atkRangePercent));
@@ -685,8 +685,8 @@ public class BuffSkill : MonoBehaviour
                 // Armor here is a percent of base armor. With oriArmor 50 and armor 20, each hero
                 // gains 10.
                 cur.addArmor((cur.oriArmor * (armor * 0.01f)));
-                cur.atkPercent = ((float)cur.atkPercent) + atk;
-                cur.atkSpeedPercent = ((float)cur.atkSpeedPercent) - atkSpeed;
+                cur.atkPercent = cur.atkPercent + atk;
+                cur.atkSpeedPercent = cur.atkSpeedPercent - atkSpeed;
                 cur.StartCoroutine("StopGoliathBless", this.gameObject);
             }
         }
@@ -703,8 +703,8 @@ public class BuffSkill : MonoBehaviour
                 // The same base-armor percent is removed. If oriArmor changes while the buff is
                 // active, the amount removed will differ.
                 cur.addArmor(-(cur.oriArmor * (armor * 0.01f)));
-                cur.atkPercent = ((float)cur.atkPercent) - atk;
-                cur.atkSpeedPercent = ((float)cur.atkSpeedPercent) + atkSpeed;
+                cur.atkPercent = cur.atkPercent - atk;
+                cur.atkSpeedPercent = cur.atkSpeedPercent + atkSpeed;
                 cur.StopCoroutine("StopGoliathBless");
             }
         }
