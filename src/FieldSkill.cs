@@ -316,7 +316,7 @@ public class FieldSkill : MonoBehaviour
     void MakeEffect(string path, Vector3 pos)
     {
         GameObject effect = Resources.Load(path) as GameObject;
-        GameObject effect2 = (GameObject)Instantiate(effect);
+        GameObject effect2 = Instantiate(effect);
         effect2.transform.position = pos;
         // The effect is parented to the area, so it is destroyed along with it.
         effect2.transform.parent = this.transform;

@@ -231,7 +231,7 @@ public class PassiveControl : MonoBehaviour
     //캡틴 루돌프
     private void ArmorAttack()
     {
-        if ((float)armor > 10)
+        if (armor > 10)
         {
             moveSpeed = moveSpeed + 1;
         }
@@ -307,13 +307,13 @@ public class PassiveControl : MonoBehaviour
         {
             for (int i = 0; i < GameController.instance.heroList.Count; i++)
             {
-                GameController.instance.heroList[i].oriArmor = GameController.instance.heroList[i].oriArmor + (float)armor;
+                GameController.instance.heroList[i].oriArmor = GameController.instance.heroList[i].oriArmor + armor;
                 GameController.instance.heroList[i].setArmor(GameController.instance.heroList[i].oriArmor);
             }
          }
         else
         {
-            heroInfo.oriArmor = heroInfo.oriArmor + (float)armor;
+            heroInfo.oriArmor = heroInfo.oriArmor + armor;
             heroInfo.setArmor(heroInfo.oriArmor);
         }
     }

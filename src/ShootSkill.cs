@@ -583,7 +583,7 @@ public class ShootSkill : MonoBehaviour
 		GameController.instance.addGold(minatk);
 		
 		GameObject hudtextprefab = Resources.Load("HudTextUI") as GameObject;
-		GameObject hudtext = Instantiate(hudtextprefab) as GameObject;
+		GameObject hudtext = Instantiate(hudtextprefab);
 		hudtext.transform.SetParent(GameController.instance.myCanvs.MessagePanel);
 		hudtext.transform.position = GameController.instance.myCanvs.goldMount.transform.position;
 		
@@ -621,7 +621,7 @@ public class ShootSkill : MonoBehaviour
 			int num = Random.Range(0, GameController.instance.monsterList.Count);
 			if(num >= 0){
 				GameObject prefab = Resources.Load("HeroSkill/LightningBolt") as GameObject;
-				GameObject bolt = Instantiate(prefab) as GameObject;
+				GameObject bolt = Instantiate(prefab);
 				if(num < GameController.instance.monsterList.Count)
 				bolt.transform.position = GameController.instance.monsterList[num].transform.position;
 
@@ -712,7 +712,7 @@ public class ShootSkill : MonoBehaviour
 		if(hud){
 			
 			GameObject prefab = Resources.Load("HudTextUI") as GameObject;
-			GameObject hudtext = Instantiate(prefab, hero.transform.position, Quaternion.identity) as GameObject;
+			GameObject hudtext = Instantiate(prefab, hero.transform.position, Quaternion.identity);
 			hudtext.transform.SetParent(GameObject.Find("Canvas").GetComponent<Canvas>().transform);
 			hudtext.GetComponent<HudTextUI>().setAnimationSpeed(0.2f);
 			string armorText;
@@ -731,7 +731,7 @@ public class ShootSkill : MonoBehaviour
 	#region 이펙트 생성
 	public void MakeEffect(string path, Vector3 pos){
 		GameObject prefab = Resources.Load(path) as GameObject;
-		GameObject go = Instantiate(prefab) as GameObject;
+		GameObject go = Instantiate(prefab);
 		go.transform.position = pos;
 	}
 	#endregion

@@ -260,10 +260,10 @@ public class SkillInfo : MonoBehaviour,IPointerDownHandler, IPointerUpHandler{
 				GameObject Sprite = Resources.Load ("FieldRange") as GameObject;
 				// Shows the range sprite parented to the hero; setSkilltoBtn destroys it on
 				// release.
-				FieldSkillRange = Instantiate (Sprite,GameController.instance.heroList[heroIndex].transform.position, Quaternion.identity) as GameObject;
+				FieldSkillRange = Instantiate (Sprite,GameController.instance.heroList[heroIndex].transform.position, Quaternion.identity);
 				FieldSkillRange.transform.parent = GameController.instance.heroList[heroIndex].transform;
 				// index%2 picks one of the hero's two skill slots.
-				float rangeScale = (float)GameController.instance.heroList[heroIndex].GetComponent<HeroSkillControl>().skills[index%2].skillrange;
+				float rangeScale = GameController.instance.heroList[heroIndex].GetComponent<HeroSkillControl>().skills[index%2].skillrange;
 				// Scale is the skill range shrunk by 0.3; a range under 0.3 gives a negative
 				// scale.
 				FieldSkillRange.GetComponent<SpriteRenderer>().transform.localScale = new Vector3(rangeScale-0.3f, rangeScale-0.3f, 0f);
