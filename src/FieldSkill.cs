@@ -298,8 +298,8 @@ public class FieldSkill : MonoBehaviour
         // to an int.
         if (mob.type.Equals("boss") || mob.type.Equals("mid"))
             yield break;
-        float f = mob.getGold() * slow;
-        mob.setGold((int)f);
+        float gold = mob.getGold() * slow;
+        mob.setGold((int)gold);
     }
 
     IEnumerator Vibe()
@@ -316,9 +316,9 @@ public class FieldSkill : MonoBehaviour
     void MakeEffect(string path, Vector3 pos)
     {
         GameObject effect = Resources.Load(path) as GameObject;
-        GameObject effect2 = Instantiate(effect);
-        effect2.transform.position = pos;
+        GameObject effectInstance = Instantiate(effect);
+        effectInstance.transform.position = pos;
         // The effect is parented to the area, so it is destroyed along with it.
-        effect2.transform.parent = this.transform;
+        effectInstance.transform.parent = this.transform;
     }
 }

@@ -618,15 +618,15 @@ public class ShootSkill : MonoBehaviour
 			damage = Random.Range(minatk, maxatk);
 			// With an empty list, Range(0,0) gives 0, so the index checks below skip the hit but
 			// the bolt effect still spawns.
-			int num = Random.Range(0, GameController.instance.monsterList.Count);
-			if(num >= 0){
+			int monsterIdx = Random.Range(0, GameController.instance.monsterList.Count);
+			if(monsterIdx >= 0){
 				GameObject prefab = Resources.Load("HeroSkill/LightningBolt") as GameObject;
 				GameObject bolt = Instantiate(prefab);
-				if(num < GameController.instance.monsterList.Count)
-				bolt.transform.position = GameController.instance.monsterList[num].transform.position;
+				if(monsterIdx < GameController.instance.monsterList.Count)
+				bolt.transform.position = GameController.instance.monsterList[monsterIdx].transform.position;
 
-				if(num < GameController.instance.monsterList.Count)
-					GameController.instance.monsterList[num].hitBySkill(damage, mTag);
+				if(monsterIdx < GameController.instance.monsterList.Count)
+					GameController.instance.monsterList[monsterIdx].hitBySkill(damage, mTag);
 					
 				MakeEffect("Sound/HeroSkill/LightningBolt", pos);
 				Destroy(bolt, 2);
