@@ -836,7 +836,7 @@ public class MonsterSkillControl : MonoBehaviour {
 
    void MakeEffect (string path, Vector3 pos) {
       GameObject prefab = Resources.Load (path) as GameObject;
-      GameObject effect = (GameObject) Instantiate (prefab);
+      GameObject effect = Instantiate (prefab);
       effect.transform.position = pos;
       // Parenting makes the effect move with the monster and be destroyed with it.
       effect.transform.parent   = transform;
