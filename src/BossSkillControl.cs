@@ -224,7 +224,7 @@ public class BossSkillControl : MonoBehaviour
             time++;
             if (time >= skillTime[1])
             {
-                int skill1_time = skillTime[0];
+                int skill0_time = skillTime[0];
                 skillTime[0] = 999;
                 mAnimator.SetBool(skillList[1], true);
                 SkillEffect[1].SetActive(true);
@@ -275,7 +275,7 @@ public class BossSkillControl : MonoBehaviour
                 mAnimator.SetBool(skillList[1], false);
                 SkillEffect[1].SetActive(false);
                 time = 0;
-                skillTime[0] = skill1_time;
+                skillTime[0] = skill0_time;
                 heal += 20000;
                 skillDmg += 200;
                 mBoss.StartCoroutine("FindTargetHeroAttack");
