@@ -597,7 +597,7 @@ public class HeroDetailController : MonoBehaviour {
         for (int i = 0; i < mHero.skills.Count; i++) {
             // The icon is loaded as an Image prefab, and only its sprite is copied onto the
             // button.
-            Image tImg = (Image)Resources.Load<Image>(string.Format("HeroSkill/img/{0}", mSkillShorts[i].id));
+            Image tImg = Resources.Load<Image>(string.Format("HeroSkill/img/{0}", mSkillShorts[i].id));
             skill[i].gameObject.SetActive(true);
             skill[i].GetComponent<Image>().sprite = tImg.sprite;
             skill[i].GetComponent<Image>().color = new Color32(255, 255, 255, 255);
@@ -605,7 +605,7 @@ public class HeroDetailController : MonoBehaviour {
         // The passive button appears only when the passive string is non-empty. Its icon is named
         // after mPassive.name.
         if (mHero.passive.Length > 0) {
-            Image tImg = (Image)Resources.Load<Image>(string.Format("HeroSkill/img/{0}", mHero.mPassive.name));
+            Image tImg = Resources.Load<Image>(string.Format("HeroSkill/img/{0}", mHero.mPassive.name));
             passive.gameObject.SetActive(true);
             passive.GetComponent<Image>().sprite = tImg.sprite;
         }

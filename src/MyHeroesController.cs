@@ -311,11 +311,11 @@ public class MyHeroesController : MonoBehaviour
                 {
                     heroBoxList[i].GetComponent<Button>().enabled = false;
                 }
-                heroBoxList[i].GetComponent<Image>().color = (Color)new Color32(100, 100, 100, 255);
-                heroBoxList[i].GetComponent<HeroBoxController>().heroIcon.color = (Color)new Color32(200, 200, 200, 255);
+                heroBoxList[i].GetComponent<Image>().color = new Color32(100, 100, 100, 255);
+                heroBoxList[i].GetComponent<HeroBoxController>().heroIcon.color = new Color32(200, 200, 200, 255);
                 if (heroBoxList[i].GetComponent<HeroBoxController>().type.Equals("Legend"))
                 {
-                    heroBoxList[i].GetComponent<HeroBoxController>().heroIcon.color = (Color)new Color32(15, 15, 15, 255);
+                    heroBoxList[i].GetComponent<HeroBoxController>().heroIcon.color = new Color32(15, 15, 15, 255);
                     heroBoxList[i].GetComponent<Button>().enabled = false;
                 }
             }
@@ -549,7 +549,7 @@ public class MyHeroesController : MonoBehaviour
     private void HudText(int res, Vector3 pos, string tag)
     {
         // Low-quality mode skips the floating text completely.
-        if (@ObscuredPrefs.GetBool("islow"))
+        if (ObscuredPrefs.GetBool("islow"))
         {
             return;
         }
