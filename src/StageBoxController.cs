@@ -178,7 +178,7 @@ public class StageBoxController : MonoBehaviour
         mItems.moveSpeed += item.itemMoveSpeed;
         mItems.armor += item.itemArmor;
         mItems.reduceCool += item.itemCooldown;
-        mItems.magicMulti += (int)item.itemMatk;
+        mItems.magicMulti += item.itemMatk;
 
         // Only unique and epic items count towards item sets.
         if (item.grade.Equals("unique") || item.grade.Equals("epic"))
