@@ -135,8 +135,8 @@ public class StageController : MonoBehaviour
 			setStages();
 		}
 
-		myGold = (ObscuredLong)ObscuredPrefs.GetLong("lgold");
-		myCristal = (ObscuredLong)ObscuredPrefs.GetLong("lcristal");
+		myGold = ObscuredPrefs.GetLong("lgold");
+		myCristal = ObscuredPrefs.GetLong("lcristal");
 
 		gold.text = myGold.ToString("N0");
 		cristal.text = myCristal.ToString("N0");
