@@ -19,9 +19,9 @@ public class HeroShopController : MonoBehaviour
 	private ObscuredLong myCristal;
 	private ObscuredLong needCri;
 	private int gameLevel;
-	public ObscuredFloat goldEpicRate = (ObscuredFloat)10f;
-	public ObscuredFloat goldUniqueRate = (ObscuredFloat)1f;
-	public ObscuredFloat criUniqueRate = (ObscuredFloat)10f;
+	public ObscuredFloat goldEpicRate = 10f;
+	public ObscuredFloat goldUniqueRate = 1f;
+	public ObscuredFloat criUniqueRate = 10f;
 
 	public Button heroTab;
 	public Button itemTab;
@@ -292,11 +292,11 @@ public class HeroShopController : MonoBehaviour
 	{
 		if (epicHero_dic.Count == 0)
 		{
-			criUniqueRate = (ObscuredFloat)100;
+			criUniqueRate = 100;
 		}
 		if (uniqueHero_dic.Count == 0)
 		{
-			criUniqueRate = (ObscuredFloat)(-1);
+			criUniqueRate = -1;
 		}
 
 		if (uniqueHero_dic.Count == 0 && epicHero_dic.Count == 0)
@@ -315,38 +315,38 @@ public class HeroShopController : MonoBehaviour
 	{
 		if (normalHero_dic.Count == 0) //노말이 없으면 에픽 90퍼 유니크 10퍼
 		{
-			goldEpicRate = (ObscuredFloat)100;
-			goldUniqueRate = (ObscuredFloat)10;
+			goldEpicRate = 100;
+			goldUniqueRate = 10;
 		}
 
 		if (epicHero_dic.Count == 0) //에픽이 없으면 유니크 10퍼
         {
-			goldEpicRate = (ObscuredFloat)(-1);
-			goldUniqueRate = (ObscuredFloat)10;
+			goldEpicRate = -1;
+			goldUniqueRate = 10;
 		}
 
 		if (uniqueHero_dic.Count == 0) //유니크만 없을 때
 		{
-			goldEpicRate = (ObscuredFloat)10;
-			goldUniqueRate = (ObscuredFloat)(-1);
+			goldEpicRate = 10;
+			goldUniqueRate = -1;
 		}
 
 		if (normalHero_dic.Count == 0 && epicHero_dic.Count == 0) //노말 에픽 없으면 유니크 100퍼
 		{
-			goldEpicRate = (ObscuredFloat)(-1);
-			goldUniqueRate = (ObscuredFloat)100;
+			goldEpicRate = -1;
+			goldUniqueRate = 100;
 		}
 
 		if (uniqueHero_dic.Count == 0 && normalHero_dic.Count == 0) //유니크 노말 없으면 에픽 100퍼
 		{
-			goldEpicRate = (ObscuredFloat)100;
-			goldUniqueRate = (ObscuredFloat)(-1);
+			goldEpicRate = 100;
+			goldUniqueRate = -1;
 		}
 
 		if (uniqueHero_dic.Count == 0 && epicHero_dic.Count == 0) //에픽이랑 유니크 없으면 노말 100퍼
 		{
-			goldEpicRate = (ObscuredFloat)(-1);
-			goldUniqueRate = (ObscuredFloat)(-1);
+			goldEpicRate = -1;
+			goldUniqueRate = -1;
 		}
 
 		if (uniqueHero_dic.Count == 0 && epicHero_dic.Count == 0 && normalHero_dic.Count ==0) //전부 없으면 뽑기 불가
