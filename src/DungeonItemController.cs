@@ -230,7 +230,7 @@ public class DungeonItemController : MonoBehaviour
     private void MakeEffect (string path, Vector3 pos)
     {
         GameObject oj = Resources.Load (path) as GameObject;
-        GameObject effect = Instantiate (oj) as GameObject;
+        GameObject effect = Instantiate (oj);
         effect.transform.position = pos;
         // Effects are parented here so they are destroyed with this screen.
         effect.transform.parent = this.transform;

@@ -1550,7 +1550,7 @@ public class HeroShopController : MonoBehaviour
 			return;
 		}
 		GameObject hudtext = Resources.Load("HudTextUI") as GameObject;
-		GameObject inst = Instantiate(hudtext, pos, Quaternion.identity) as GameObject;
+		GameObject inst = Instantiate(hudtext, pos, Quaternion.identity);
 		inst.transform.SetParent(GameObject.Find("Canvas").GetComponent<Canvas>().transform, false);
 		inst.transform.position = pos;
 		inst.GetComponent<HudTextUI>().setAnimationSpeed(0.2f);
