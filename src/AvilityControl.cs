@@ -164,8 +164,7 @@ public class AvilityControl : MonoBehaviour
                 int gold = 2000 + (int)(2000 * avilPref[idx]);
                 int tresor = 2 + (int)(2 * avilPref[idx]);
                 int exp = 5 + (int)(5 * avilPref[idx]);
-                object[] obj = { gold.ToString(), tresor.ToString(), exp.ToString() };
-                text = string.Format(text, obj);
+                text = string.Format(text, gold.ToString(), tresor.ToString(), exp.ToString());
                 break;
             case 3:
                 text = string.Format(text, avilPref[idx]);
